@@ -1,0 +1,14 @@
+//*** Auto Generated Protocol file packet header. Do not modify this file
+//--- 22 line : PID_C2G.RequestPermitFrined
+[BRIVONOR.Packet(PID_C2G.RequestPermitFrined, BRIVONOR.PacketLogType.Always)]
+public class C2G_RequestPermitFrined
+{
+//--- 45 line : string nickname;
+	public string nickname;
+//--- 45 line : Int64 nickname_no;
+	public long nickname_no;
+//--- 45 line : Boolean bAgreement;
+	public bool bAgreement;
+//***<End: Member declaration 4>
+}
+//<<-- 45 line : ;

@@ -1,0 +1,14 @@
+//*** Auto Generated Protocol file packet header. Do not modify this file
+//--- 23 line : PID_G2C.RequestPurchaseThemeAck
+[BRIVONOR.Packet(PID_G2C.RequestPurchaseThemeAck, BRIVONOR.PacketLogType.Always)]
+public class G2C_RequestPurchaseThemeAck
+{
+//--- 45 line : Int32/int result_gold;
+	public int result_gold;
+//--- 45 line : Int32/int result_ruby;
+	public int result_ruby;
+//--- 45 line : eResultCode result_code;
+	public eResultCode result_code;
+//***<End: Member declaration 4>
+}
+//<<-- 45 line : ;

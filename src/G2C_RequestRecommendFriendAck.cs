@@ -1,0 +1,10 @@
+//*** Auto Generated Protocol file packet header. Do not modify this file
+//--- 23 line : PID_G2C.RequestRecommendFriendAck
+[BRIVONOR.Packet(PID_G2C.RequestRecommendFriendAck, BRIVONOR.PacketLogType.Always)]
+public class G2C_RequestRecommendFriendAck
+{
+//--- 45 line : eResultCode result_code;
+	public eResultCode result_code;
+//***<End: Member declaration 4>
+}
+//<<-- 45 line : ;

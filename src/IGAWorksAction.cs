@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members, so attaching it adds no behaviour.
+/// </summary>
+public class IGAWorksAction : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// This class has no members, so it holds no state or behaviour.
+/// </summary>
+public class SystemAction {
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// An empty MonoBehaviour; attaching it adds no behaviour or state.
+/// </summary>
+public class WebAction : MonoBehaviour
+{
+}
