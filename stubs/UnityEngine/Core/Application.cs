@@ -1,0 +1,192 @@
+// Stand-in for the Unity engine (headless): Application (scenes, platform, paths, quit, log callback).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		internal static int loadedLevelIndex = -1;
+		internal static string loadedLevelNameValue = "";
+		static LogCallback logCallback;
+		static bool quitCancelled;
+		static string persistentPath = Path.Combine(Path.GetTempPath(), "headless-unity", "persistent");
+
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		public static int targetFrameRate { get; set; } = -1;
+
+		public static bool isEditor
+		{
+			get
+			{
+				return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor;
+			}
+		}
+
+		public static bool isMobilePlatform
+		{
+			get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
+		}
+
+		public static bool isPlaying
+		{
+			get { return true; }
+		}
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				Directory.CreateDirectory(persistentPath);
+				return persistentPath;
+			}
+			set { persistentPath = value; }
+		}
+
+		public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+
+		public static string temporaryCachePath { get; set; } = Path.Combine(Path.GetTempPath(), "headless-unity", "cache");
+
+		public static string streamingAssetsPath
+		{
+			get { return Path.Combine(dataPath, "StreamingAssets"); }
+		}
+
+		public static int loadedLevel
+		{
+			get { return loadedLevelIndex; }
+		}
+
+		public static string loadedLevelName
+		{
+			get { return loadedLevelNameValue; }
+		}
+
+		public static int levelCount
+		{
+			get { return Engine.scenes.Count; }
+		}
+
+		public static bool isLoadingLevel
+		{
+			get { return Engine.pendingLoad >= 0; }
+		}
+
+		public static void LoadLevel(int index)
+		{
+			Engine.RequestLoad(index, null);
+		}
+
+		public static void LoadLevel(string name)
+		{
+			int index = Engine.SceneIndex(name);
+			if (index < 0)
+			{
+				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered (Headless.RegisterScene).");
+				return;
+			}
+			Engine.RequestLoad(index, null);
+		}
+
+		public static AsyncOperation LoadLevelAsync(int index)
+		{
+			AsyncOperation op = new AsyncOperation();
+			Engine.RequestLoad(index, op);
+			return op;
+		}
+
+		public static AsyncOperation LoadLevelAsync(string name)
+		{
+			AsyncOperation op = new AsyncOperation();
+			int index = Engine.SceneIndex(name);
+			if (index < 0)
+			{
+				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered (Headless.RegisterScene).");
+				op.Finish();
+				return op;
+			}
+			Engine.RequestLoad(index, op);
+			return op;
+		}
+
+		// Sends OnApplicationQuit; unless a handler calls CancelQuit, Headless.QuitRequested becomes true.
+		public static void Quit()
+		{
+			quitCancelled = false;
+			Debug.Log("Application.Quit");
+			Engine.BroadcastAll("OnApplicationQuit", null);
+			if (!quitCancelled)
+			{
+				Headless.QuitRequested = true;
+			}
+		}
+
+		public static void CancelQuit()
+		{
+			quitCancelled = true;
+		}
+
+		public static void OpenURL(string url)
+		{
+			Debug.Log("Application.OpenURL " + url);
+		}
+
+		public static void RegisterLogCallback(LogCallback handler)
+		{
+			logCallback = handler;
+		}
+
+		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		{
+			LogCallback cb = logCallback;
+			if (cb == null)
+			{
+				return;
+			}
+			try
+			{
+				cb(condition, stackTrace, type);
+			}
+			catch (Exception)
+			{
+			}
+		}
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		OSXWebPlayer = 3,
+		OSXDashboardPlayer = 4,
+		WindowsWebPlayer = 5,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13,
+		LinuxEditor = 16,
+		WebGLPlayer = 17
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2
+	}
+
+	public enum LogType
+	{
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4
+	}
+}

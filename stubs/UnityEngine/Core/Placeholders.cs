@@ -1,0 +1,194 @@
+// Stand-in for the Unity engine (headless): the placeholder rules that stand in for absent scene and prefab contents.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Placeholders
+	{
+		const int MaxDepth = 4;
+		const int ListSize = 3;
+		static int depth;
+
+		internal static void Reset()
+		{
+			depth = 0;
+		}
+
+		internal static GameObject NewChild(GameObject parent, string name)
+		{
+			GameObject child = new GameObject(name, true);
+			child.ruleMade = true;
+			child.transformComponent.SetParentQuiet(parent.transformComponent);
+			return child;
+		}
+
+		// Fills the null serialized Object fields of a component just added to a placeholder (before its Awake).
+		internal static void Fill(Component c)
+		{
+			if (depth >= MaxDepth)
+			{
+				return;
+			}
+			depth++;
+			try
+			{
+				Assembly engine = typeof(Object).Assembly;
+				for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
+				{
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0)
+						{
+							continue;
+						}
+						if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
+						{
+							continue;
+						}
+						FillField(c, f);
+						if (c.destroyed)
+						{
+							return;
+						}
+					}
+				}
+			}
+			finally
+			{
+				depth--;
+			}
+		}
+
+		static bool IsObjectType(Type t)
+		{
+			return t != null && typeof(Object).IsAssignableFrom(t);
+		}
+
+		static void FillField(Component c, FieldInfo f)
+		{
+			Type ft = f.FieldType;
+			object value = f.GetValue(c);
+			if (IsObjectType(ft))
+			{
+				if (value is Object o && o)
+				{
+					return;
+				}
+				Object made = Make(c, ft, f.Name);
+				if (!(made is null))
+				{
+					f.SetValue(c, made);
+				}
+				return;
+			}
+			if (ft.IsArray && ft.GetArrayRank() == 1 && IsObjectType(ft.GetElementType()))
+			{
+				Array arr = (Array)value;
+				if (arr == null)
+				{
+					arr = Array.CreateInstance(ft.GetElementType(), ListSize);
+					f.SetValue(c, arr);
+				}
+				for (int i = 0; i < arr.Length; i++)
+				{
+					if (!(arr.GetValue(i) is Object e && e))
+					{
+						arr.SetValue(Make(c, ft.GetElementType(), f.Name + i), i);
+					}
+				}
+				return;
+			}
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsObjectType(ft.GetGenericArguments()[0]))
+			{
+				Type et = ft.GetGenericArguments()[0];
+				IList list = (IList)value;
+				if (list == null)
+				{
+					list = (IList)Activator.CreateInstance(ft);
+					for (int i = 0; i < ListSize; i++)
+					{
+						list.Add(null);
+					}
+					f.SetValue(c, list);
+				}
+				for (int i = 0; i < list.Count; i++)
+				{
+					if (!(list[i] is Object e && e))
+					{
+						list[i] = Make(c, et, f.Name + i);
+					}
+				}
+			}
+		}
+
+		static Object Make(Component c, Type type, string name)
+		{
+			GameObject go = c.gameObject;
+			if (type == typeof(GameObject))
+			{
+				return NewChild(go, name);
+			}
+			if (type == typeof(Transform))
+			{
+				return NewChild(go, name).transformComponent;
+			}
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				Transform root = go.transformComponent.root;
+				Component existing = FindUnder(root, type, false);
+				if (existing is null && (depth >= 2 || type.IsAbstract))
+				{
+					existing = FindUnder(root, type, true);
+				}
+				if (!(existing is null) || type.IsAbstract)
+				{
+					return existing;
+				}
+				GameObject child = NewChild(go, name);
+				return Engine.AddComponent(child, type);
+			}
+			if (type.IsAbstract || type == typeof(Object))
+			{
+				return null;
+			}
+			try
+			{
+				Object asset = (Object)Activator.CreateInstance(type, true);
+				asset.name = name;
+				return asset;
+			}
+			catch (Exception)
+			{
+				return null;
+			}
+		}
+
+		// A component of that type under the root; ruleMade: also on children that the rules made.
+		static Component FindUnder(Transform t, Type type, bool ruleMade)
+		{
+			GameObject go = t.owner;
+			if (ruleMade || !go.ruleMade)
+			{
+				foreach (Component c in go.components)
+				{
+					if (!c.destroyed && type.IsInstanceOfType(c))
+					{
+						return c;
+					}
+				}
+			}
+			foreach (Transform child in t.children)
+			{
+				Component c = FindUnder(child, type, ruleMade);
+				if (!(c is null))
+				{
+					return c;
+				}
+			}
+			return null;
+		}
+	}
+}
