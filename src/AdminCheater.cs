@@ -252,7 +252,7 @@ public class AdminCheater : MonoBehaviour
 		BRIVONOR.Singleton<NetworkHandler>.Instance.Remove_G2C_Handler<G2C_RequestAdminOrderAck>( this.OnReceive );
 
 		Indicator.inst.Hide();
-		if ( packet.result_code != BRIVONOR.RESULT_CODE.RESULT_SUCCESS )
+		if ( packet.result_code != eResultCode.RESULT_SUCCESS )
 		{
 			cheatMessage = "FAILED";
 			return;

@@ -19,7 +19,7 @@ public class AlertPopup : MonoBehaviour
     delegateOnOkButton OnOkButtonHandler;
 
 
-    public void Init(string _nameText, string _commnetText, string buttonText0, delegateOnOkButton function)
+    public void Init(string _nameText, string _commnetText, string buttonText0, delegateOnOkButton function = null)
     {
         nameText.text = _nameText;
         commentText.text = _commnetText;

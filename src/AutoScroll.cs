@@ -58,7 +58,7 @@ public class AutoScroll
 
 	#region initialize
 	public void Init(tk2dUIScrollableArea _scrollableArea, AudioClip _themeScrollSoundClip_slide,
-		bool _isMusicListTabScroll)
+		bool _isMusicListTabScroll = true)
 	{
 		// Container x is minus the page address, so address 2 sits at x = -2. The sound tracker
 		// starts one unit beyond it.
@@ -92,14 +92,14 @@ public class AutoScroll
 
 			Debug.Log ("prevSelectedThemeIndex: " + prevSelectedThemeIndex);
 			prevSelectedThemeIndex--;
-			AudioSystem.inst.PlayEffect_Ex_PlayOneShot ((int)MN_SoundType.effect, themeScrollSoundClip_slide);
+			AudioSystem.inst.PlayEffect_Ex_PlayOneShot ((int)SoundType.effect, themeScrollSoundClip_slide);
 		
 		//If scrollableArea is moved to next page, play sound.
 		} else if (prevSelectedThemeIndex <= scrollableArea.contentContainer.transform.localPosition.x - 0.9f) {
 
 			Debug.Log ("prevSelectedThemeIndex: " + prevSelectedThemeIndex);
 			prevSelectedThemeIndex++;
-			AudioSystem.inst.PlayEffect_Ex_PlayOneShot ((int)MN_SoundType.effect, themeScrollSoundClip_slide);
+			AudioSystem.inst.PlayEffect_Ex_PlayOneShot ((int)SoundType.effect, themeScrollSoundClip_slide);
 		}
 		
 
@@ -250,7 +250,7 @@ public class AutoScroll
 				// The lobby clip is looked up by theme index and played only outside the music
 				// list tab.
 				if(!GlobalVar.isMusicListTabScroll) {
-					AudioSystem.inst.PlayEffect_Ex((int)MN_SoundType.lobby, AssetLoadManager.inst.loaderAudioClip.clipManager.GetClip(DataManager.inst.themeIdx.ToString()));
+					AudioSystem.inst.PlayEffect_Ex((int)SoundType.lobby, AssetLoadManager.inst.loaderAudioClip.clipManager.GetClip(DataManager.inst.themeIdx.ToString()));
 				}
 				
 				if(_delegateIsSuccessHandler != null)

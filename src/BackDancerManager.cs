@@ -21,8 +21,8 @@ public class BackDancerManager : MonoBehaviour
     public string dataCollectionName;
 
     public Retro_Human.GetCoinHandler _handler;
-    private Retro_Land _normal_Land;
-    private Retro_Land _fever_Land;
+    private Land _normal_Land;
+    private Land _fever_Land;
     private float _calcedAnimationSpeed;
 
     /// <summary>
@@ -182,10 +182,10 @@ public class BackDancerManager : MonoBehaviour
     /// Returns shared land objects from the loaded land set rather than new instances; landIndex
     /// must be inside lands_normal or indexing throws. A null land is logged and still returned.
     /// </summary>
-    Retro_Land CreateInstantiate__Land(bool __isFeverLand, int landIndex)
+    Land CreateInstantiate__Land(bool __isFeverLand, int landIndex)
     {
 
-        Retro_Land l;
+        Land l;
         if (!__isFeverLand)
         {
             l = AssetLoadManager.inst.loaderAtlas.landSet.lands_normal[landIndex];
@@ -207,7 +207,7 @@ public class BackDancerManager : MonoBehaviour
     /// Init runs before SetLand and the handler, speed and coin values, so those settings are
     /// applied after Init.
     /// </summary>
-    void SetInstantiate(Retro_Human __human, Retro_Land __nmland, Retro_Land __fvland, bool isVisitor = true, float coinCost = 0, float coinCoolDown = 100f, int __visitorIdx = 1)
+    void SetInstantiate(Retro_Human __human, Land __nmland, Land __fvland, bool isVisitor = true, float coinCost = 0, float coinCoolDown = 100f, int __visitorIdx = 1)
     {
         __human.transform.parent = _parent_Human;
         __human.isBreakLand_inFeverMode = isVisitor;

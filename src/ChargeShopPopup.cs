@@ -84,7 +84,7 @@ public class ChargeShopPopup : MonoBehaviour
 	/// Shows only the content panel for the requested tab. An unknown type hides all four. The
 	/// return value is always true.
 	/// </summary>
-	public bool Init(eChargeTabType tabType, delegateOnCloseButton function)
+	public bool Init(eChargeTabType tabType, delegateOnCloseButton function = null)
 	{
 		currentTabType = tabType;
 		

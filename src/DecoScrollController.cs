@@ -86,7 +86,7 @@ public class DecoScrollController : tk2dUIBaseDemoController
     void G2C_RequestPurchaseStructAckHandler(G2C_RequestPurchaseStructAck packet)
     {
         // Only success updates local gold and ruby; failures leave the balances unchanged.
-        if (packet.result_code == FAIL_CODE.SUCCESS)
+        if (packet.result_code == eResultCode.SUCCESS)
         {
             ReceivedData.inst.myData.gold = packet.result_gold;
             ReceivedData.inst.myData.ruby = packet.result_ruby;

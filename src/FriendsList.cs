@@ -57,7 +57,7 @@ public class FriendsList : FriendsTab, FriendsScrollDelegate
     {
         objBody.SetActive(true);
 
-        if (StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).isInitialized == false)
+        if (StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).isInitialized == false)
             DoCreateList();
 
         // The count is shown after a short delay rather than at once.
@@ -74,7 +74,7 @@ public class FriendsList : FriendsTab, FriendsScrollDelegate
         base.DoCreateList();
         Indicator.inst.View(null, true);
 
-        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).list;
+        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).list;
         if (list != null)
             nFriendsCount = list.Count;
         else
@@ -98,7 +98,7 @@ public class FriendsList : FriendsTab, FriendsScrollDelegate
         string format = TextManager.GetText("txtFriendsCount");
 
         string curFriendsSize = "0";
-        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).list;
+        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).list;
         if (list != null)
             curFriendsSize = list.Count.ToString();
 
@@ -216,7 +216,7 @@ public class FriendsList : FriendsTab, FriendsScrollDelegate
                             // grey heart would turn active again on the next rebuild.
                             if(StoveManager.inst.friendStatus != null)
                             {
-                                List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).list;
+                                List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).list;
                                 if(list != null)
                                 {
                                     for(int k = 0; k < list.Count; k++)
@@ -331,7 +331,7 @@ public class FriendsList : FriendsTab, FriendsScrollDelegate
         C2G_RequestDeleteFriend p = new C2G_RequestDeleteFriend();
         // This reads the cached FRIEND list at the row index, so the rows must still match the
         // list order from when SetItemDef built them.
-        curInfo = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).list[_deleteIdx];
+        curInfo = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).list[_deleteIdx];
         p.nickname_no = curInfo.userProfileInfo.nickname_no;
         p.nickname = curInfo.userProfileInfo.nickname;
         BRIVONOR.Singleton<Network>.Instance.SendPacket(p);
@@ -345,7 +345,7 @@ public class FriendsList : FriendsTab, FriendsScrollDelegate
         {
             // curInfo, set in DeleteFriend, is removed only after the server confirms; the list is
             // rebuilt when the alert's OK is pressed.
-            StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).RemoveInfo(curInfo);
+            StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).RemoveInfo(curInfo);
 
             GameObject alertPopup_ = MainSystemManager.LoadPrefab(MainSystemManager.PREFAB_INDEX.AlERTPOPUP);
             string text = TextManager.GetText("txtFriendRemoveAsk");
@@ -370,7 +370,7 @@ public class FriendsList : FriendsTab, FriendsScrollDelegate
     void SetItemDef()
     {
         itemDefs = new List<ItemDef>();
-        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).list;
+        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).list;
 
         // Rows and list entries are paired by index, so the list must have at least items.Count
         // entries; Create is given that count in DoCreateList.
@@ -410,7 +410,7 @@ public class FriendsList : FriendsTab, FriendsScrollDelegate
 
         // Setting the flag stops DoActive from building the list again on the next tab switch,
         // until a reload clears it.
-        StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).isInitialized = true;
+        StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).isInitialized = true;
 
         Indicator.inst.Hide();
 
@@ -466,10 +466,10 @@ public class FriendsList : FriendsTab, FriendsScrollDelegate
         if (string.IsNullOrEmpty(needSecondToTime))
         {
             GlobalVar.friendsHeartSendRemindTime = 0;
-            if (StoveManager.inst != null && StoveManager.inst.friendStatus != null && StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND) != null)
-                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).isInitialized = false;
+            if (StoveManager.inst != null && StoveManager.inst.friendStatus != null && StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends) != null)
+                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).isInitialized = false;
 
-            StoveManager.FriendStatus.FriendList friendLists = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND);
+            StoveManager.FriendStatus.FriendList friendLists = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends);
 
             C2G_RequestGetFriendData packet = new C2G_RequestGetFriendData();
             BRIVONOR.Singleton<Network>.Instance.SendPacket(packet);

@@ -36,7 +36,7 @@ public class FriendsRequest : FriendsTab, FriendsScrollDelegate
     {
         objBody.SetActive(true);
 
-        if(StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).isInitialized == false)
+        if(StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).isInitialized == false)
             DoCreateList();
     }
 
@@ -51,7 +51,7 @@ public class FriendsRequest : FriendsTab, FriendsScrollDelegate
         base.DoCreateList();
         Indicator.inst.View(null, true);
 
-        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).list;
+        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).list;
 
         if (list == null || list.Count == 0)
             friendsListScrollController.Create(ref items, this, 0);
@@ -64,7 +64,7 @@ public class FriendsRequest : FriendsTab, FriendsScrollDelegate
         string format = TextManager.GetText("txtFriendsREQUEST_Body_1");
 
         string curFriendsSize = "0";
-        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).list;
+        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).list;
         if (list != null)
             curFriendsSize = list.Count.ToString();
 
@@ -99,7 +99,7 @@ public class FriendsRequest : FriendsTab, FriendsScrollDelegate
         C2G_RequestPermitFrined p = new C2G_RequestPermitFrined();
         // The row index is stored so the ack handler can fetch the same REQUEST entry again; the
         // list must not change while a reply is pending.
-        curInfo = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).list[_messageIndex];
+        curInfo = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).list[_messageIndex];
         p.nickname = curInfo.userProfileInfo.nickname;
         p.nickname_no = curInfo.userProfileInfo.nickname_no;
         p.bAgreement = _isAgreement = true;
@@ -116,7 +116,7 @@ public class FriendsRequest : FriendsTab, FriendsScrollDelegate
         
         _curMessageIndex = _messageIndex;
         C2G_RequestPermitFrined p = new C2G_RequestPermitFrined();
-        curInfo = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).list[_messageIndex];
+        curInfo = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).list[_messageIndex];
         p.nickname = curInfo.userProfileInfo.nickname;
         p.nickname_no = curInfo.userProfileInfo.nickname_no;
         p.bAgreement = _isAgreement = false;
@@ -129,7 +129,7 @@ public class FriendsRequest : FriendsTab, FriendsScrollDelegate
 
         // curInfo is fetched again by index, so a list change while the reply is pending would act
         // on a different entry.
-        curInfo = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).list[_curMessageIndex];
+        curInfo = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).list[_curMessageIndex];
 
         if (packet.result_code == 0)
         {
@@ -145,18 +145,18 @@ public class FriendsRequest : FriendsTab, FriendsScrollDelegate
                 pro.userProfileInfo.nickname = curInfo.userProfileInfo.nickname;
                 pro.userProfileInfo.nickname_no = curInfo.userProfileInfo.nickname_no;
                 pro.userProfileInfo.profile_img_url = curInfo.userProfileInfo.profile_img_url;
-                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).AddInfo(pro);
+                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).AddInfo(pro);
                 // Clearing isInitialized on both lists makes each tab rebuild from the cache the
                 // next time it is opened.
-                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).isInitialized = false;
-                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).RemoveInfo(curInfo);
-                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).isInitialized = false;
+                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).isInitialized = false;
+                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).RemoveInfo(curInfo);
+                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).isInitialized = false;
                 DoCreateList();
             }
             else // 거절버튼 클릭
             {
-                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).RemoveInfo(curInfo);
-                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).isInitialized = false;
+                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).RemoveInfo(curInfo);
+                StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).isInitialized = false;
                 DoCreateList();
                 // A refusal returns early, so no alert is shown and no reward mail is added.
                 return;
@@ -175,8 +175,8 @@ public class FriendsRequest : FriendsTab, FriendsScrollDelegate
 
             // On an error the request is still taken out of the cached list, and the list is
             // rebuilt once the alert closes.
-            StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).RemoveInfo(curInfo);
-            StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).isInitialized = false;
+            StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).RemoveInfo(curInfo);
+            StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).isInitialized = false;
 
             NetworkManager.inst.OnAlert(packet.result_code, DoCreateList);
         }
@@ -210,7 +210,7 @@ public class FriendsRequest : FriendsTab, FriendsScrollDelegate
     void SetItemDef()
     {
         itemDefs = new List<ItemDef>();
-        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).list;
+        List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).list;
 
         for (int i = 0; i < items.Count; i++)
         {
@@ -236,7 +236,7 @@ public class FriendsRequest : FriendsTab, FriendsScrollDelegate
             itemDefs.Add(def);
         }
 
-        StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.REQUEST).isInitialized = true;
+        StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._4_RequestFriends).isInitialized = true;
 
         Indicator.inst.Hide();
 

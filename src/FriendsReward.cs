@@ -33,7 +33,7 @@ public class FriendsReward : FriendsTab {
         string format = TextManager.GetText("txtFriendsREQUEST_Body_1");
 
         string curFriendsSize = "0";
-        System.Collections.Generic.List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.FriendList_Type.FRIEND).list;
+        System.Collections.Generic.List<L_FriendProfileInfo> list = StoveManager.inst.friendStatus.getFriendsFromType(StoveManager.FriendStatus.E_FriendsType._1_MyFriends).list;
         if (list != null)
             curFriendsSize = list.Count.ToString();
 

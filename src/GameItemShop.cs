@@ -401,7 +401,7 @@ public class GameItemShop : MonoBehaviour, GameItemShopDelegate
             {
                 // array_count is the difficulty and is also used as the index into the song's
                 // level array.
-                GlobalVar.musicLevel = (int)musicData.level[(int)packet.array_count];
+                GlobalVar.musicLevel = (byte)musicData.level[(int)packet.array_count];
                 Debug.LogWarning("TapJoy : setLevel CALL");
                 NativeCall_TapJoy.Instance.setUserLevel(GlobalVar.musicLevel.ToString());
                 Debug.LogWarning("TapJoy : setLevel END");
@@ -480,7 +480,7 @@ public class GameItemShop : MonoBehaviour, GameItemShopDelegate
         Indicator.inst.Hide();
         GlobalVar.isMusicSelectEnabled = false;
 
-        if (packet.result_code != ErrorCode.Success)
+        if (packet.result_code != eResultCode.SUCCESS)
         {
             Debug.LogWarning("packet.result_code:" + packet.result_code);
 

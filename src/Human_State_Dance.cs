@@ -4,7 +4,7 @@ using UnityEngine;
 /// One shared instance for every Human. All per-entity data lives on the Human, so the state holds
 /// nothing itself.
 /// </summary>
-public class Human_State_Dance : BaseState<Human>
+public class Human_State_Dance : Retro_BaseState<Human>
 {
     private static Human_State_Dance instance;
 
@@ -62,7 +62,7 @@ public class Human_State_Dance : BaseState<Human>
         base.Exit(_entity);
     }
 
-    public override bool OnMessage(Human _entity, Telegram _telegram)
+    public override bool OnMessage(Human _entity, Retro_Telegram _telegram)
     {
         // MOVE switches back to walking. Other messages go to the base handler.
         if (_telegram.msg == Telegram_Human.TELEGRAM_TYPE.MOVE)

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Same phase timing as the dance state, but steps are kept inside land.
 /// </summary>
-public class Human_State_Move : BaseState<Human>
+public class Human_State_Move : Retro_BaseState<Human>
 {
     private static Human_State_Move instance;
 
@@ -83,7 +83,7 @@ public class Human_State_Move : BaseState<Human>
         base.Exit(_entity);
     }
 
-    public override bool OnMessage(Human _target, Telegram _telegram)
+    public override bool OnMessage(Human _target, Retro_Telegram _telegram)
     {
         // DANCE switches state. Other messages go to the base handler.
         if (_telegram.msg == Telegram_Human.TELEGRAM_TYPE.DANCE)

@@ -35,7 +35,7 @@ public class KeyChargePopup : MonoBehaviour
     {
         Indicator.inst.Hide();
 
-        if (packet.result_code ==  eResultCode.RESULT_SUCCESS)
+        if (packet.result_code ==  (int)eResultCode.RESULT_SUCCESS)
         {
             // Balances are replaced with the server's values, not added to, so the client matches
             // the server after the purchase.

@@ -17,6 +17,14 @@ public class Land : MonoBehaviour {
         totalNumberOfDots = dots.Length;
     }
 
+    /// <summary>
+    /// Does what Start does, for lands whose Start has not run yet.
+    /// </summary>
+    public void SetTotalNumberOfDots()
+    {
+        totalNumberOfDots = dots.Length;
+    }
+
     void Update()
     {
         if (Input.GetMouseButtonDown(0))

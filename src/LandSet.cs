@@ -7,8 +7,8 @@ using UnityEngine;
 public class LandSet : MonoBehaviour
 {
 	#region MEMBERS
-	public Retro_Land[]	lands_normal;
-	public Retro_Land land_fever;
+	public Land[]	lands_normal;
+	public Land land_fever;
 	#endregion
 
 	/** 

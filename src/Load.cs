@@ -70,7 +70,7 @@ public class Load : MonoBehaviour
 
 		// A game server connection left over from an earlier session is dropped before logging in
 		// again.
-		if( Network.Instance.get_GameServer != null && Network.Instance.get_GameServer.Connected )
+		if( Network.Instance.GameServer != null && Network.Instance.GameServer.Connected )
 		{
 			Network.Instance.DisconnectTo( BRIVONOR.ServerType.GameServer );
 		}
@@ -381,12 +381,12 @@ public class Load : MonoBehaviour
 
 		// Open game and login connections are closed before a new login, so a retried login starts
 		// from clean connections.
-		if( Network.Instance.get_GameServer != null && Network.Instance.get_GameServer.Connected )
+		if( Network.Instance.GameServer != null && Network.Instance.GameServer.Connected )
 		{
 			Network.Instance.DisconnectTo( BRIVONOR.ServerType.GameServer );
 		}
 
-		if( Network.Instance.get_LoginServer != null && Network.Instance.get_LoginServer.Connected )
+		if( Network.Instance.LoginServer != null && Network.Instance.LoginServer.Connected )
 		{
 			Network.Instance.DisconnectTo( BRIVONOR.ServerType.LoginServer );
 		}
@@ -444,7 +444,7 @@ public class Load : MonoBehaviour
 	{
 		Debug.Log("OnFailedToLoginAck() called");
 		
-		if(Network.Instance.get_LoginServer.Connected)
+		if(Network.Instance.LoginServer.Connected)
 		{
 			Network.Instance.DisconnectTo( BRIVONOR.ServerType.LoginServer );
 		}
@@ -1015,8 +1015,8 @@ public class Load : MonoBehaviour
 				// The network error popup is shown only when both servers are already down and no
 				// download is running. Any other disconnect is only logged.
 				if( _isDownloading == false &&
-				    Network.Instance.get_GameServer != null && Network.Instance.get_GameServer.Connected == false &&
-				    Network.Instance.get_LoginServer != null && Network.Instance.get_LoginServer.Connected == false )
+				    Network.Instance.GameServer != null && Network.Instance.GameServer.Connected == false &&
+				    Network.Instance.LoginServer != null && Network.Instance.LoginServer.Connected == false )
 				{
 					Debug.LogError("ERROR");
 

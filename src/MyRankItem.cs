@@ -48,7 +48,7 @@ public class MyRankItem : MonoBehaviour
 		Debug.Log("my user url = " + url);
 		
 		
-		string strFullPath = DRATERIA_Text.GetDocumentsFilePath(gpGlobalPath.__Dir__Thumbnail__Stove);
+		string strFullPath = PBX_Text.GetDocumentsFilePath(gpGlobalPath.__Dir__Thumbnail__Stove);
 		string fileName = userId + ".png";
 		strFullPath += fileName;
 		Debug.Log("fullPath to load = " + strFullPath);
@@ -146,7 +146,7 @@ public class MyRankItem : MonoBehaviour
 			Debug.Log("www.error = " + www.error);
 			
 			// put fake pic
-			string strFullPath = DRATERIA_Text.GetDocumentsFilePath("Assets/21.Leaderboard/Textures/profile_pic");
+			string strFullPath = PBX_Text.GetDocumentsFilePath("Assets/21.Leaderboard/Textures/profile_pic");
 			
 			tk2dSprite sp = ThumbnailMgr.GetThumbnail (strFullPath);
 			sp.gameObject.layer = 16;
@@ -173,10 +173,10 @@ public class MyRankItem : MonoBehaviour
 		
 		
 		// create character folder
-		FileManager.Instance.CheckAndCreateDirectory (DRATERIA_Text.GetDocumentsFilePath(gpGlobalPath.__Dir__Thumbnail__Stove));
+		FileManager.Instance.CheckAndCreateDirectory (PBX_Text.GetDocumentsFilePath(gpGlobalPath.__Dir__Thumbnail__Stove));
 		
 		// save file
-		string fileName = DRATERIA_Text.GetDocumentsFilePath(gpGlobalPath.__Dir__Thumbnail__Stove);
+		string fileName = PBX_Text.GetDocumentsFilePath(gpGlobalPath.__Dir__Thumbnail__Stove);
 		fileName += userId + ".png";
 		
 		// A failed write is only logged. The picture still shows, but it will be downloaded again

@@ -162,15 +162,15 @@ public class PB_Util : MonoBehaviour
         string path,
         string outpath,
         string password,
-        PBX_ZIP.delegateGetEntryCount entrycountHandler,
-        PBX_ZIP.delegateEntryProgress entryProgressHandler,
-        PBX_ZIP.delegateEntryComplete entryComplete,
-        PBX_ZIP.delegateZIPComplete completeHandler,
-        PBX_ZIP.delegateError errorHandler)
+        DRATERIA_ZIP.delegateGetEntryCount entrycountHandler,
+        DRATERIA_ZIP.delegateEntryProgress entryProgressHandler,
+        DRATERIA_ZIP.delegateEntryComplete entryComplete,
+        DRATERIA_ZIP.delegateZIPComplete completeHandler,
+        DRATERIA_ZIP.delegateError errorHandler)
     {
         // The output path and password are set before DecompressAsync starts, since it reads them
         // when it runs.
-        PBX_ZIP _zip = new PBX_ZIP(id, path);
+        DRATERIA_ZIP _zip = new DRATERIA_ZIP(id, path);
 
         _zip.SetOutputPath(outpath);
         _zip.SetPassword(password);
@@ -182,13 +182,13 @@ public class PB_Util : MonoBehaviour
         byte[] bytes,
         string outpath,
         string password,
-        PBX_ZIP.delegateGetEntryCount entrycountHandler,
-        PBX_ZIP.delegateEntryProgress entryProgressHandler,
-        PBX_ZIP.delegateEntryComplete entryComplete,
-        PBX_ZIP.delegateZIPComplete completeHandler,
-        PBX_ZIP.delegateError errorHandler)
+        DRATERIA_ZIP.delegateGetEntryCount entrycountHandler,
+        DRATERIA_ZIP.delegateEntryProgress entryProgressHandler,
+        DRATERIA_ZIP.delegateEntryComplete entryComplete,
+        DRATERIA_ZIP.delegateZIPComplete completeHandler,
+        DRATERIA_ZIP.delegateError errorHandler)
     {
-        PBX_ZIP _zip = new PBX_ZIP(id, bytes);
+        DRATERIA_ZIP _zip = new DRATERIA_ZIP(id, bytes);
         _zip.SetOutputPath(outpath);
         _zip.SetPassword(password);
 
@@ -200,13 +200,13 @@ public class PB_Util : MonoBehaviour
         string outpath,
         string password,
         string[] ignoreFilter,
-        PBX_ZIP.delegateGetEntryCount entrycountHandler,
-        PBX_ZIP.delegateEntryProgress entryProgressHandler,
-        PBX_ZIP.delegateEntryComplete entryComplete,
-        PBX_ZIP.delegateZIPComplete completeHandler,
-        PBX_ZIP.delegateError errorHandler)
+        DRATERIA_ZIP.delegateGetEntryCount entrycountHandler,
+        DRATERIA_ZIP.delegateEntryProgress entryProgressHandler,
+        DRATERIA_ZIP.delegateEntryComplete entryComplete,
+        DRATERIA_ZIP.delegateZIPComplete completeHandler,
+        DRATERIA_ZIP.delegateError errorHandler)
     {
-        PBX_ZIP _zip = new PBX_ZIP(id, bytes);
+        DRATERIA_ZIP _zip = new DRATERIA_ZIP(id, bytes);
         _zip.SetOutputPath(outpath);
         _zip.SetPassword(password);
         // The ignore filter must also be set before the coroutine starts.

@@ -174,7 +174,7 @@ public class PlayRewardInfo : MonoBehaviour, PlayRewardInfoDelegate
 			Indicator.inst.Hide();
 			Singleton<NetworkHandler>.Instance.Remove_G2C_Handler<G2C_RequestGetBonusBoxAck>(Receive_G2C_RequestGetBonusBoxAck);
 			
-			if( packet.result_code != G2C_RequestGetBonusBoxAck.E_Result.OK )
+			if( packet.result_code != eResultCode.SUCCESS )
 			{
 				Debug.LogError("Receive_G2C_RequestGetBonusBoxAck ERROR\n" 
 					           + "ERROR CODE: " + packet.result_code);

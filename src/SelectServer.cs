@@ -232,7 +232,7 @@ public class SelectServer : MonoBehaviour
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 
-        AsyncOperation async = Application.LoadLevelAsync(1);
+        UnityEngine.AsyncOperation async = Application.LoadLevelAsync(1);
 
         yield return async;
         
@@ -287,7 +287,7 @@ public class SelectServer : MonoBehaviour
         // loads in corMoveNextLevel.
         NativeManager.Instance.lifeCycle.SetActive(false);
 
-        AsyncOperation async = Application.LoadLevelAsync(0);
+        UnityEngine.AsyncOperation async = Application.LoadLevelAsync(0);
 
         yield return async;
         

@@ -62,7 +62,7 @@ public class SettingPopup : MonoBehaviour
 		// The admin button shows only when config is missing or serverMode equals the enum's
 		// default value.
 		if (ReceivedData.inst != null && ReceivedData.inst.gameConfig != null &&
-			ReceivedData.inst.gameConfig.serverMode != default(GameConfig.GameServerMode)) {
+			ReceivedData.inst.gameConfig.serverMode != default(eServerMode)) {
 			objAdminCheat.SetActive(false);
 		}
 		else {
