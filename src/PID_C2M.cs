@@ -1,0 +1,7 @@
+// The game's own packet ids, client to channel server (missing from the first commit): every name the [Packet] attributes use.
+// The numbers are this project's choice; an ack has the number of its request.
+public enum PID_C2M
+{
+	ConnectToChannelServer = 1,
+	SendMessage = 2,
+}
