@@ -1,0 +1,10 @@
+// Written from its callers: nested enums (StageManager.PlayMusic).
+
+public static class E
+{
+	public enum StageSelect
+	{
+		Custom,
+		Random,
+	}
+}

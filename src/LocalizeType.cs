@@ -1,0 +1,6 @@
+// Written from its callers: XML node names of ClientStringData (English is the fallback).
+
+public enum LocalizeType
+{
+	English,
+}

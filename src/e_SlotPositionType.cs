@@ -1,0 +1,7 @@
+// Written from its callers: which slot string SlotPositionInfo parses.
+
+public enum e_SlotPositionType
+{
+	Bg,
+	Item,
+}
