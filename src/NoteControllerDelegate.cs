@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// What NoteController reports to the game screen: judgements, score and gold, pause state, and the gold booster it asks for.
+/// </summary>
+public interface NoteControllerDelegate
+{
+	void OnJudgedNote(int index, NOTE_TYPE noteType, JUDGEMENT_TYPE judgementType, float noteScoreRate, Vector3 pos);
+	void ScoreRender_NoteScore(long value);
+	void ScoreRender_GoldScore(long value);
+	void Rebirth();
+	void IsPause();
+	void IsResume();
+	float getGoldBoosterRatio();
+}
