@@ -1282,7 +1282,7 @@ public class Lobby : MonoBehaviour
             {
                 GameObject objAlertPopup;
                 objAlertPopup = MainSystemManager.LoadPrefab(MainSystemManager.PREFAB_INDEX.AlERTPOPUP);
-                objAlertPopup.GetComponent<AlertPopup>().Init(string.Empty, "txtFriendsNeedLogin", "txtCommonConfirm", null);
+                objAlertPopup.GetComponent<AlertPopup>().Init(string.Empty, TextManager.GetText("txtFriendsNeedLogin"), TextManager.GetText("txtCommonConfirm"), null);
             }
         }
     }
