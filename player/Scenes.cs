@@ -1,0 +1,190 @@
+// The start (not Unity): what the Unity player and the absent scenes do — the settings of the phone, scene 0 and scene 1 with their roots and Inspector values.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using DeviceStandIn;
+using UnityEngine;
+
+namespace Player
+{
+	public class PlayerSettings
+	{
+		/// <summary>Application.persistentDataPath: the game's documents folder.</summary>
+		public string DataPath;
+		public int LoginPort = 7001;
+		public string CdnUrl = "http://127.0.0.1:7080/";
+		public string GameHost = "127.0.0.1";
+	}
+
+	/// <summary>
+	/// Scene 0 holds the start-up objects (SelectServer and NativeManager keep themselves with DontDestroyOnLoad,
+	/// the rest goes with the load of scene 1); scene 1 holds the managers again, with the screen manager opening LOAD
+	/// and the download and lobby managers. Roots are built inactive, their Inspector values set, then switched on
+	/// in order (SelectServer last, as its Awake starts the game and looks the others up).
+	/// </summary>
+	public static class Scenes
+	{
+		/// <summary>The native callback receivers: objects named for UnitySendMessage (SystemAction has no component).</summary>
+		static readonly Type[] receivers =
+		{
+			typeof(StoveAction), typeof(BillingAction), typeof(VungleAction), typeof(ADMobAction), typeof(FaceBookAction),
+			typeof(GameCenter), typeof(OmletAction), typeof(TapJoyAction), typeof(IGAWorksAction), typeof(WebAction),
+		};
+
+		/// <summary>The managers the code finds with FindObjectOfType from scene 0 on.</summary>
+		static readonly Type[] managers =
+		{
+			typeof(ReceivedData), typeof(DataManager), typeof(AudioSystem), typeof(StoveManager), typeof(VungleManager),
+			typeof(EventManager), typeof(NetworkManager), typeof(Indicator), typeof(IndicatorInfinite), typeof(GameItemManager),
+			typeof(DrawManager), typeof(FacebookManager), typeof(TTD_Tutorial), typeof(MyDebug),
+		};
+
+		public static void Register(PlayerSettings s)
+		{
+			Application.platform = RuntimePlatform.Android;
+			Application.persistentDataPath = s.DataPath;
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Screen.width = 1280;
+			Screen.height = 720;
+			BRIVONOR.Network.LoginPort = s.LoginPort;
+
+			DeviceSettings device = new DeviceSettings();
+			device.GameHost = s.GameHost;
+			device.LoginPort = s.LoginPort;
+			device.CdnUrl = s.CdnUrl;
+			Device.Register(device);
+
+			Headless.RegisterScene(0, "Intro", BuildScene0);
+			Headless.RegisterScene(1, "Game", BuildScene1);
+		}
+
+		static void BuildScene0()
+		{
+			List<GameObject> roots = new List<GameObject>();
+
+			// The placeholder rules give NativeManager.lifeCycle a child; it holds the LifeCycle (back key), off in
+			// scene 0 and switched on by SelectServer once scene 1 has loaded.
+			NativeManager native = Root<NativeManager>(roots);
+			native.lifeCycle.name = "LifeCycle";
+			native.lifeCycle.AddComponent<LifeCycle>();
+			native.lifeCycle.SetActive(false);
+
+			AddCommon(roots);
+			Root<MainSystemManager>(roots).startPrefabIndex = MainSystemManager.PREFAB_INDEX.INTRO;
+
+			SelectServer select = Root<SelectServer>(roots);
+			select.__useStove = true;
+			select.__useGetConfig = true;
+
+			Activate(roots);
+		}
+
+		static void BuildScene1()
+		{
+			List<GameObject> roots = new List<GameObject>();
+			AddCommon(roots);
+			Root<AssetLoadManager>(roots);
+			Root<ProductionManager>(roots);
+			Root<MainSystemManager>(roots).startPrefabIndex = MainSystemManager.PREFAB_INDEX.LOAD;
+			Activate(roots);
+		}
+
+		static void AddCommon(List<GameObject> roots)
+		{
+			foreach (Type t in managers)
+			{
+				Serialized(Root(roots, t.Name).AddComponent(t), 0);
+			}
+
+			GameObject camera = Root(roots, "tk2dCamera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			camera.AddComponent<tk2dCamera>();
+
+			foreach (Type t in receivers)
+			{
+				Serialized(Root(roots, t.Name).AddComponent(t), 0);
+			}
+			Root(roots, "SystemAction");
+		}
+
+		static GameObject Root(List<GameObject> roots, string name)
+		{
+			GameObject go = Headless.CreateRoot(name);
+			go.SetActive(false);
+			roots.Add(go);
+			return go;
+		}
+
+		static T Root<T>(List<GameObject> roots) where T : Component
+		{
+			T c = Root(roots, typeof(T).Name).AddComponent<T>();
+			Serialized(c, 0);
+			return c;
+		}
+
+		/// <summary>
+		/// What the scene file gives its objects through Unity's serializer: a serialized field (public or
+		/// [SerializeField], not static, not [NonSerialized]) that holds a string, a [Serializable] class, or a list or
+		/// array of a serializable type is never null; classes get their fields the same way. The roots are still
+		/// inactive here, so this comes before their Awake.
+		/// </summary>
+		static void Serialized(object target, int depth)
+		{
+			if (depth > 3)
+			{
+				return;
+			}
+			for (Type t = target.GetType(); t != null && t.Assembly != typeof(Component).Assembly && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.GetValue(target) != null)
+					{
+						continue;
+					}
+					Type ft = f.FieldType;
+					if (ft == typeof(string))
+					{
+						f.SetValue(target, "");
+					}
+					else if (IsSerializableClass(ft))
+					{
+						object value = Activator.CreateInstance(ft, true);
+						f.SetValue(target, value);
+						Serialized(value, depth + 1);
+					}
+					else if (ft.IsArray && ft.GetArrayRank() == 1 && IsSerializable(ft.GetElementType()))
+					{
+						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					}
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(ft.GetGenericArguments()[0]))
+					{
+						f.SetValue(target, Activator.CreateInstance(ft));
+					}
+				}
+			}
+		}
+
+		static bool IsSerializableClass(Type t)
+		{
+			return t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(t)
+				&& !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				&& t.Assembly != typeof(object).Assembly;
+		}
+
+		static bool IsSerializable(Type t)
+		{
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(t)
+				|| IsSerializableClass(t) || (t.IsValueType && t.IsSerializable && t.Assembly != typeof(object).Assembly);
+		}
+
+		static void Activate(List<GameObject> roots)
+		{
+			foreach (GameObject go in roots)
+			{
+				go.SetActive(true);
+			}
+		}
+	}
+}
