@@ -1,7 +1,6 @@
 // The start (not Unity): what the Unity player and the absent scenes do — the settings of the phone, scene 0 and scene 1 with their roots and Inspector values.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using DeviceStandIn;
 using UnityEngine;
 
@@ -93,7 +92,7 @@ namespace Player
 		{
 			foreach (Type t in managers)
 			{
-				Serialized(Root(roots, t.Name).AddComponent(t), 0);
+				Root(roots, t.Name).AddComponent(t);
 			}
 
 			GameObject camera = Root(roots, "tk2dCamera");
@@ -103,7 +102,7 @@ namespace Player
 
 			foreach (Type t in receivers)
 			{
-				Serialized(Root(roots, t.Name).AddComponent(t), 0);
+				Root(roots, t.Name).AddComponent(t);
 			}
 			Root(roots, "SystemAction");
 		}
@@ -118,65 +117,7 @@ namespace Player
 
 		static T Root<T>(List<GameObject> roots) where T : Component
 		{
-			T c = Root(roots, typeof(T).Name).AddComponent<T>();
-			Serialized(c, 0);
-			return c;
-		}
-
-		/// <summary>
-		/// What the scene file gives its objects through Unity's serializer: a serialized field (public or
-		/// [SerializeField], not static, not [NonSerialized]) that holds a string, a [Serializable] class, or a list or
-		/// array of a serializable type is never null; classes get their fields the same way. The roots are still
-		/// inactive here, so this comes before their Awake.
-		/// </summary>
-		static void Serialized(object target, int depth)
-		{
-			if (depth > 3)
-			{
-				return;
-			}
-			for (Type t = target.GetType(); t != null && t.Assembly != typeof(Component).Assembly && t != typeof(object); t = t.BaseType)
-			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.GetValue(target) != null)
-					{
-						continue;
-					}
-					Type ft = f.FieldType;
-					if (ft == typeof(string))
-					{
-						f.SetValue(target, "");
-					}
-					else if (IsSerializableClass(ft))
-					{
-						object value = Activator.CreateInstance(ft, true);
-						f.SetValue(target, value);
-						Serialized(value, depth + 1);
-					}
-					else if (ft.IsArray && ft.GetArrayRank() == 1 && IsSerializable(ft.GetElementType()))
-					{
-						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-					}
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(ft.GetGenericArguments()[0]))
-					{
-						f.SetValue(target, Activator.CreateInstance(ft));
-					}
-				}
-			}
-		}
-
-		static bool IsSerializableClass(Type t)
-		{
-			return t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(t)
-				&& !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-				&& t.Assembly != typeof(object).Assembly;
-		}
-
-		static bool IsSerializable(Type t)
-		{
-			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(t)
-				|| IsSerializableClass(t) || (t.IsValueType && t.IsSerializable && t.Assembly != typeof(object).Assembly);
+			return Root(roots, typeof(T).Name).AddComponent<T>();
 		}
 
 		static void Activate(List<GameObject> roots)

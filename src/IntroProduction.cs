@@ -14,6 +14,8 @@ public class IntroProduction : MonoBehaviour
 
 	IEnumerator Play()
 	{
+		// SelectServer clears configFinishedState after corStart returns: look at it from the next frame on
+		yield return null;
 		if (introAnimation != null)
 		{
 			introAnimation.Play();

@@ -191,13 +191,15 @@ public class MainSystemManager : MonoBehaviour
 			return null;
 		}
 		GameObject obj = Instantiate(prefab) as GameObject;
-		obj.name = index.ToString();
+		Type main;
+		bool hasMain = mainComponents.TryGetValue(index, out main);
+		// named as Unity names an instance of the prefab of that screen: the code finds "Lobby(Clone)"
+		obj.name = (hasMain ? main.Name : index.ToString()) + "(Clone)";
 		if (!obj.activeSelf)
 		{
 			obj.SetActive(true);
 		}
-		Type main;
-		if (mainComponents.TryGetValue(index, out main) && obj.GetComponent(main) == null)
+		if (hasMain && obj.GetComponent(main) == null)
 		{
 			obj.AddComponent(main);
 		}
