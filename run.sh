@@ -2,8 +2,8 @@
 # The one start command: builds the player and the server stand-in, starts the server on loopback in the background,
 # runs the player with the given arguments, and stops the server at the end.
 #   ./run.sh [--data DIR] [--script FILE] [--time-limit SECONDS]      (e.g. ./run.sh --script player/scripts/j1-login.txt)
-# Ports: LOGIN_PORT, GAME_PORT, CDN_PORT (defaults 7001, 7002, 7080). Without --data the phone is new (a fresh folder),
-# as the server keeps its users in memory for one run only.
+# Ports: LOGIN_PORT, GAME_PORT, CDN_PORT (defaults 7001, 7002, 7080). Without --data the phone is new (a fresh folder).
+# The server keeps its accounts in DIR/server-state.json, so a second run with the same --data finds the same account.
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -31,7 +31,16 @@ build player/Player.csproj
 
 WORK="$(mktemp -d)"
 SERVER_LOG="$WORK/gameserver.log"
-dotnet "$SERVER_DLL" --login-port "$LOGIN_PORT" --game-port "$GAME_PORT" --cdn-port "$CDN_PORT" >"$SERVER_LOG" 2>&1 &
+# The phone's data folder: the last --data given (as the player reads it), else a fresh one.
+DATA="$WORK/data"
+ARGS=("$@")
+for ((i = 0; i + 1 < ${#ARGS[@]}; i++)); do
+	if [ "${ARGS[i]}" = "--data" ]; then
+		DATA="${ARGS[i + 1]}"
+	fi
+done
+mkdir -p "$DATA"
+dotnet "$SERVER_DLL" --login-port "$LOGIN_PORT" --game-port "$GAME_PORT" --cdn-port "$CDN_PORT" --state "$DATA/server-state.json" >"$SERVER_LOG" 2>&1 &
 SERVER_PID=$!
 trap 'kill "$SERVER_PID" 2>/dev/null || true; wait "$SERVER_PID" 2>/dev/null || true' EXIT
 
@@ -53,7 +62,7 @@ fi
 echo "run.sh: server ready (log: $SERVER_LOG)"
 
 set +e
-dotnet "$PLAYER_DLL" --data "$WORK/data" --login-port "$LOGIN_PORT" --cdn "http://127.0.0.1:$CDN_PORT/" "$@"
+dotnet "$PLAYER_DLL" --data "$DATA" --login-port "$LOGIN_PORT" --cdn "http://127.0.0.1:$CDN_PORT/" "$@"
 STATUS=$?
 set -e
 exit $STATUS

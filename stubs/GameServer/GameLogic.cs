@@ -1,7 +1,9 @@
 // Stand-in for the game's servers: the accounts and the answer to each packet, computed from the state, the request and the data files.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
+using System.Text.Json;
 
 namespace GameServerStandIn
 {
@@ -123,6 +125,32 @@ namespace GameServerStandIn
 				Account account;
 				accountsByUsn.TryGetValue(usn, out account);
 				return account;
+			}
+		}
+
+		static readonly JsonSerializerOptions stateJson = new JsonSerializerOptions { IncludeFields = true };
+
+		/// <summary>Reads the accounts written by SaveState (their connection keys are renewed at the next login).</summary>
+		public void LoadState(string path)
+		{
+			lock (sync)
+			{
+				foreach (Account account in JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(path), stateJson))
+				{
+					accountsByUsn[account.usn] = account;
+					nextNicknameNo = Math.Max(nextNicknameNo, account.nickname_no + 1);
+				}
+			}
+		}
+
+		/// <summary>Writes all accounts as JSON, through a temporary file so that the file is always whole.</summary>
+		public void SaveState(string path)
+		{
+			lock (sync)
+			{
+				string temp = path + ".tmp";
+				File.WriteAllText(temp, JsonSerializer.Serialize(new List<Account>(accountsByUsn.Values), stateJson));
+				File.Move(temp, path, true);
 			}
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the console program (--login-port N --game-port N --cdn-port N), runs until killed.
+// Stand-in for the game's servers: the console program (--login-port N --game-port N --cdn-port N [--state FILE]), runs until killed.
 using System;
 using System.Threading;
 
@@ -11,6 +11,7 @@ namespace GameServerStandIn
 			int loginPort = 7001;
 			int gamePort = 7002;
 			int cdnPort = 7080;
+			string stateFile = null;
 			for (int i = 0; i + 1 < args.Length; i += 2)
 			{
 				switch (args[i])
@@ -18,17 +19,19 @@ namespace GameServerStandIn
 					case "--login-port":	loginPort = int.Parse(args[i + 1]);	break;
 					case "--game-port":		gamePort = int.Parse(args[i + 1]);	break;
 					case "--cdn-port":		cdnPort = int.Parse(args[i + 1]);	break;
+					case "--state":			stateFile = args[i + 1];			break;
 					default:
-						Console.Error.WriteLine("usage: GameServer [--login-port N] [--game-port N] [--cdn-port N]");
+						Console.Error.WriteLine("usage: GameServer [--login-port N] [--game-port N] [--cdn-port N] [--state FILE]");
 						return 2;
 				}
 			}
 			if (args.Length % 2 != 0)
 			{
-				Console.Error.WriteLine("usage: GameServer [--login-port N] [--game-port N] [--cdn-port N]");
+				Console.Error.WriteLine("usage: GameServer [--login-port N] [--game-port N] [--cdn-port N] [--state FILE]");
 				return 2;
 			}
 			ServerHost host = new ServerHost(ServerHost.DefaultDataDir, ServerHost.DefaultCdnDir, loginPort, gamePort, cdnPort);
+			host.StateFile = stateFile;
 			host.Start();
 			Console.WriteLine("ready");
 			Thread.Sleep(Timeout.Infinite);

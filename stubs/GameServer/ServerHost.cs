@@ -36,6 +36,9 @@ namespace GameServerStandIn
 		/// <summary>The accounts and answers; set by Start.</summary>
 		public GameLogic Logic { get; private set; }
 
+		/// <summary>The file the accounts are kept in between runs (set before Start; null: in memory only).</summary>
+		public string StateFile { get; set; }
+
 		public int LoginPort { get; private set; }
 		public int GamePort { get; private set; }
 		public int CdnPort { get; private set; }
@@ -61,6 +64,10 @@ namespace GameServerStandIn
 			GameData data = GameData.Load(dataDir);
 			CdnFiles.Make(data, dataDir, cdnDir, Log);
 			Logic = new GameLogic(data);
+			if (StateFile != null && File.Exists(StateFile))
+			{
+				Logic.LoadState(StateFile);
+			}
 
 			loginListener = Listen(askedPorts[0]);
 			gameListener = Listen(askedPorts[1]);
@@ -173,6 +180,7 @@ namespace GameServerStandIn
 				L2C_LoginAck ack = Logic.Login(login);
 				Log.WriteLine("[server] login " + (string.IsNullOrEmpty(login.usn) ? login.device_serial : login.usn) + " -> user " + ack.userIndex
 					+ (ack.bCreateNew ? " (new)" : " '" + ack.nickname + "'"));
+				SaveState();
 				PacketCodec.Write(stream, ack);
 			}
 		}
@@ -197,10 +205,19 @@ namespace GameServerStandIn
 				}
 				object ack = Logic.Handle(account, packet);
 				Log.WriteLine("[server] user " + account.userIndex + ": " + packet.GetType().Name + (ack == null ? "" : " -> " + ack.GetType().Name));
+				SaveState();
 				if (ack != null)
 				{
 					PacketCodec.Write(stream, ack);
 				}
+			}
+		}
+
+		void SaveState()
+		{
+			if (StateFile != null)
+			{
+				Logic.SaveState(StateFile);
 			}
 		}
 	}
