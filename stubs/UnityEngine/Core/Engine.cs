@@ -24,6 +24,14 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			// the live roots go as at the player's end, with their OnDisable and OnDestroy
+			foreach (GameObject go in objects.ToArray())
+			{
+				if (!go.destroyed && go.transform.parent == null)
+				{
+					DestroyNow(go);
+				}
+			}
 			foreach (GameObject go in objects)
 			{
 				go.destroyed = true;
