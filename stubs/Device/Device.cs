@@ -10,9 +10,6 @@ namespace DeviceStandIn
 {
 	public static class Device
 	{
-		// The Java class that NativeManager asks for getInstance.
-		public const string PluginClass = "com.cyrotix.nativemanager.NativeManager";
-
 		// The root GameObjects that get the callbacks (each holds the component of the same name).
 		public const string StoveReceiver = "StoveAction";
 		public const string BillingReceiver = "BillingAction";
@@ -53,11 +50,12 @@ namespace DeviceStandIn
 
 		static object Bridge(string className, string method, object[] args)
 		{
-			if (className == PluginClass && method == "getInstance")
+			// the phone's one plugin class, whatever NativeManager names it
+			if (method == "getInstance")
 			{
-				return PluginClass;
+				return className;
 			}
-			if (className == PluginClass && method == "request" && args.Length == 2)
+			if (method == "request" && args.Length == 2)
 			{
 				return Request((string)args[0], (string)args[1]);
 			}
