@@ -37,7 +37,7 @@ public class tk2dButton : MonoBehaviour
 
 	private bool TargetTakesArgument()
 	{
-		foreach (MonoBehaviour behaviour in targetObject.GetComponents<MonoBehaviour>())
+		foreach (Component behaviour in targetObject.GetComponents(typeof(MonoBehaviour)))
 		{
 			for (System.Type type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
 			{

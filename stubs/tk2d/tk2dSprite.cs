@@ -40,12 +40,6 @@ public class tk2dBaseSprite : MonoBehaviour
 		set { _scale.x = value ? -Math.Abs(_scale.x) : Math.Abs(_scale.x); }
 	}
 
-	public int spriteId
-	{
-		get { return _spriteId; }
-		set { SetSprite(value); }
-	}
-
 	/// <summary>The current sprite's definition; for a sprite the collection does not hold, one that carries only its name.</summary>
 	public tk2dSpriteDefinition CurrentSprite
 	{
@@ -135,7 +129,6 @@ public class tk2dSprite : tk2dBaseSprite
 
 		GameObject collectionObject = new GameObject("SpriteFromTexture Collection");
 		tk2dSpriteCollectionData data = collectionObject.AddComponent<tk2dSpriteCollectionData>();
-		data.spriteCollectionName = collectionObject.name;
 		data.spriteDefinitions = new tk2dSpriteDefinition[] { definition };
 
 		GameObject spriteObject = new GameObject("SpriteFromTexture");

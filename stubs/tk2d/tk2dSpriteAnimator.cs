@@ -51,8 +51,7 @@ public class tk2dSpriteAnimation : MonoBehaviour
 
 /// <summary>
 /// Plays clips of its library. A clip without frames (or one the library does not hold, which is then
-/// a frameless clip of that name) finishes at once: Playing is false and AnimationCompleted is called
-/// during the Play call.
+/// a frameless clip of that name) finishes at once, during the Play call.
 /// </summary>
 public class tk2dSpriteAnimator : MonoBehaviour
 {
@@ -60,65 +59,16 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	private tk2dSpriteAnimation library;
 	[SerializeField]
 	private int defaultClipId = 0;
-	public bool playAutomatically = false;
-
-	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 
 	private tk2dSpriteAnimationClip currentClip;
 	private float clipTime;
 	private float clipFps;
-	private int currentFrame;
 	private bool playing;
 	private bool paused;
-
-	public tk2dSpriteAnimation Library
-	{
-		get { return library; }
-		set { library = value; }
-	}
 
 	public tk2dSpriteAnimationClip DefaultClip
 	{
 		get { return library != null ? library.GetClipById(defaultClipId) : null; }
-	}
-
-	public tk2dSpriteAnimationClip CurrentClip
-	{
-		get { return currentClip; }
-	}
-
-	public bool Playing
-	{
-		get { return playing; }
-	}
-
-	public bool Paused
-	{
-		get { return paused; }
-	}
-
-	public float ClipFps
-	{
-		get { return clipFps; }
-		set { clipFps = value; }
-	}
-
-	public int CurrentFrame
-	{
-		get { return currentFrame; }
-	}
-
-	public bool IsPlaying(string name)
-	{
-		return playing && currentClip != null && currentClip.name == name;
-	}
-
-	void Start()
-	{
-		if (playAutomatically)
-		{
-			Play();
-		}
 	}
 
 	/// <summary>Plays the current clip again from its start, or the default clip when none was played.</summary>
@@ -146,10 +96,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		if (clip == null || clip.frames == null || clip.frames.Length == 0)
 		{
 			playing = false;
-			if (AnimationCompleted != null)
-			{
-				AnimationCompleted(this, clip);
-			}
 			return;
 		}
 		playing = true;
@@ -176,7 +122,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	{
 		if (currentClip == null || currentClip.frames == null || currentClip.frames.Length == 0)
 		{
-			currentFrame = frame;
 			return;
 		}
 		frame = Math.Max(0, Math.Min(frame, currentClip.frames.Length - 1));
@@ -197,10 +142,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		{
 			ShowFrame(length - 1);
 			playing = false;
-			if (AnimationCompleted != null)
-			{
-				AnimationCompleted(this, currentClip);
-			}
 			return;
 		}
 		ShowFrame(frame % length);
@@ -208,7 +149,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 	private void ShowFrame(int frame)
 	{
-		currentFrame = frame;
 		tk2dSpriteAnimationFrame f = currentClip.frames[frame];
 		tk2dBaseSprite sprite = GetComponent<tk2dBaseSprite>();
 		if (f != null && sprite != null)

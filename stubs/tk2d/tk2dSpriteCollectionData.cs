@@ -12,7 +12,6 @@ public class tk2dSpriteDefinition
 /// <summary>A sprite collection. A blank one (no definitions) is what the absent assets give headless.</summary>
 public class tk2dSpriteCollectionData : MonoBehaviour
 {
-	public string spriteCollectionName;
 	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
 
 	public int Count

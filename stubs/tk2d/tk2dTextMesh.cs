@@ -40,9 +40,4 @@ public class tk2dTextMesh : MonoBehaviour
 		get { return _font; }
 		set { _font = value; }
 	}
-
-	/// <summary>Rebuilds the mesh in 2D Toolkit; nothing to build headless.</summary>
-	public void Commit()
-	{
-	}
 }

@@ -42,20 +42,10 @@ public class tk2dUIProgressBar : MonoBehaviour
 	}
 }
 
-/// <summary>
-/// A scroll view. Nothing swipes headless, so isScrolling stays false unless set; Value moves the content
-/// container (x = -Value * range along XAxis, y = Value * range along YAxis, range = ContentLength - VisibleAreaLength).
-/// </summary>
+/// <summary>A scroll view. Nothing swipes headless, so isScrolling stays false unless set.</summary>
 public class tk2dUIScrollableArea : MonoBehaviour
 {
-	public enum Axes
-	{
-		XAxis,
-		YAxis
-	}
-
 	public GameObject contentContainer;
-	public Axes scrollAxes = Axes.YAxis;
 	public bool allowSwipeScrolling = true;
 
 	// Local changes to 2D Toolkit.
@@ -64,43 +54,11 @@ public class tk2dUIScrollableArea : MonoBehaviour
 
 	[SerializeField]
 	private float contentLength = 1f;
-	[SerializeField]
-	private float visibleAreaLength = 1f;
-	private float percent = 0f;
 
 	public float ContentLength
 	{
 		get { return contentLength; }
 		set { contentLength = value; }
-	}
-
-	public float VisibleAreaLength
-	{
-		get { return visibleAreaLength; }
-		set { visibleAreaLength = value; }
-	}
-
-	public float Value
-	{
-		get { return percent; }
-		set
-		{
-			percent = Math.Max(0f, Math.Min(1f, value));
-			if (contentContainer != null)
-			{
-				float offset = percent * Math.Max(0f, contentLength - visibleAreaLength);
-				Vector3 position = contentContainer.transform.localPosition;
-				if (scrollAxes == Axes.XAxis)
-				{
-					position.x = -offset;
-				}
-				else
-				{
-					position.y = offset;
-				}
-				contentContainer.transform.localPosition = position;
-			}
-		}
 	}
 
 	/// <summary>Local change to 2D Toolkit: ends a swipe's coasting at once.</summary>

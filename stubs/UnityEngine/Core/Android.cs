@@ -11,17 +11,6 @@ namespace UnityEngine
 		{
 		}
 
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			this.className = className;
-			Bridge("<init>", args);
-		}
-
-		public string ClassName
-		{
-			get { return className; }
-		}
-
 		object Bridge(string method, object[] args)
 		{
 			Func<string, string, object[], object> bridge = Headless.AndroidBridge;
@@ -56,34 +45,14 @@ namespace UnityEngine
 			return (T)System.Convert.ChangeType(r, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
-		public void Call(string methodName, params object[] args)
-		{
-			Bridge(methodName, args);
-		}
-
 		public T Call<T>(string methodName, params object[] args)
 		{
 			return Convert<T>(Bridge(methodName, args));
 		}
 
-		public void CallStatic(string methodName, params object[] args)
-		{
-			Bridge(methodName, args);
-		}
-
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			return Convert<T>(Bridge(methodName, args));
-		}
-
-		public T Get<T>(string fieldName)
-		{
-			return Convert<T>(Bridge(fieldName, new object[0]));
-		}
-
-		public T GetStatic<T>(string fieldName)
-		{
-			return Convert<T>(Bridge(fieldName, new object[0]));
 		}
 
 		public void Dispose()

@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
-		internal static int loadedLevelIndex = -1;
 		internal static string loadedLevelNameValue = "";
 		static LogCallback logCallback;
 		static bool quitCancelled;
@@ -28,16 +27,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool isMobilePlatform
-		{
-			get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
-		}
-
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
 		public static string persistentDataPath
 		{
 			get
@@ -50,31 +39,9 @@ namespace UnityEngine
 
 		public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
 
-		public static string temporaryCachePath { get; set; } = Path.Combine(Path.GetTempPath(), "headless-unity", "cache");
-
-		public static string streamingAssetsPath
-		{
-			get { return Path.Combine(dataPath, "StreamingAssets"); }
-		}
-
-		public static int loadedLevel
-		{
-			get { return loadedLevelIndex; }
-		}
-
 		public static string loadedLevelName
 		{
 			get { return loadedLevelNameValue; }
-		}
-
-		public static int levelCount
-		{
-			get { return Engine.scenes.Count; }
-		}
-
-		public static bool isLoadingLevel
-		{
-			get { return Engine.pendingLoad >= 0; }
 		}
 
 		public static void LoadLevel(int index)
@@ -96,20 +63,6 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(int index)
 		{
 			AsyncOperation op = new AsyncOperation();
-			Engine.RequestLoad(index, op);
-			return op;
-		}
-
-		public static AsyncOperation LoadLevelAsync(string name)
-		{
-			AsyncOperation op = new AsyncOperation();
-			int index = Engine.SceneIndex(name);
-			if (index < 0)
-			{
-				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered (Headless.RegisterScene).");
-				op.Finish();
-				return op;
-			}
 			Engine.RequestLoad(index, op);
 			return op;
 		}
@@ -161,17 +114,10 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		OSXWebPlayer = 3,
-		OSXDashboardPlayer = 4,
-		WindowsWebPlayer = 5,
 		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-		WebGLPlayer = 17
+		LinuxEditor = 16
 	}
 
 	public enum NetworkReachability

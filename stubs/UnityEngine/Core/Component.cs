@@ -10,7 +10,6 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool startDone;
 		internal bool enableSent;   // OnEnable was sent and OnDisable not yet
-		internal bool pendingDestroy;
 
 		public GameObject gameObject
 		{
@@ -38,42 +37,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
-		public bool CompareTag(string t)
-		{
-			return owner.tag == t;
-		}
-
-		public AudioSource audio
-		{
-			get { return owner.GetComponent<AudioSource>(); }
-		}
-
-		public Animation animation
-		{
-			get { return owner.GetComponent<Animation>(); }
-		}
-
-		public Renderer renderer
-		{
-			get { return owner.GetComponent<Renderer>(); }
-		}
-
-		public Collider collider
-		{
-			get { return owner.GetComponent<Collider>(); }
-		}
-
-		public Camera camera
-		{
-			get { return owner.GetComponent<Camera>(); }
-		}
-
 		public Component GetComponent(Type type)
 		{
 			return owner.GetComponent(type);
@@ -89,16 +52,6 @@ namespace UnityEngine
 			return owner.GetComponent(typeName);
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return owner.GetComponents(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return owner.GetComponents<T>();
-		}
-
 		public Component GetComponentInChildren(Type type)
 		{
 			return owner.GetComponentInChildren(type);
@@ -112,21 +65,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			return owner.GetComponentInChildren<T>(includeInactive);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return owner.GetComponentsInChildren(type, includeInactive);
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			return owner.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return owner.GetComponentsInChildren<T>(includeInactive);
 		}
 
 		public Component GetComponentInParent(Type type)
@@ -173,11 +111,6 @@ namespace UnityEngine
 		{
 			owner.BroadcastMessage(methodName, parameter, options);
 		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.SendMessageUpwards(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -197,17 +130,10 @@ namespace UnityEngine
 				Engine.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return enabledFlag && !(owner is null) && owner.activeInHierarchy; }
-		}
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -271,16 +197,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			Invokes.Cancel(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Invokes.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Invokes.IsInvoking(this, methodName);
 		}
 	}
 }

@@ -38,16 +38,9 @@ namespace UnityEngine
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
 	public class AsyncOperation : YieldInstruction, IHeadlessWait
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 
 		public bool keepWaiting
 		{
@@ -56,7 +49,6 @@ namespace UnityEngine
 
 		internal void Finish()
 		{
-			progress = 1f;
 			isDone = true;
 		}
 	}
@@ -199,7 +191,7 @@ namespace UnityEngine
 					r.stack.Push(nested);
 					continue;
 				}
-				// Any other value (WaitForFixedUpdate, numbers...) waits one frame.
+				// Any other value (numbers...) waits one frame.
 				r.wait = WaitKind.Frame;
 				r.waitFrame = Time.frameCount;
 				return;
@@ -287,11 +279,6 @@ namespace UnityEngine
 					Finish(r);
 				}
 			}
-		}
-
-		internal static int Count
-		{
-			get { return running.Count; }
 		}
 	}
 }

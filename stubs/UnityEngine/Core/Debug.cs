@@ -5,11 +5,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild
-		{
-			get { return true; }
-		}
-
 		public static void Log(object message)
 		{
 			Write(LogType.Log, message);
@@ -55,33 +50,6 @@ namespace UnityEngine
 		public static void LogException(Exception exception, Object context)
 		{
 			LogException(exception);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Write(LogType.Log, string.Format(format, args));
-		}
-
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			Write(LogType.Warning, string.Format(format, args));
-		}
-
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			Write(LogType.Error, string.Format(format, args));
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end)
-		{
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color)
-		{
-		}
-
-		public static void Break()
-		{
 		}
 
 		static void Write(LogType type, object message)

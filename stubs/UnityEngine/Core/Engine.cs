@@ -96,12 +96,10 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+				Type req = rc.m_Type0;
+				if (req != null && go.GetComponents(req).Length == 0 && !req.IsAbstract)
 				{
-					if (req != null && go.GetComponents(req).Length == 0 && !req.IsAbstract)
-					{
-						AddComponent(go, req);
-					}
+					AddComponent(go, req);
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
@@ -288,17 +286,6 @@ namespace UnityEngine
 			p.target = obj;
 			p.due = Time.time + t;
 			destroyQueue.Add(p);
-			if (t <= 0f)
-			{
-				if (obj is GameObject go)
-				{
-					go.pendingDestroy = true;
-				}
-				else if (obj is Component c)
-				{
-					c.pendingDestroy = true;
-				}
-			}
 		}
 
 		static void ProcessDestroys()
@@ -472,7 +459,6 @@ namespace UnityEngine
 				k.awoken = false;
 				k.startDone = false;
 				k.enableSent = false;
-				k.pendingDestroy = false;
 				copy.components.Add(k);
 				map[c] = k;
 				clones.Add(k);
@@ -747,9 +733,7 @@ namespace UnityEngine
 					destroyQueue.Remove(p);
 				}
 			}
-			Application.loadedLevelIndex = index;
 			Application.loadedLevelNameValue = scene.Key;
-			Time.levelLoadTime = Time.time;
 			scene.Value?.Invoke();
 			BroadcastAll("OnLevelWasLoaded", index);
 		}

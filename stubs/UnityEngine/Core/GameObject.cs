@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool ruleMade;      // a child made by a rule (field, path, list element)
 		internal bool prefabAsset;   // a placeholder prefab from Resources.Load: not in the scene
 		internal bool keepOnLoad;    // DontDestroyOnLoad (set on roots)
-		internal bool pendingDestroy;
 
 		public int layer;
 		public string tag = "Untagged";
@@ -26,13 +25,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components)
-			{
-				AddComponent(t);
-			}
-		}
 
 		internal GameObject(string name, bool isPlaceholder)
 		{
@@ -76,13 +68,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Deprecated Unity 3 name, kept for old callers.
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public void SetActive(bool value)
 		{
 			if (selfActive == value || destroyed)
@@ -98,11 +83,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string t)
-		{
-			return tag == t;
-		}
-
 		public AudioSource audio
 		{
 			get { return GetComponent<AudioSource>(); }
@@ -116,16 +96,6 @@ namespace UnityEngine
 		public Renderer renderer
 		{
 			get { return GetComponent<Renderer>(); }
-		}
-
-		public Collider collider
-		{
-			get { return GetComponent<Collider>(); }
-		}
-
-		public Camera camera
-		{
-			get { return GetComponent<Camera>(); }
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -190,19 +160,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in components)
-			{
-				if (c is T t && !c.destroyed)
-				{
-					list.Add(t);
-				}
-			}
-			return list.ToArray();
-		}
-
 		internal Component FindInChildren(Type type, bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy)
@@ -252,49 +209,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		}
-
-		internal void CollectInChildren(Type type, bool includeInactive, List<Component> list)
-		{
-			if (!includeInactive && !activeInHierarchy)
-			{
-				return;
-			}
-			foreach (Component c in components)
-			{
-				if (type.IsInstanceOfType(c) && !c.destroyed)
-				{
-					list.Add(c);
-				}
-			}
-			foreach (Transform child in transformComponent.children.ToArray())
-			{
-				child.owner.CollectInChildren(type, includeInactive, list);
-			}
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> list = new List<Component>();
-			CollectInChildren(type, includeInactive, list);
-			return list.ToArray();
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			return GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			CollectInChildren(typeof(T), includeInactive, list);
-			T[] result = new T[list.Count];
-			for (int i = 0; i < list.Count; i++)
-			{
-				result[i] = (T)(object)list[i];
-			}
-			return result;
 		}
 
 		public Component GetComponentInParent(Type type)
@@ -361,11 +275,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			Messages.Broadcast(this, methodName, parameter, true, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			Messages.Upwards(this, methodName, value, value != null, options);
 		}
 
 		public static GameObject Find(string name)

@@ -37,7 +37,6 @@ namespace UnityEngine
 				mainQueue = new List<Action>();
 			}
 			QuitRequested = false;
-			Application.loadedLevelIndex = -1;
 			Application.loadedLevelNameValue = "";
 		}
 

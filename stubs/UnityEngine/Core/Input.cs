@@ -8,17 +8,13 @@ namespace UnityEngine
 		Began = 0,
 		Moved = 1,
 		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
+		Ended = 3
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static class Input
@@ -56,7 +52,6 @@ namespace UnityEngine
 		static bool touchBegan;
 		static bool touchEnded;
 		static Vector2 touchPos;
-		static Vector2 touchDelta;
 		static bool touchMoved;
 
 		internal static void Feed(Event e)
@@ -81,7 +76,6 @@ namespace UnityEngine
 			touchEnded = false;
 			touchMoved = false;
 			touchPos = new Vector2(0f, 0f);
-			touchDelta = new Vector2(0f, 0f);
 		}
 
 		// Applies the queued events; an event that would undo one already applied this frame waits for the next frame.
@@ -92,7 +86,6 @@ namespace UnityEngine
 			touchBegan = false;
 			touchEnded = false;
 			touchMoved = false;
-			touchDelta = new Vector2(0f, 0f);
 			lock (feedLock)
 			{
 				int used = 0;
@@ -135,7 +128,6 @@ namespace UnityEngine
 							}
 							else if (p != touchPos)
 							{
-								touchDelta = touchDelta + (p - touchPos);
 								touchMoved = true;
 							}
 							touchPos = p;
@@ -149,7 +141,6 @@ namespace UnityEngine
 							touching = false;
 							touchEnded = true;
 							touchChanged = true;
-							touchDelta = touchDelta + (p - touchPos);
 							touchPos = p;
 						}
 					}
@@ -172,16 +163,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key)
 		{
 			return upNow.Contains(key);
-		}
-
-		public static bool anyKey
-		{
-			get { return held.Count > 0 || touching; }
-		}
-
-		public static bool anyKeyDown
-		{
-			get { return downNow.Count > 0 || touchBegan; }
 		}
 
 		public static bool GetMouseButton(int button)
@@ -212,10 +193,7 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			Touch t = new Touch();
-			t.fingerId = 0;
 			t.position = touchPos;
-			t.deltaPosition = touchDelta;
-			t.tapCount = 1;
 			if (touchBegan)
 			{
 				t.phase = TouchPhase.Began;

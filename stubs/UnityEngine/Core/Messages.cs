@@ -98,11 +98,6 @@ namespace UnityEngine
 			return Call(target, name, null, false, out r);
 		}
 
-		internal static bool Has(Type type, string name)
-		{
-			return Find(type, name) != null;
-		}
-
 		internal static IEnumerator CallForEnumerator(MonoBehaviour target, string name, object arg)
 		{
 			object r;
@@ -172,22 +167,6 @@ namespace UnityEngine
 			}
 			return any;
 		}
-
-		internal static void Upwards(GameObject go, string name, object arg, bool hasArg, SendMessageOptions options)
-		{
-			bool any = false;
-			for (Transform t = go.transformComponent; !(t is null); t = t.parentTransform)
-			{
-				if (t.owner.activeInHierarchy && SendTo(t.owner, name, arg, hasArg))
-				{
-					any = true;
-				}
-			}
-			if (!any && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessageUpwards " + name + " has no receiver! (" + go.name + ")");
-			}
-		}
 	}
 
 	internal static class Invokes
@@ -228,18 +207,6 @@ namespace UnityEngine
 					pending.Remove(p);
 				}
 			}
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (Pending p in pending)
-			{
-				if (ReferenceEquals(p.owner, owner) && (method == null || p.method == method))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		internal static void Run()

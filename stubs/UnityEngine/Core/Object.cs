@@ -23,8 +23,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
 		public int GetInstanceID()
 		{
 			return instanceId;
@@ -185,19 +183,5 @@ namespace UnityEngine
 			}
 			return list.ToArray();
 		}
-	}
-
-	[Flags]
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
 	}
 }

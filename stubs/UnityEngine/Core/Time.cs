@@ -11,17 +11,9 @@ namespace UnityEngine
 
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float smoothDeltaTime { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
-		public static float timeSinceLevelLoad
-		{
-			get { return time - levelLoadTime; }
-		}
-		internal static float levelLoadTime;
 
 		public static float realtimeSinceStartup
 		{
@@ -41,11 +33,8 @@ namespace UnityEngine
 			scale = 1f;
 			time = 0f;
 			deltaTime = 0f;
-			unscaledTime = 0f;
-			unscaledDeltaTime = 0f;
 			smoothDeltaTime = 0f;
 			frameCount = 0;
-			levelLoadTime = 0f;
 		}
 
 		// Measures the real time since the last frame; called at the start of each frame.
@@ -58,8 +47,6 @@ namespace UnityEngine
 			{
 				dt = maximumDeltaTime;
 			}
-			unscaledDeltaTime = dt;
-			unscaledTime += dt;
 			deltaTime = dt * scale;
 			time += deltaTime;
 			smoothDeltaTime = smoothDeltaTime == 0f ? deltaTime : smoothDeltaTime * 0.8f + deltaTime * 0.2f;

@@ -1,29 +1,20 @@
 // Stand-in for the Unity engine (headless): Transform, the hierarchy node with local and world placement.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum Space
 	{
-		World = 0,
 		Self = 1
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
 		Vector3 localPos = new Vector3(0f, 0f, 0f);
 		Quaternion localRot = Quaternion.identity;
 		Vector3 localScl = new Vector3(1f, 1f, 1f);
-
-		internal void ResetHierarchy()
-		{
-			parentTransform = null;
-			children = new List<Transform>();
-		}
 
 		public Vector3 localPosition
 		{
@@ -41,12 +32,6 @@ namespace UnityEngine
 		{
 			get { return localScl; }
 			set { localScl = value; }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRot.eulerAngles; }
-			set { localRot = Quaternion.Euler(value); }
 		}
 
 		public Vector3 position
@@ -82,12 +67,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get
@@ -98,21 +77,6 @@ namespace UnityEngine
 				}
 				return Vector3.Scale(parentTransform.lossyScale, localScl);
 			}
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * new Vector3(1f, 0f, 0f); }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * new Vector3(0f, 1f, 0f); }
-		}
-
-		public Vector3 forward
-		{
-			get { return rotation * new Vector3(0f, 0f, 1f); }
 		}
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -132,11 +96,6 @@ namespace UnityEngine
 			return rotation * d;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Inverse(rotation) * d;
-		}
-
 		public void Translate(Vector3 translation)
 		{
 			Translate(translation, Space.Self);
@@ -145,21 +104,6 @@ namespace UnityEngine
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
 			position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Rotate(Vector3 eulerAngles)
-		{
-			localRotation = localRot * Quaternion.Euler(eulerAngles);
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z));
 		}
 
 		public Transform parent
@@ -181,39 +125,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
-		public int GetSiblingIndex()
-		{
-			return parentTransform is null ? 0 : parentTransform.children.IndexOf(this);
-		}
-
-		public void SetAsLastSibling()
-		{
-			if (!(parentTransform is null))
-			{
-				parentTransform.children.Remove(this);
-				parentTransform.children.Add(this);
-			}
-		}
-
-		public void SetAsFirstSibling()
-		{
-			if (!(parentTransform is null))
-			{
-				parentTransform.children.Remove(this);
-				parentTransform.children.Insert(0, this);
-			}
-		}
-
 		public bool IsChildOf(Transform p)
 		{
 			for (Transform t = this; !(t is null); t = t.parentTransform)
@@ -224,11 +135,6 @@ namespace UnityEngine
 				}
 			}
 			return false;
-		}
-
-		public void SetParent(Transform p)
-		{
-			SetParent(p, true);
 		}
 
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -283,14 +189,6 @@ namespace UnityEngine
 			p.children.Add(this);
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray())
-			{
-				c.SetParent(null, true);
-			}
-		}
-
 		// Finds a descendant by path "a/b/c" (inactive ones too). On a placeholder, a missing path is created.
 		public Transform Find(string path)
 		{
@@ -336,11 +234,6 @@ namespace UnityEngine
 				t = next;
 			}
 			return t;
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToArray().GetEnumerator();
 		}
 
 		internal static Quaternion Norm(Quaternion q)

@@ -12,8 +12,6 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		private float startTime;
-		private float startAt;
-		private float m_Speed = 1f;
 		private bool playing;
 
 		internal AnimationState(string name, AnimationClip clip)
@@ -25,53 +23,16 @@ namespace UnityEngine
 		public string name { get; set; }
 		public AnimationClip clip { get; private set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
-		public bool enabled { get { return IsPlaying(); } }
-
-		public float speed
-		{
-			get { return m_Speed; }
-			set
-			{
-				Rebase(time);
-				m_Speed = value;
-			}
-		}
-
-		/// <summary>Seconds into the clip; it runs with Time.time times speed while the state plays.</summary>
-		public float time
-		{
-			get
-			{
-				if (!IsPlaying())
-					return startAt;
-				return startAt + Math.Max(0f, Time.time - startTime) * m_Speed;
-			}
-			set { Rebase(value); }
-		}
-
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
-		private void Rebase(float t)
-		{
-			startAt = t;
-			startTime = Math.Max(Time.time, startTime);
-		}
 
 		internal void Start(float at)
 		{
 			playing = true;
-			startAt = 0f;
 			startTime = at;
 		}
 
 		internal void Stop()
 		{
 			playing = false;
-			startAt = 0f;
 		}
 
 		/// <summary>Playing until the clip's length is reached (a clip of no length ends at once).</summary>
@@ -79,7 +40,7 @@ namespace UnityEngine
 		{
 			if (!playing)
 				return false;
-			float t = startAt + Math.Max(0f, Time.time - startTime) * m_Speed;
+			float t = Math.Max(0f, Time.time - startTime);
 			if (t >= length || t < 0f)
 			{
 				Stop();
@@ -91,7 +52,7 @@ namespace UnityEngine
 		/// <summary>Game time at which the state stops.</summary>
 		internal float EndTime
 		{
-			get { return m_Speed > 0f ? startTime + (length - startAt) / m_Speed : startTime; }
+			get { return startTime + length; }
 		}
 	}
 
@@ -115,11 +76,6 @@ namespace UnityEngine
 			set { m_Clip = value; }
 		}
 
-		public AnimationState this[string name]
-		{
-			get { return Find(name); }
-		}
-
 		public bool isPlaying
 		{
 			get
@@ -132,12 +88,6 @@ namespace UnityEngine
 				}
 				return any;
 			}
-		}
-
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = Find(name);
-			return s != null && s.IsPlaying();
 		}
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -220,13 +170,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			foreach (AnimationState s in states)
-				s.Stop();
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = Find(name);
-			if (s != null)
 				s.Stop();
 		}
 	}

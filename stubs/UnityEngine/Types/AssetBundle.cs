@@ -42,16 +42,6 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public Object LoadAsset(string name, Type type)
-		{
-			return Load(name, type);
-		}
-
-		public T LoadAsset<T>(string name) where T : Object
-		{
-			return (T)Load(name, typeof(T));
-		}
-
 		/// <summary>Frees the bundle; with true, also destroys the assets loaded from it.</summary>
 		public void Unload(bool unloadAllLoadedObjects)
 		{

@@ -6,21 +6,13 @@ namespace UnityEngine
 {
 	public enum AudioSpeakerMode
 	{
-		Raw = 0,
-		Mono = 1,
-		Stereo = 2,
-		Quad = 3,
-		Surround = 4,
-		Mode5point1 = 5,
-		Mode7point1 = 6,
-		Prologic = 7,
+		Stereo = 2
 	}
 
 	public class AudioClip : Object
 	{
 		/// <summary>Sample frames per channel.</summary>
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 
 		/// <summary>Seconds.</summary>
@@ -29,18 +21,8 @@ namespace UnityEngine
 			get { return frequency > 0 ? (float)samples / frequency : 0f; }
 		}
 
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			AudioClip clip = new AudioClip();
-			clip.name = name;
-			clip.samples = lengthSamples;
-			clip.channels = channels;
-			clip.frequency = frequency;
-			return clip;
-		}
-
 		/// <summary>
-		/// A clip described by a RIFF/WAVE file: channels and rate from the fmt chunk, samples from the data chunk's size.
+		/// A clip described by a RIFF/WAVE file: the rate and frame size from the fmt chunk, samples from the data chunk's size.
 		/// Bytes that are not a WAV file give a clip of no length.
 		/// </summary>
 		public static AudioClip FromWav(string name, byte[] wav)
@@ -59,7 +41,6 @@ namespace UnityEngine
 				int body = pos + 8;
 				if (id == "fmt " && body + 16 <= wav.Length)
 				{
-					clip.channels = BitConverter.ToUInt16(wav, body + 2);
 					clip.frequency = (int)BitConverter.ToUInt32(wav, body + 4);
 					blockAlign = BitConverter.ToUInt16(wav, body + 12);
 				}
@@ -194,11 +175,6 @@ namespace UnityEngine
 			anchorClock = AudioListener.Clock + delay / 44100f;
 		}
 
-		public void PlayDelayed(float delay)
-		{
-			Play((ulong)(Math.Max(0f, delay) * 44100f));
-		}
-
 		/// <summary>Plays a clip over whatever this source plays; the source's clip and time are left alone.</summary>
 		public void PlayOneShot(AudioClip clip)
 		{
@@ -208,11 +184,6 @@ namespace UnityEngine
 			oneShotEnd = Math.Max(oneShotEnd, end);
 		}
 
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			PlayOneShot(clip);
-		}
-
 		public void Pause()
 		{
 			if (!started || paused)
@@ -220,12 +191,6 @@ namespace UnityEngine
 			anchorTime = time;
 			anchorClock = AudioListener.Clock;
 			paused = true;
-		}
-
-		public void UnPause()
-		{
-			if (started && paused)
-				Play();
 		}
 
 		public void Stop()

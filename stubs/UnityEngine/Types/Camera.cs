@@ -6,7 +6,6 @@ namespace UnityEngine
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public RenderTexture targetTexture { get; set; }
 
 		/// <summary>The first enabled camera on an active object (no tags here), or null.</summary>

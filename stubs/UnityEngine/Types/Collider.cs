@@ -25,8 +25,6 @@ namespace UnityEngine
 			if (!Slab(o.x, d.x, lo.x, hi.x, ref tMin, ref tMax) || !Slab(o.y, d.y, lo.y, hi.y, ref tMin, ref tMax) || !Slab(o.z, d.z, lo.z, hi.z, ref tMin, ref tMax))
 				return false;
 			hitInfo.distance = tMin;
-			hitInfo.point = ray.GetPoint(tMin);
-			hitInfo.collider = this;
 			return true;
 		}
 

@@ -4,12 +4,7 @@ namespace UnityEngine
 	public enum ScaleMode
 	{
 		StretchToFill = 0,
-		ScaleAndCrop = 1,
-		ScaleToFit = 2,
-	}
-
-	public class GUIStyle
-	{
+		ScaleAndCrop = 1
 	}
 
 	public sealed class GUILayoutOption

@@ -5,33 +5,19 @@ namespace UnityEngine
 {
 	public enum ScreenOrientation
 	{
-		Unknown = 0,
 		Portrait = 1,
-		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		LandscapeRight = 4,
-		AutoRotation = 5,
+		LandscapeLeft = 3
 	}
 
 	public sealed class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public class UnityException : Exception
 	{
-		public UnityException()
-		{
-		}
-
 		public UnityException(string message)
 			: base(message)
-		{
-		}
-
-		public UnityException(string message, Exception innerException)
-			: base(message, innerException)
 		{
 		}
 	}

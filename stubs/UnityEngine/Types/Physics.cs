@@ -17,11 +17,6 @@ namespace UnityEngine
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
 
-		public Vector3 GetPoint(float distance)
-		{
-			return m_Origin + m_Direction * distance;
-		}
-
 		public override string ToString()
 		{
 			return string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction);
@@ -30,10 +25,7 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point { get; set; }
 		public float distance { get; set; }
-		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public static class Physics

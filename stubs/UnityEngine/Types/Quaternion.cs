@@ -20,57 +20,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public static Quaternion Euler(float x, float y, float z)
-		{
-			double hx = x * Math.PI / 360.0, hy = y * Math.PI / 360.0, hz = z * Math.PI / 360.0;
-			Quaternion qx = new Quaternion((float)Math.Sin(hx), 0f, 0f, (float)Math.Cos(hx));
-			Quaternion qy = new Quaternion(0f, (float)Math.Sin(hy), 0f, (float)Math.Cos(hy));
-			Quaternion qz = new Quaternion(0f, 0f, (float)Math.Sin(hz), (float)Math.Cos(hz));
-			return qy * qx * qz;
-		}
-
-		public static Quaternion Euler(Vector3 euler)
-		{
-			return Euler(euler.x, euler.y, euler.z);
-		}
-
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				// Rotation matrix entries of R = Ry * Rx * Rz.
-				double m12 = 2.0 * (y * z - w * x);
-				double ex, ey, ez;
-				if (Math.Abs(m12) > 0.99999)
-				{
-					ex = m12 < 0 ? Math.PI / 2 : -Math.PI / 2;
-					double m20 = 2.0 * (x * z - w * y);
-					double m00 = 1.0 - 2.0 * (y * y + z * z);
-					ey = Math.Atan2(-m20, m00);
-					ez = 0.0;
-				}
-				else
-				{
-					ex = Math.Asin(-m12);
-					ey = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
-					ez = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
-				}
-				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-			}
-			set
-			{
-				this = Euler(value);
-			}
-		}
-
-		private static float Degrees(double radians)
-		{
-			double d = radians * 180.0 / Math.PI % 360.0;
-			if (d < 0)
-				d += 360.0;
-			return (float)d;
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(

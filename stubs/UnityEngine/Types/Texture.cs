@@ -7,18 +7,14 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
 		RGB24 = 3,
 		RGBA32 = 4,
-		ARGB32 = 5,
+		ARGB32 = 5
 	}
 
 	public enum FilterMode
 	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2,
+		Bilinear = 1
 	}
 
 	public class Texture : Object
@@ -28,7 +24,6 @@ namespace UnityEngine
 
 		public int width { get { return m_Width; } }
 		public int height { get { return m_Height; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 	}
 
 	public class Texture2D : Texture
@@ -71,11 +66,6 @@ namespace UnityEngine
 			if (y < 0)
 				y += m_Height;
 			return y * m_Width + x;
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[Index(x, y)];
 		}
 
 		public void SetPixel(int x, int y, Color color)
@@ -138,10 +128,6 @@ namespace UnityEngine
 
 		/// <summary>Nothing to upload headless.</summary>
 		public void Apply()
-		{
-		}
-
-		public void Apply(bool updateMipmaps)
 		{
 		}
 
@@ -264,19 +250,11 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture()
-			: this(256, 256, 0)
-		{
-		}
-
 		public RenderTexture(int width, int height, int depth)
 		{
 			m_Width = width;
 			m_Height = height;
-			this.depth = depth;
 		}
-
-		public int depth { get; set; }
 
 		/// <summary>The render target that ReadPixels would read (null: the screen).</summary>
 		public static RenderTexture active { get; set; }
