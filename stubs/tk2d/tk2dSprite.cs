@@ -138,8 +138,8 @@ public class tk2dSprite : tk2dBaseSprite
 	}
 }
 
-/// <summary>A sprite drawn at a size of its own (dimensions, in pixels: one pixel is one unit here).</summary>
-public class tk2dSlicedSprite : tk2dBaseSprite
+/// <summary>A sprite with a size of its own (dimensions, in pixels: one pixel is one unit here).</summary>
+public abstract class tk2dDimensionedSprite : tk2dBaseSprite
 {
 	[SerializeField]
 	private Vector2 _dimensions = new Vector2(50f, 50f);
@@ -161,27 +161,14 @@ public class tk2dSlicedSprite : tk2dBaseSprite
 	}
 }
 
-/// <summary>A sprite repeated over an area (dimensions, in pixels: one pixel is one unit here).</summary>
-public class tk2dTiledSprite : tk2dBaseSprite
+/// <summary>A sprite drawn at its dimensions.</summary>
+public class tk2dSlicedSprite : tk2dDimensionedSprite
 {
-	[SerializeField]
-	private Vector2 _dimensions = new Vector2(50f, 50f);
+}
 
-	public Vector2 dimensions
-	{
-		get { return _dimensions; }
-		set { _dimensions = value; }
-	}
-
-	public override Bounds GetBounds()
-	{
-		return ScaledBounds(new Vector3[] { new Vector3(0f, 0f, 0f), new Vector3(_dimensions.x, _dimensions.y, 0f) });
-	}
-
-	public override Bounds GetUntrimmedBounds()
-	{
-		return GetBounds();
-	}
+/// <summary>A sprite repeated over its dimensions.</summary>
+public class tk2dTiledSprite : tk2dDimensionedSprite
+{
 }
 
 public class tk2dClippedSprite : tk2dBaseSprite
