@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace GameServerStandIn
 {
-	public class Account
+	public partial class Account
 	{
 		/// <summary>The login id: C2L_Login.usn (Stove member number or device id), else device_serial.</summary>
 		public string usn;

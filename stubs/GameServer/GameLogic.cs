@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace GameServerStandIn
 {
-	public class GameLogic
+	public partial class GameLogic
 	{
 		// Nickname errors (Load.G2C_RequestUpdateNickNameAckHandler shows TextManager text <code> and reopens the popup).
 		public const int NicknameTaken = 10102;

@@ -48,14 +48,14 @@ namespace UnityEngine
 						{
 							continue;
 						}
-						FillField(c, f);
+						FillField(c, c, f);
 						if (c.destroyed)
 						{
 							return;
 						}
 					}
 				}
-				Serialized(c, 0);
+				Serialized(c, c, 0);
 			}
 			finally
 			{
@@ -66,10 +66,10 @@ namespace UnityEngine
 		/// <summary>
 		/// What the scene file gives its objects through Unity's serializer: a serialized field (public or
 		/// [SerializeField], not static, not [NonSerialized]) that holds a string, a [Serializable] class, or a list or
-		/// array of a serializable type is never null; classes get their fields the same way. Done with the Object fields,
-		/// before the component's Awake.
+		/// array of a serializable type is never null; classes get their fields the same way, their Object fields as the
+		/// component's own. Done with the Object fields, before the component's Awake.
 		/// </summary>
-		static void Serialized(object target, int depth)
+		static void Serialized(Component c, object target, int depth)
 		{
 			if (depth > 3)
 			{
@@ -79,11 +79,24 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.GetValue(target) != null)
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)))
 					{
 						continue;
 					}
 					Type ft = f.FieldType;
+					if (depth > 0)
+					{
+						FillField(c, target, f);
+					}
+					object current = f.GetValue(target);
+					if (current != null)
+					{
+						if (IsSerializableClass(ft))
+						{
+							Serialized(c, current, depth + 1);
+						}
+						continue;
+					}
 					if (ft == typeof(string))
 					{
 						f.SetValue(target, "");
@@ -92,7 +105,7 @@ namespace UnityEngine
 					{
 						object value = Activator.CreateInstance(ft, true);
 						f.SetValue(target, value);
-						Serialized(value, depth + 1);
+						Serialized(c, value, depth + 1);
 					}
 					else if (ft.IsArray && ft.GetArrayRank() == 1 && IsSerializable(ft.GetElementType()))
 					{
@@ -124,10 +137,11 @@ namespace UnityEngine
 			return t != null && typeof(Object).IsAssignableFrom(t);
 		}
 
-		static void FillField(Component c, FieldInfo f)
+		// Fills an Object field (or an array or list of them) of the component or of a [Serializable] class inside it.
+		static void FillField(Component c, object target, FieldInfo f)
 		{
 			Type ft = f.FieldType;
-			object value = f.GetValue(c);
+			object value = f.GetValue(target);
 			if (IsObjectType(ft))
 			{
 				if (value is Object o && o)
@@ -137,7 +151,7 @@ namespace UnityEngine
 				Object made = Make(c, ft, f.Name);
 				if (!(made is null))
 				{
-					f.SetValue(c, made);
+					f.SetValue(target, made);
 				}
 				return;
 			}
@@ -147,7 +161,7 @@ namespace UnityEngine
 				if (arr == null)
 				{
 					arr = Array.CreateInstance(ft.GetElementType(), ListSize);
-					f.SetValue(c, arr);
+					f.SetValue(target, arr);
 				}
 				for (int i = 0; i < arr.Length; i++)
 				{
@@ -169,7 +183,7 @@ namespace UnityEngine
 					{
 						list.Add(null);
 					}
-					f.SetValue(c, list);
+					f.SetValue(target, list);
 				}
 				for (int i = 0; i < list.Count; i++)
 				{
