@@ -75,7 +75,7 @@ namespace GameServerStandIn
 		public int status;
 	}
 
-	public class GameData
+	public partial class GameData
 	{
 		public GameSettings settings;
 		public List<L_ThemeData> themes;

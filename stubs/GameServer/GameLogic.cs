@@ -33,7 +33,25 @@ namespace GameServerStandIn
 			handlers[typeof(C2G_RequestGetMailData)]		= (a, p) => MailData(a);
 			handlers[typeof(C2G_RequestGetFriendData)]		= (a, p) => FriendData(a);
 			handlers[typeof(C2G_RequestPurchasablePackage)]	= (a, p) => PurchasablePackage(a, (C2G_RequestPurchasablePackage)p);
+			// The answers of each part of the game, in GameLogic.<part>.cs.
+			RegisterPlay();
+			RegisterShop();
+			RegisterGacha();
+			RegisterLobby();
+			RegisterSettings();
+			RegisterFriends();
+			RegisterServices();
+			RegisterAdmin();
 		}
+
+		partial void RegisterPlay();
+		partial void RegisterShop();
+		partial void RegisterGacha();
+		partial void RegisterLobby();
+		partial void RegisterSettings();
+		partial void RegisterFriends();
+		partial void RegisterServices();
+		partial void RegisterAdmin();
 
 		/// <summary>The time the server goes by (local time, as the client's clock).</summary>
 		public static DateTime Now
