@@ -85,7 +85,78 @@ namespace Player
 			Root<AssetLoadManager>(roots);
 			Root<ProductionManager>(roots);
 			Root<MainSystemManager>(roots).startPrefabIndex = MainSystemManager.PREFAB_INDEX.LOAD;
+			// The admin notice panel listens for the server's notices on every screen; it opens when one comes.
+			Root<AdminNotice>(roots).objAdminNotice.SetActive(false);
+			SetPrefabValues();
 			Activate(roots);
+		}
+
+		/// <summary>
+		/// The Inspector values of the prefabs (Resources "Prefabs/&lt;PREFAB_INDEX&gt;"), set on the prefab asset, which
+		/// stays inactive so that its components wake only in the instances that MainSystemManager opens.
+		/// </summary>
+		static void SetPrefabValues()
+		{
+			// The roulette's button reads "push" until the spin ends; the result panel opens at the end of the spin. Its
+			// texts are texts of their own.
+			RouletteAnimation roulette = Prefab<Attendance>(MainSystemManager.PREFAB_INDEX.DAILY_ATTENDANCE).rouletteAnimation;
+			roulette.buttonText = Child<UnityEngine.UI.Text>(roulette, "buttonText");
+			roulette.buttonText.text = TextManager.GetText("txtPushButton");
+			roulette.resultRewardText1 = Child<UnityEngine.UI.Text>(roulette, "resultRewardText1");
+			roulette.contentText = Child<UnityEngine.UI.Text>(roulette, "contentText");
+			roulette.resultReward.rewardText = Child<UnityEngine.UI.Text>(roulette.resultReward, "rewardText");
+			roulette.resultReward.gameObject.SetActive(false);
+
+			// One pig sound for each of the six bonus boxes of a day; the result texts show at the end.
+			PlayRewardProduction pig = Prefab<PlayRewardProduction>(MainSystemManager.PREFAB_INDEX.PLAY_REWARD);
+			pig.pigClips = new AudioClip[6];
+			for (int i = 0; i < pig.pigClips.Length; i++)
+			{
+				pig.pigClips[i] = Resources.Load<AudioClip>("Sound/pig_" + i);
+			}
+			pig.txtResultTitle.gameObject.SetActive(false);
+			pig.txtResultBody.gameObject.SetActive(false);
+			pig.resultAnim.gameObject.SetActive(false);
+			pig.flashBangManager.flashSprite = Child<tk2dSprite>(pig.flashBangManager, "flashSprite");
+			pig.flashBangManager.flashSprite.gameObject.SetActive(false);
+			// The pig of the lobby walks between its two limits.
+			PlayRewardInfo pigInfo = Child<PlayRewardInfo>(pig, "PlayRewardInfo");
+			pigInfo.__MOVE_AREA_LEFT_LIMIT = -400f;
+			pigInfo.__MOVE_AREA_RIGHT_LIMIT = 400f;
+
+			// The mail list in the mailbox; a row shows up to five senders (a bundle of key mails) and one of its two
+			// buttons; the "no mail" text shows when there is none.
+			MailboxScrollController mails = Child<MailboxScrollController>(Prefab<MailboxPopup>(MainSystemManager.PREFAB_INDEX.MAILBOX), "MailList");
+			mails.txtMail_NeedHaveMail.gameObject.SetActive(false);
+			MailboxItemTemplate row = mails.prefabItem.GetComponent<MailboxItemTemplate>();
+			row.profileSets = new List<MailboxItemTemplate.ProfileSet>();
+			for (int i = 0; i < 5; i++)
+			{
+				MailboxItemTemplate.ProfileSet profile = new MailboxItemTemplate.ProfileSet();
+				profile.bg = Child<tk2dSprite>(row, "profile" + i);
+				profile.nonePicture = Child<tk2dSprite>(profile.bg, "nonePicture");
+				profile.userPicture = Child<tk2dSprite>(profile.bg, "userPicture");
+				profile.bg.gameObject.SetActive(false);
+				row.profileSets.Add(profile);
+			}
+			row.btnGet.gameObject.SetActive(false);
+			row.btnSend.gameObject.SetActive(false);
+
+			// The picture notice's "don't show today" check mark is off at first.
+			Prefab<Notice>(MainSystemManager.PREFAB_INDEX.NOTICE).checkSprite.gameObject.SetActive(false);
+		}
+
+		static T Prefab<T>(MainSystemManager.PREFAB_INDEX index) where T : Component
+		{
+			GameObject prefab = Resources.Load<GameObject>("Prefabs/" + index);
+			prefab.SetActive(false);
+			return prefab.GetComponent<T>();
+		}
+
+		/// <summary>The T of the child of that name (both made when missing).</summary>
+		static T Child<T>(Component parent, string name) where T : Component
+		{
+			return parent.transform.Find(name).gameObject.GetComponent<T>();
 		}
 
 		static void AddCommon(List<GameObject> roots)

@@ -958,6 +958,7 @@ public class Load : MonoBehaviour
 		
 		// 공지처리를 사용합니다.
 		GameInfo.Instance.NoticeInit();
+		noticeManager.Init();
 				
 		VungleManager.inst.Init();
 		VungleManager.inst.ResetTodayAdCount();

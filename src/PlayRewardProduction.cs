@@ -100,6 +100,15 @@ public class PlayRewardProduction : MonoBehaviour, PlayRewardProductionDelegate
     public void SetPlayTime( int __time ) { remindTime = __time * 100; }
 
 	//=================================================================================
+	// The prefab joins its window to the lobby's pig (PlayRewardInfo) each time it is loaded.
+	void Start()
+	{
+		PlayRewardInfo info = GetComponentInChildren<PlayRewardInfo>();
+		Init(info);
+		info.Init(this);
+	}
+
+	//=================================================================================
 	// 초기화(화면 열기) 할때마다 호출되는 함수
 	public void Init(PlayRewardInfoDelegate del = null)
 	{

@@ -87,6 +87,12 @@ namespace GameServerStandIn
 				{
 					account.today_play_count	= 0;
 					account.today_reward_count	= 0;
+				}
+				// A new account's first login is its creation (the nickname, then the tutorial): its first roulette
+				// is drawn at its next login.
+				if (account.nickname.Length > 0 && account.attendance_at.Date != now.Date)
+				{
+					account.attendance_at = now;
 					DrawAttendance(account);
 				}
 				account.last_login = now;
@@ -301,7 +307,7 @@ namespace GameServerStandIn
 			}
 		}
 
-		// The first login of a day spins the attendance roulette (weighted by win_percent) and pays its box.
+		// The first login of a day (with a nickname) spins the attendance roulette (weighted by win_percent) and pays its box.
 		void DrawAttendance(Account account)
 		{
 			float total = 0f;

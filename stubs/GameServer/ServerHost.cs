@@ -76,6 +76,7 @@ namespace GameServerStandIn
 			Logic.GamePort = GamePort;
 			cdn = new CdnServer(cdnDir, askedPorts[2], Log);
 			CdnPort = cdn.Port;
+			Logic.SetCdnUrl(CdnUrl);
 
 			StartThread("login accept", () => AcceptLoop(loginListener, ServeLogin));
 			StartThread("game accept", () => AcceptLoop(gameListener, ServeGame));
@@ -204,11 +205,16 @@ namespace GameServerStandIn
 					continue;
 				}
 				object ack = Logic.Handle(account, packet);
-				Log.WriteLine("[server] user " + account.userIndex + ": " + packet.GetType().Name + (ack == null ? "" : " -> " + ack.GetType().Name));
+				// An answer may be several packets (an ack and what the server sends along with it).
+				object[] answers = ack as object[] ?? new object[] { ack };
+				Log.WriteLine("[server] user " + account.userIndex + ": " + packet.GetType().Name + (ack == null ? "" : " -> " + string.Join(", ", Array.ConvertAll(answers, a => a.GetType().Name))));
 				SaveState();
-				if (ack != null)
+				foreach (object answer in answers)
 				{
-					PacketCodec.Write(stream, ack);
+					if (answer != null)
+					{
+						PacketCodec.Write(stream, answer);
+					}
 				}
 			}
 		}

@@ -18,6 +18,8 @@ namespace Game.Tests
 		protected Commands commands;
 		protected string dataDir;
 		protected string usn;
+		/// <summary>Set by a test: changes the server's account before EnterLobby's returning login (the state it logs in with).</summary>
+		protected Action<Account> beforeReturning;
 		TextWriter log;
 
 		protected JobTest()
@@ -62,6 +64,10 @@ namespace Game.Tests
 				"waitfor NicknameConfirmPopup 10", "click NicknameConfirmPopup.OnClickOK", "waitfor Load._isLoginFinished 120");
 			if (returning)
 			{
+				if (beforeReturning != null)
+				{
+					beforeReturning(ServerAccount());
+				}
 				Run("key N tap", "waitfor AlertPopup 10", "click AlertPopup.OnOk", "wait 1", "waitfor Load._isLoginFinished 120");
 			}
 			Run("click Stage.OnTapToStartButton", "waitfor Lobby 60", "wait 3");
