@@ -42,7 +42,8 @@ public class FileManager
 		{
 			return;
 		}
-		CheckAndCreateDirectory(full);
+		// A file path needs no extension (a song package is saved as data/music2/<folder>/<name>).
+		Directory.CreateDirectory(Path.GetDirectoryName(full));
 		File.WriteAllBytes(full, data);
 	}
 

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The RESULT screen. It shows the play kept in ResultBoard (score, rank, max combo, judgement
 /// counts, gold), reports it to the game server with C2G_RequestGameResult and, on the ack, takes
-/// the new gold and play counts and reports the achievements. The next button goes to the lobby.
+/// the new gold and play counts, reports the achievements and offers the ad (AD_BANNER_POPUP). The next
+/// button goes to the lobby.
 /// </summary>
 public class Result : MonoBehaviour
 {
@@ -77,6 +78,9 @@ public class Result : MonoBehaviour
 		if (packet.rankchar != '\0')
 			txtRank.text = packet.rankchar.ToString();
 		txtGold.text = packet.gold.ToString("N0");
+
+		// The ad offer sits over the result (GoldBannerPopup blinks nextButtonSprite).
+		MainSystemManager.LoadPrefab(MainSystemManager.PREFAB_INDEX.AD_BANNER_POPUP);
 	}
 
 	void OnClickNext()

@@ -108,6 +108,7 @@ class TouchController
         if (!isActive)
             return;
 
+        CheckKeyboard();
         CheckTouch();
 
         // Reads touch state once any touch has hit a lane and keyboard state otherwise, reporting
