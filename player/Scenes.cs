@@ -85,8 +85,12 @@ namespace Player
 			Root<AssetLoadManager>(roots);
 			Root<ProductionManager>(roots);
 			Root<MainSystemManager>(roots).startPrefabIndex = MainSystemManager.PREFAB_INDEX.LOAD;
-			// The admin notice panel listens for the server's notices on every screen; it opens when one comes.
-			Root<AdminNotice>(roots).objAdminNotice.SetActive(false);
+			// The admin notice panel (its title and text inside) listens for the server's notices on every screen; it
+			// opens when one comes.
+			AdminNotice notice = Root<AdminNotice>(roots);
+			notice.txtHead.transform.SetParent(notice.objAdminNotice.transform, false);
+			notice.txtBody.transform.SetParent(notice.objAdminNotice.transform, false);
+			notice.objAdminNotice.SetActive(false);
 			SetPrefabValues();
 			Activate(roots);
 		}
@@ -107,8 +111,13 @@ namespace Player
 			roulette.resultReward.rewardText = Child<UnityEngine.UI.Text>(roulette.resultReward, "rewardText");
 			roulette.resultReward.gameObject.SetActive(false);
 
-			// One pig sound for each of the six bonus boxes of a day; the result texts show at the end.
+			// The tapping window's parts are inside its body; one pig sound for each of the six bonus boxes of a day; the
+			// result texts show at the end.
 			PlayRewardProduction pig = Prefab<PlayRewardProduction>(MainSystemManager.PREFAB_INDEX.PLAY_REWARD);
+			foreach (Component part in new Component[] { pig.imageAndText, pig.txtGetRubyCount, pig.txtTimer, pig.txtPigTouchHelper, pig.txtResultTitle, pig.txtResultBody })
+			{
+				part.transform.SetParent(pig.objBody.transform, false);
+			}
 			pig.pigClips = new AudioClip[6];
 			for (int i = 0; i < pig.pigClips.Length; i++)
 			{

@@ -108,10 +108,13 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(9, 0, "txtPlayReward_PigMessage_1")]
-		[InlineData(70, 6, "txtPlayReward_PigMessage_2")]
-		public void PigOpensNoBoxBeforeThePlayGoalNorAfterSixADay(int plays, int boxes, string message)
+		[InlineData(0, "txtPlayReward_PigMessage_1")]
+		[InlineData(6, "txtPlayReward_PigMessage_2")]
+		public void PigOpensNoBoxBeforeThePlayGoalNorAfterSixADay(int boxes, string message)
 		{
+			// One play short of the goal, or plays enough for a seventh box.
+			int goal = host.Logic.data.settings.reward_count_goal;
+			int plays = boxes == 0 ? goal - 1 : goal * (boxes + 1);
 			beforeReturning = a =>
 			{
 				a.today_play_count = plays;
@@ -122,7 +125,7 @@ namespace Game.Tests
 
 			Assert.False(Find<PlayRewardProduction>().objBody.activeSelf, "the box opened\n" + output);
 			Assert.Null(ServerAccount().bonus_box);
-			AssertPigSays(string.Format(TextManager.GetText(message), plays, host.Logic.data.settings.reward_count_goal));
+			AssertPigSays(string.Format(TextManager.GetText(message), plays, goal));
 		}
 
 		// The pig swaps its two messages every two seconds.
