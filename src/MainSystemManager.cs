@@ -117,6 +117,19 @@ public class MainSystemManager : MonoBehaviour
 		{ PREFAB_INDEX.UNREGISTER_WAITING_POPUP, typeof(UnregisterWaitingPopup) },
 	};
 
+	/// <summary>Components that a prefab holds on its children, where the code reaches them only through the child's GameObject.</summary>
+	static readonly Dictionary<PREFAB_INDEX, KeyValuePair<string, Type>[]> partComponents = new Dictionary<PREFAB_INDEX, KeyValuePair<string, Type>[]>
+	{
+		{ PREFAB_INDEX.CHARGE_SHOP_POPUP, new KeyValuePair<string, Type>[]
+			{
+				new KeyValuePair<string, Type>("diamondTab", typeof(DiamondScrollController)),
+				new KeyValuePair<string, Type>("goldTab", typeof(GoldScrollController)),
+				new KeyValuePair<string, Type>("heartTab", typeof(HeartScrollController)),
+				new KeyValuePair<string, Type>("packageTab", typeof(PackageScrollController)),
+			}
+		},
+	};
+
 	/// <summary>Loaded with LoadPrefab but parts of the screen below them, not popups the back key closes.</summary>
 	static readonly PREFAB_INDEX[] screenParts = { PREFAB_INDEX.TOP_AREA, PREFAB_INDEX.PLAY_REWARD };
 
@@ -202,6 +215,18 @@ public class MainSystemManager : MonoBehaviour
 		if (hasMain && obj.GetComponent(main) == null)
 		{
 			obj.AddComponent(main);
+		}
+		KeyValuePair<string, Type>[] parts;
+		if (partComponents.TryGetValue(index, out parts))
+		{
+			foreach (KeyValuePair<string, Type> part in parts)
+			{
+				GameObject child = obj.transform.Find(part.Key).gameObject;
+				if (child.GetComponent(part.Value) == null)
+				{
+					child.AddComponent(part.Value);
+				}
+			}
 		}
 		return obj;
 	}
