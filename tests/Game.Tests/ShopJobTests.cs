@@ -229,7 +229,7 @@ namespace Game.Tests
 			G2C_RequestPurchaseThemeAck owned = (G2C_RequestPurchaseThemeAck)host.Logic.Handle(account, new C2G_RequestPurchaseTheme { theme_idx = 1 });
 			Assert.Equal(eResultCode.ALREADY_REGISTED, owned.result_code);
 
-			// Through the item shop: the 5-box offer (12 rubies) is refused and the screen offers the ruby shop.
+			// Through the item shop: the 5-box offer (15 rubies) is refused and the screen offers the ruby shop.
 			Run("click Lobby.OnClickPlayButton", "waitfor GameItemShop 5", "wait 0.5", "click GameItemTemplate.OnClickedItemBox", "wait 0.2",
 				"click GameItemBuyPopup.OnClickedBuy 1", "waitfor ConfirmPopup 5", "click ConfirmPopup.OnOk", "wait 1");
 			Assert.Equal(TextManager.GetText("txtNotEnoughRuby"), Find<ConfirmPopup>().commentText.text);
