@@ -52,6 +52,7 @@ namespace Player
 			device.LoginPort = s.LoginPort;
 			device.CdnUrl = s.CdnUrl;
 			Device.Register(device);
+			Prefabs.Register();
 
 			Headless.RegisterScene(0, "Intro", BuildScene0);
 			Headless.RegisterScene(1, "Game", BuildScene1);

@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit (headless): the tk2d camera's native resolution, and tk2dSystem's resource lookup.
+// Stand-in for 2D Toolkit (headless): the tk2d camera's native resolution (one pixel a world unit), and tk2dSystem's resource lookup.
 using UnityEngine;
 
 public class tk2dCamera : MonoBehaviour
@@ -25,6 +25,13 @@ public class tk2dCamera : MonoBehaviour
 	void Awake()
 	{
 		inst = this;
+		// The camera shows the native resolution one pixel a world unit.
+		Camera cam = GetComponent<Camera>();
+		if (cam != null)
+		{
+			cam.orthographic = true;
+			cam.orthographicSize = nativeResolutionHeight / 2f;
+		}
 	}
 }
 

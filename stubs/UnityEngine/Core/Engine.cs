@@ -108,6 +108,7 @@ namespace UnityEngine
 			if (go.placeholder)
 			{
 				Placeholders.Fill(c);
+				Placeholders.SetValues(c);
 			}
 			if (go.activeInHierarchy && !c.destroyed)
 			{

@@ -45,6 +45,15 @@ namespace UnityEngine
 			Engine.scenes[index] = new KeyValuePair<string, Action>(name, build);
 		}
 
+		/// <summary>
+		/// What the absent prefab gives a component of type T: set on each T added to a placeholder, after the
+		/// placeholder rules and before its Awake.
+		/// </summary>
+		public static void RegisterInspectorValues<T>(Action<T> set) where T : Component
+		{
+			Placeholders.RegisterValues(typeof(T), c => set((T)c));
+		}
+
 		// A placeholder root in the current scene.
 		public static GameObject CreateRoot(string name)
 		{

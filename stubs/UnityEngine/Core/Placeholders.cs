@@ -11,10 +11,27 @@ namespace UnityEngine
 		const int MaxDepth = 4;
 		const int ListSize = 3;
 		static int depth;
+		static Dictionary<Type, Action<Component>> inspectorValues = new Dictionary<Type, Action<Component>>();
 
 		internal static void Reset()
 		{
 			depth = 0;
+			inspectorValues = new Dictionary<Type, Action<Component>>();
+		}
+
+		internal static void RegisterValues(Type type, Action<Component> set)
+		{
+			inspectorValues[type] = set;
+		}
+
+		// The Inspector values that the start gives a component of that type on a placeholder (after Fill, before Awake).
+		internal static void SetValues(Component c)
+		{
+			Action<Component> set;
+			if (inspectorValues.TryGetValue(c.GetType(), out set) && !c.destroyed)
+			{
+				set(c);
+			}
 		}
 
 		internal static GameObject NewChild(GameObject parent, string name)
