@@ -179,7 +179,7 @@ namespace GameServerStandIn
 				}
 				L2C_LoginAck ack = Logic.Login(login);
 				Log.WriteLine("[server] login " + (string.IsNullOrEmpty(login.usn) ? login.device_serial : login.usn) + " -> user " + ack.userIndex
-					+ (ack.bCreateNew ? " (new)" : " '" + ack.nickname + "'"));
+					+ (ack.bCreateNew ? " (new)" : " '" + ack.nickname + "'") + ", language '" + login.language + "'");
 				SaveState();
 				PacketCodec.Write(stream, ack);
 			}
