@@ -31,6 +31,11 @@ namespace Game.Tests
 			host.Log = log;
 			host.Start();
 			Scenes.Register(new PlayerSettings { DataPath = dataDir, LoginPort = host.LoginPort, CdnUrl = host.CdnUrl });
+			ForgetSettings();
+			if (GameInfo.CheckInfo())
+			{
+				GameInfo.Delete();
+			}
 			Headless.LoadScene(0);
 			commands = new Commands(log);
 		}
@@ -65,6 +70,17 @@ namespace Game.Tests
 				Run("key N tap", "waitfor AlertPopup 10", "click AlertPopup.OnOk", "wait 1", "waitfor Load._isLoginFinished 120");
 			}
 			Run("click Stage.OnTapToStartButton", "waitfor Lobby 60", "wait 3");
+		}
+
+		/// <summary>
+		/// What a new process knows of the phone's settings: nothing until GameInfo reads them from its file (it reads
+		/// the file only while it holds none) and the coin sound it sets. The file's path is fixed at GameInfo's first use
+		/// (in the first test's data folder), so a new phone's test deletes the file.
+		/// </summary>
+		protected static void ForgetSettings()
+		{
+			typeof(GameInfo).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+			GlobalVar.curCoinEffect = 0;
 		}
 
 		protected Account ServerAccount()
