@@ -94,6 +94,7 @@ namespace Player
 			{
 				Root(roots, t.Name).AddComponent(t);
 			}
+			roots.Find(r => r.name == "ReceivedData").GetComponent<ReceivedData>().fixingPositionInfo = FixedSlots();
 
 			GameObject camera = Root(roots, "tk2dCamera");
 			camera.tag = "MainCamera";
@@ -105,6 +106,22 @@ namespace Player
 				Root(roots, t.Name).AddComponent(t);
 			}
 			Root(roots, "SystemAction");
+		}
+
+		/// <summary>ReceivedData.fixingPositionInfo: the item slots 1 to 6, at the same place in every theme (a theme's slot_uv numbers its own from 7).</summary>
+		static List<SlotInfo> FixedSlots()
+		{
+			List<SlotInfo> slots = new List<SlotInfo>();
+			for (int i = 1; i <= 6; i++)
+			{
+				SlotInfo slot = new SlotInfo();
+				slot.slotIdx = i;
+				slot.position = new Vector3(-250 + 100 * (i - 1), -150, 1 - 0.1f * i);
+				slot.multiPositions = new Vector3[] { slot.position };
+				slot.dimention = new Vector3(120, 120, 0);
+				slots.Add(slot);
+			}
+			return slots;
 		}
 
 		static GameObject Root(List<GameObject> roots, string name)

@@ -117,6 +117,17 @@ public class MainSystemManager : MonoBehaviour
 		{ PREFAB_INDEX.UNREGISTER_WAITING_POPUP, typeof(UnregisterWaitingPopup) },
 	};
 
+	/// <summary>
+	/// The other components on a prefab's root object, added before the main one (whose fields then find them there):
+	/// parts that no field of the main component names, or that hold many fields of their own.
+	/// </summary>
+	static readonly Dictionary<PREFAB_INDEX, Type[]> rootParts = new Dictionary<PREFAB_INDEX, Type[]>
+	{
+		{ PREFAB_INDEX.GACHA, new Type[] { typeof(GachaMachine) } },
+		{ PREFAB_INDEX.MUSIC_LIST_POPUP, new Type[] { typeof(MusicTabScrollController) } },
+		{ PREFAB_INDEX.DECO_BOOK, new Type[] { typeof(DecoBookScrollController) } },
+	};
+
 	/// <summary>Loaded with LoadPrefab but parts of the screen below them, not popups the back key closes.</summary>
 	static readonly PREFAB_INDEX[] screenParts = { PREFAB_INDEX.TOP_AREA, PREFAB_INDEX.PLAY_REWARD };
 
@@ -198,6 +209,14 @@ public class MainSystemManager : MonoBehaviour
 		if (!obj.activeSelf)
 		{
 			obj.SetActive(true);
+		}
+		Type[] parts;
+		if (rootParts.TryGetValue(index, out parts))
+		{
+			foreach (Type part in parts)
+			{
+				obj.AddComponent(part);
+			}
 		}
 		if (hasMain && obj.GetComponent(main) == null)
 		{

@@ -61,6 +61,58 @@ namespace GameServerStandIn
 				PackSong(chart, music.bpm, package);
 				log.WriteLine("[cdn] packed music/" + music.file_asset + ".omp");
 			}
+			foreach (L_langData lang in data.settings.lang_data)
+			{
+				DataTexts(Path.Combine(cdnDir, lang.filename), data);
+			}
+		}
+
+		/// <summary>
+		/// The texts that name the data go with it into the served text table (when it lacks them): a theme's name under its
+		/// asset_name, a decoration's and a visitor's name under their image_asset.
+		/// </summary>
+		static void DataTexts(string tablePath, GameData data)
+		{
+			if (!File.Exists(tablePath))
+			{
+				return;
+			}
+			Dictionary<string, string> texts = new Dictionary<string, string>();
+			foreach (L_ThemeData theme in data.themes)
+			{
+				texts[theme.asset_name] = theme.name;
+			}
+			foreach (L_StructData piece in data.structs)
+			{
+				foreach (L_StructInfo item in piece.item_info)
+				{
+					texts[item.image_asset] = item.name;
+				}
+			}
+			foreach (L_VisitorData visitor in data.visitors)
+			{
+				texts[visitor.image_asset] = visitor.name;
+			}
+			XmlDocument table = new XmlDocument();
+			table.XmlResolver = null;
+			table.Load(tablePath);
+			bool added = false;
+			foreach (KeyValuePair<string, string> text in texts)
+			{
+				if (string.IsNullOrEmpty(text.Key) || table.DocumentElement.SelectSingleNode("text[@key='" + text.Key + "']") != null)
+				{
+					continue;
+				}
+				XmlElement e = table.CreateElement("text");
+				e.SetAttribute("key", text.Key);
+				e.InnerText = text.Value ?? string.Empty;
+				table.DocumentElement.AppendChild(e);
+				added = true;
+			}
+			if (added)
+			{
+				table.Save(tablePath);
+			}
 		}
 
 		static void Bundle(string dir, string baseName)

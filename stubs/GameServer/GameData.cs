@@ -112,6 +112,7 @@ namespace GameServerStandIn
 			data.music		= Xml<List<L_MusicData>>(dir, data.settings.music_file_name);
 			data.structs	= Xml<List<L_StructData>>(dir, data.settings.struct_file_name);
 			data.visitors	= Xml<List<L_VisitorData>>(dir, data.settings.visitor_file_name);
+			data.gacha		= Json<List<GachaTable>>(dir, "gacha.json");
 			return data;
 		}
 
