@@ -68,17 +68,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DecorationDrawnForAnEmptySlotIsPlacedThere()
+		public void ACouponPaysTheDrawAndADecorationForAnEmptySlotIsPlacedThere()
 		{
 			EnterLobby("Tester10");
 			Account account = ServerAccount();
+			int gold = account.gold;
+			// The account holds a coupon and its third slot is empty, on both sides (as a login would give them).
+			account.AddItem(eGameItemType.GACHA_COUPON, 1);
+			GameItemManager.inst.gachaCoupon.amount = 1;
 			account.themes[0].theme_slot = "010100";
 			ReceivedData.inst.myData.getTheme(1).theme_slot = "010100";
 			OnlyDecoration(1, 103, 2);
-			Run("click Lobby.OnClickGachaButton", "waitfor Gacha 5", "wait 0.5", "click GachaScrollController.OnMouseTouch", "wait 0.5", "waitfor GachaMachine.obj_resultSet 10");
+			Run("click Lobby.OnClickGachaButton", "waitfor Gacha 5", "wait 0.5");
+			GachaMachine machine = Find<GachaMachine>();
+			Assert.Equal(string.Format(TextManager.GetText("txtCommonItemCount"), "1"), machine.costView.costValue.text);
+			Run("click GachaScrollController.OnMouseTouch", "wait 0.5", "waitfor GachaMachine.obj_resultSet 10");
 
+			Assert.Equal(gold, account.gold);
+			Assert.Equal(0, account.Item(eGameItemType.GACHA_COUPON).amount);
+			Assert.Equal(0, GameItemManager.inst.gachaCoupon.amount);
 			Assert.Equal("010102", account.themes[0].theme_slot);
-			Assert.Equal(DecorationName(103, 2), Find<GachaMachine>().txtResultItemName_Newest.text);
+			Assert.Equal(DecorationName(103, 2), machine.txtResultItemName_Newest.text);
+
+			// Back at the machine the price shows again.
+			Run("click GachaMachine.ShowGachaPopup", "wait 0.2");
+			Assert.Equal(Shown(host.Logic.data.Theme(1).gacha_value), machine.costView.costValue.text);
 		}
 
 		[Fact]
@@ -105,7 +119,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GachaScreenAsksToBuyATheme()
+		public void GachaAsksToBuyAThemeNotOwnedAndForGoldWhenShort()
 		{
 			EnterLobby("Tester12");
 			Account account = ServerAccount();
@@ -143,8 +157,10 @@ namespace Game.Tests
 			L_ThemeData theme = logic.data.Theme(1);
 
 			// Not owned: refused, nothing taken.
+			int gold = account.gold;
 			G2C_RequestPurchaseGachaAck ack = Draw(logic, account, 2);
 			Assert.Equal(eResultCode.INVALID_ERROR, ack.result_code);
+			Assert.Equal(gold, account.gold);
 
 			// Too little gold: refused, nothing taken.
 			account.gold = theme.gacha_value - 1;
