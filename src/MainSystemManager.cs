@@ -130,6 +130,17 @@ public class MainSystemManager : MonoBehaviour
 		},
 	};
 
+	/// <summary>
+	/// The other components on a prefab's root object, added before the main one (whose fields then find them there):
+	/// parts that no field of the main component names, or that hold many fields of their own.
+	/// </summary>
+	static readonly Dictionary<PREFAB_INDEX, Type[]> rootParts = new Dictionary<PREFAB_INDEX, Type[]>
+	{
+		{ PREFAB_INDEX.GACHA, new Type[] { typeof(GachaMachine) } },
+		{ PREFAB_INDEX.MUSIC_LIST_POPUP, new Type[] { typeof(MusicTabScrollController) } },
+		{ PREFAB_INDEX.DECO_BOOK, new Type[] { typeof(DecoBookScrollController) } },
+	};
+
 	/// <summary>Loaded with LoadPrefab but parts of the screen below them, not popups the back key closes.</summary>
 	static readonly PREFAB_INDEX[] screenParts = { PREFAB_INDEX.TOP_AREA, PREFAB_INDEX.PLAY_REWARD };
 
@@ -212,14 +223,22 @@ public class MainSystemManager : MonoBehaviour
 		{
 			obj.SetActive(true);
 		}
+		Type[] parts;
+		if (rootParts.TryGetValue(index, out parts))
+		{
+			foreach (Type part in parts)
+			{
+				obj.AddComponent(part);
+			}
+		}
 		if (hasMain && obj.GetComponent(main) == null)
 		{
 			obj.AddComponent(main);
 		}
-		KeyValuePair<string, Type>[] parts;
-		if (partComponents.TryGetValue(index, out parts))
+		KeyValuePair<string, Type>[] childParts;
+		if (partComponents.TryGetValue(index, out childParts))
 		{
-			foreach (KeyValuePair<string, Type> part in parts)
+			foreach (KeyValuePair<string, Type> part in childParts)
 			{
 				GameObject child = obj.transform.Find(part.Key).gameObject;
 				if (child.GetComponent(part.Value) == null)
