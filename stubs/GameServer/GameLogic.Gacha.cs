@@ -83,30 +83,6 @@ namespace GameServerStandIn
 			return ack;
 		}
 
-		/// <summary>Takes a price (a negative one gives back) in gold or rubies; not enough: the error the client shows.</summary>
-		static eResultCode Pay(Account account, eGameMoneyType type, int value)
-		{
-			switch (type)
-			{
-				case eGameMoneyType.GOLD:
-					if (account.gold < value)
-					{
-						return eResultCode.N_ENOUGH_GOLD;
-					}
-					account.gold -= value;
-					return eResultCode.SUCCESS;
-				case eGameMoneyType.RUBY:
-					if (account.ruby < value)
-					{
-						return eResultCode.N_ENOUGH_RUBY;
-					}
-					account.ruby -= value;
-					return eResultCode.SUCCESS;
-				default:
-					return eResultCode.INVALID_ERROR;
-			}
-		}
-
 		/// <summary>A draw weighted by the table; the account's own sequence (seeded by its number and its draws), so it can be replayed.</summary>
 		static GachaEntry Draw(Account account, GachaTable table)
 		{

@@ -155,7 +155,7 @@ namespace GameServerStandIn
 			return ack;
 		}
 
-		/// <summary>Takes the price when the account has it; else the shortage code the screens handle (RetroUtil.NotEnoughtPopup).</summary>
+		/// <summary>Takes the price (a negative one gives back) when the account has it; else the shortage code the screens handle (RetroUtil.NotEnoughtPopup).</summary>
 		eResultCode Pay(Account account, eGameMoneyType type, int price)
 		{
 			eResultCode code = Shortage(account, type, price);

@@ -313,7 +313,8 @@ namespace GameServerStandIn
 			{
 				return;
 			}
-			double pick = random.NextDouble() * total;
+			// Repeatable: the account's own draw for the day (its number and the days since it was made).
+			double pick = new Random((int)account.nickname_no + ( Now.Date - account.created_at.Date ).Days).NextDouble() * total;
 			L_RoulettData drawn = data.roulette[data.roulette.Count - 1];
 			foreach (L_RoulettData box in data.roulette)
 			{
