@@ -55,6 +55,7 @@ namespace Player
 
 			Headless.RegisterScene(0, "Intro", BuildScene0);
 			Headless.RegisterScene(1, "Game", BuildScene1);
+			FriendsPrefab.Build();
 		}
 
 		static void BuildScene0()

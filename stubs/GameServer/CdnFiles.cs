@@ -21,7 +21,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// Makes what the CDN serves besides the copied files: music/&lt;file_asset&gt;.omp for each song of the music
 		/// config (from data/songs/&lt;file_asset&gt;.jam and a silent .wav; only when missing or older than the chart),
-		/// and blank bundles and images under theme/ and visitor/ (only when missing).
+		/// blank bundles and images under theme/ and visitor/, and the pictures of users.json (only when missing).
 		/// </summary>
 		public static void Make(GameData data, string dataDir, string cdnDir, TextWriter log)
 		{
@@ -44,6 +44,13 @@ namespace GameServerStandIn
 			Bundle(Path.Combine(cdnDir, "theme"), data.settings.theme_ui);
 			Bundle(Path.Combine(cdnDir, "theme"), data.settings.theme_sound);
 			Bundle(Path.Combine(cdnDir, "visitor"), "visitor");
+			foreach (OtherUser user in data.users)
+			{
+				if (!string.IsNullOrEmpty(user.profile_img_url))
+				{
+					Blank(Path.Combine(cdnDir, Path.GetDirectoryName(user.profile_img_url)), Path.GetFileName(user.profile_img_url), blankPng);
+				}
+			}
 
 			foreach (L_MusicData music in data.music)
 			{

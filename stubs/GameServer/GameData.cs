@@ -109,6 +109,7 @@ namespace GameServerStandIn
 			data.notices	= Json<List<L_NotifyInfo>>(dir, "notices.json");
 			data.mails		= Json<List<MailTemplate>>(dir, "mails.json");
 			data.users		= Json<List<OtherUser>>(dir, "users.json");
+			data.friends	= Json<FriendRules>(dir, "friends.json");
 			data.music		= Xml<List<L_MusicData>>(dir, data.settings.music_file_name);
 			data.structs	= Xml<List<L_StructData>>(dir, data.settings.struct_file_name);
 			data.visitors	= Xml<List<L_VisitorData>>(dir, data.settings.visitor_file_name);

@@ -493,7 +493,7 @@ namespace GameServerStandIn
 				return null;
 			}
 			profile.nickname		= user.nickname;
-			profile.profile_img_url	= user.profile_img_url ?? string.Empty;
+			profile.profile_img_url	= PictureUrl(user.profile_img_url);
 			profile.total_gold		= user.total_gold;
 			return profile;
 		}

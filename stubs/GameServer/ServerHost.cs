@@ -76,6 +76,7 @@ namespace GameServerStandIn
 			Logic.GamePort = GamePort;
 			cdn = new CdnServer(cdnDir, askedPorts[2], Log);
 			CdnPort = cdn.Port;
+			Logic.CdnUrl = CdnUrl;
 
 			StartThread("login accept", () => AcceptLoop(loginListener, ServeLogin));
 			StartThread("game accept", () => AcceptLoop(gameListener, ServeGame));
