@@ -117,6 +117,20 @@ public class MainSystemManager : MonoBehaviour
 		{ PREFAB_INDEX.UNREGISTER_WAITING_POPUP, typeof(UnregisterWaitingPopup) },
 	};
 
+	/// <summary>
+	/// Components a prefab holds on the object of one of its main component's GameObject fields (field name, type).
+	/// Those objects start inactive: the main component's Init switches on the one it shows.
+	/// </summary>
+	static readonly Dictionary<PREFAB_INDEX, KeyValuePair<string, Type>[]> parts = new Dictionary<PREFAB_INDEX, KeyValuePair<string, Type>[]>
+	{
+		{ PREFAB_INDEX.CHARGE_SHOP_POPUP, new[] { Part("diamondTab", typeof(DiamondScrollController)), Part("packageTab", typeof(PackageScrollController)) } },
+	};
+
+	static KeyValuePair<string, Type> Part(string field, Type type)
+	{
+		return new KeyValuePair<string, Type>(field, type);
+	}
+
 	/// <summary>Loaded with LoadPrefab but parts of the screen below them, not popups the back key closes.</summary>
 	static readonly PREFAB_INDEX[] screenParts = { PREFAB_INDEX.TOP_AREA, PREFAB_INDEX.PLAY_REWARD };
 
@@ -203,6 +217,16 @@ public class MainSystemManager : MonoBehaviour
 		{
 			obj.AddComponent(main);
 		}
+		KeyValuePair<string, Type>[] held;
+		if (parts.TryGetValue(index, out held))
+		{
+			foreach (KeyValuePair<string, Type> part in held)
+			{
+				GameObject child = obj.transform.Find(part.Key).gameObject;
+				child.SetActive(false);
+				child.AddComponent(part.Value);
+			}
+		}
 		return obj;
 	}
 
@@ -269,19 +293,32 @@ public class MainSystemManager : MonoBehaviour
 		manager.isGaming = false;
 	}
 
+	/// <summary>
+	/// The screen goes off at once (its OnDisable runs before the next screen's Start), so what it does on leaving
+	/// comes before the next screen's first requests.
+	/// </summary>
 	void RemoveAll()
 	{
 		while (popups.Count > 0)
 		{
 			Opened opened = popups[popups.Count - 1];
 			popups.RemoveAt(popups.Count - 1);
-			Close(opened.obj);
+			CloseNow(opened.obj);
 		}
 		if (curObject != null)
 		{
-			Close(curObject);
+			CloseNow(curObject);
 		}
 		curObject = null;
+	}
+
+	static void CloseNow(GameObject obj)
+	{
+		if (obj != null)
+		{
+			obj.SetActive(false);
+		}
+		Close(obj);
 	}
 
 	static void Close(GameObject obj)
