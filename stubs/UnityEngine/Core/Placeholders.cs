@@ -210,7 +210,8 @@ namespace UnityEngine
 			{
 				Transform root = go.transformComponent.root;
 				Component existing = FindUnder(root, type, false);
-				if (existing is null && (depth >= 2 || type.IsAbstract))
+				// deeper down, a rule-made one is shared too; an engine type (a text, a camera) fills no fields, so it gets its own
+				if (existing is null && ((depth >= 2 && type.Assembly != typeof(Object).Assembly) || type.IsAbstract))
 				{
 					existing = FindUnder(root, type, true);
 				}
