@@ -41,10 +41,15 @@ namespace DeviceStandIn
 		// What the game reported to Game Center: "score BOARD VALUE" or "achievement ID", in order.
 		public static List<string> GameCenterReports { get; } = new List<string>();
 
+		// Receipts of store orders paid but not yet credited: empty unless a test puts one there; billing.checkPurchase hands each to the game.
+		public static List<string> PendingReceipts { get; } = new List<string>();
+
 		public static void Register(DeviceSettings s)
 		{
 			settings = s ?? new DeviceSettings();
+			Paid = false;
 			GameCenterReports.Clear();
+			PendingReceipts.Clear();
 			Headless.AndroidBridge = Bridge;
 		}
 
@@ -209,8 +214,14 @@ namespace DeviceStandIn
 					}
 					break;
 				case "quickButton":
-					Debug.Log("Device: Stove quick button " + (a.Length > 0 && a[0] == "true" ? "shown" : "hidden"));
-					Send(StoveReceiver, "quickButtonCallBack", Result(0, ""));
+					// Hidden: the quick menu is closed, which its callback reports. Shown: the callback comes when the user
+					// has used the quick menu, which nobody does here.
+					bool shown = a.Length > 0 && a[0] == "true";
+					Debug.Log("Device: Stove quick button " + (shown ? "shown" : "hidden"));
+					if (!shown)
+					{
+						Send(StoveReceiver, "quickButtonCallBack", Result(0, ""));
+					}
 					break;
 				case "itemBuy":
 					if (Paid)
@@ -269,6 +280,7 @@ namespace DeviceStandIn
 				return;
 			}
 			// Any other page opens and is closed by the user.
+			Debug.Log("Device: Stove page " + ui.ToString(CultureInfo.InvariantCulture) + " opened and closed");
 			Dictionary<string, object> closed = Result(0, "");
 			closed["ui_num"] = ui;
 			Send(StoveReceiver, "launchUICallBack", closed);
@@ -391,8 +403,14 @@ namespace DeviceStandIn
 					}
 					break;
 				case "checkPurchase":
-					// Nothing is pending, so no Receive_Appstore follows.
-					Debug.Log("Device: billing.checkPurchase: no pending purchase");
+					if (PendingReceipts.Count == 0)
+					{
+						Debug.Log("Device: billing.checkPurchase: no pending purchase");
+					}
+					foreach (string receipt in PendingReceipts)
+					{
+						Headless.SendMessageToObject(BillingReceiver, "Receive_Appstore", receipt);
+					}
 					break;
 				case "initialization":
 				case "clearPurchase":
@@ -455,7 +473,8 @@ namespace DeviceStandIn
 				case "showLeaderBoard":
 				case "ShowAchievement":
 				case "showLeaderboardAndAchievements":
-					Debug.Log("Device: " + command + " " + string.Join("|", a));
+					// The board lists what this phone reported; the user closes it (no callback comes back).
+					Debug.Log("Device: " + command + " " + string.Join("|", a) + ": " + (GameCenterReports.Count == 0 ? "nothing reported" : string.Join(", ", GameCenterReports)));
 					break;
 				default:
 					Unknown(command, string.Join("|", a));
