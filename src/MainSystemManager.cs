@@ -117,7 +117,10 @@ public class MainSystemManager : MonoBehaviour
 		{ PREFAB_INDEX.UNREGISTER_WAITING_POPUP, typeof(UnregisterWaitingPopup) },
 	};
 
-	/// <summary>Components that a prefab holds on its children, where the code reaches them only through the child's GameObject.</summary>
+	/// <summary>
+	/// Components that a prefab holds on its children, where the code reaches them only through the child's GameObject.
+	/// Those children start inactive: the main component switches on the one it shows.
+	/// </summary>
 	static readonly Dictionary<PREFAB_INDEX, KeyValuePair<string, Type>[]> partComponents = new Dictionary<PREFAB_INDEX, KeyValuePair<string, Type>[]>
 	{
 		{ PREFAB_INDEX.CHARGE_SHOP_POPUP, new KeyValuePair<string, Type>[]
@@ -241,6 +244,7 @@ public class MainSystemManager : MonoBehaviour
 			foreach (KeyValuePair<string, Type> part in childParts)
 			{
 				GameObject child = obj.transform.Find(part.Key).gameObject;
+				child.SetActive(false);
 				if (child.GetComponent(part.Value) == null)
 				{
 					child.AddComponent(part.Value);
@@ -313,19 +317,32 @@ public class MainSystemManager : MonoBehaviour
 		manager.isGaming = false;
 	}
 
+	/// <summary>
+	/// The screen goes off at once (its OnDisable runs before the next screen's Start), so what it does on leaving
+	/// comes before the next screen's first requests.
+	/// </summary>
 	void RemoveAll()
 	{
 		while (popups.Count > 0)
 		{
 			Opened opened = popups[popups.Count - 1];
 			popups.RemoveAt(popups.Count - 1);
-			Close(opened.obj);
+			CloseNow(opened.obj);
 		}
 		if (curObject != null)
 		{
-			Close(curObject);
+			CloseNow(curObject);
 		}
 		curObject = null;
+	}
+
+	static void CloseNow(GameObject obj)
+	{
+		if (obj != null)
+		{
+			obj.SetActive(false);
+		}
+		Close(obj);
 	}
 
 	static void Close(GameObject obj)
