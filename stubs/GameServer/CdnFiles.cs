@@ -21,7 +21,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// Makes what the CDN serves besides the copied files: music/&lt;file_asset&gt;.omp for each song of the music
 		/// config (from data/songs/&lt;file_asset&gt;.jam and a silent .wav; only when missing or older than the chart),
-		/// and blank bundles and images under theme/ and visitor/ (only when missing).
+		/// blank bundles and images under theme/ and visitor/, and the pictures of users.json (only when missing).
 		/// </summary>
 		public static void Make(GameData data, string dataDir, string cdnDir, TextWriter log)
 		{
@@ -44,6 +44,13 @@ namespace GameServerStandIn
 			Bundle(Path.Combine(cdnDir, "theme"), data.settings.theme_ui);
 			Bundle(Path.Combine(cdnDir, "theme"), data.settings.theme_sound);
 			Bundle(Path.Combine(cdnDir, "visitor"), "visitor");
+			foreach (OtherUser user in data.users)
+			{
+				if (!string.IsNullOrEmpty(user.profile_img_url))
+				{
+					Blank(Path.Combine(cdnDir, Path.GetDirectoryName(user.profile_img_url)), Path.GetFileName(user.profile_img_url), blankPng);
+				}
+			}
 
 			foreach (L_MusicData music in data.music)
 			{
@@ -60,6 +67,58 @@ namespace GameServerStandIn
 				}
 				PackSong(chart, music.bpm, package);
 				log.WriteLine("[cdn] packed music/" + music.file_asset + ".omp");
+			}
+			foreach (L_langData lang in data.settings.lang_data)
+			{
+				DataTexts(Path.Combine(cdnDir, lang.filename), data);
+			}
+		}
+
+		/// <summary>
+		/// The texts that name the data go with it into the served text table (when it lacks them): a theme's name under its
+		/// asset_name, a decoration's and a visitor's name under their image_asset.
+		/// </summary>
+		static void DataTexts(string tablePath, GameData data)
+		{
+			if (!File.Exists(tablePath))
+			{
+				return;
+			}
+			Dictionary<string, string> texts = new Dictionary<string, string>();
+			foreach (L_ThemeData theme in data.themes)
+			{
+				texts[theme.asset_name] = theme.name;
+			}
+			foreach (L_StructData piece in data.structs)
+			{
+				foreach (L_StructInfo item in piece.item_info)
+				{
+					texts[item.image_asset] = item.name;
+				}
+			}
+			foreach (L_VisitorData visitor in data.visitors)
+			{
+				texts[visitor.image_asset] = visitor.name;
+			}
+			XmlDocument table = new XmlDocument();
+			table.XmlResolver = null;
+			table.Load(tablePath);
+			bool added = false;
+			foreach (KeyValuePair<string, string> text in texts)
+			{
+				if (string.IsNullOrEmpty(text.Key) || table.DocumentElement.SelectSingleNode("text[@key='" + text.Key + "']") != null)
+				{
+					continue;
+				}
+				XmlElement e = table.CreateElement("text");
+				e.SetAttribute("key", text.Key);
+				e.InnerText = text.Value ?? string.Empty;
+				table.DocumentElement.AppendChild(e);
+				added = true;
+			}
+			if (added)
+			{
+				table.Save(tablePath);
 			}
 		}
 

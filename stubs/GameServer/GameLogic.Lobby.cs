@@ -6,8 +6,6 @@ namespace GameServerStandIn
 {
 	public partial class Account
 	{
-		/// <summary>The day of the last attendance draw (a new account draws at its first login with a nickname).</summary>
-		public DateTime attendance_at;
 		/// <summary>The bonus box opened by C2G_RequestGetBonusBox and not yet paid: one reward per tap, in order.</summary>
 		public List<L_BonusBoxRewardData> bonus_box;
 	}
@@ -53,14 +51,14 @@ namespace GameServerStandIn
 			handlers[typeof(C2G_RequestGetMailData)]		= (a, p) => new object[] { mailData(a, p), NoticeData() };
 		}
 
-		/// <summary>The config's picture notices name their pictures on the CDN: makes those addresses whole.</summary>
-		public void SetCdnUrl(string cdnUrl)
+		/// <summary>The config's picture notices name their pictures on the CDN: makes those addresses whole (once CdnUrl is set).</summary>
+		public void SetNoticePictureUrls()
 		{
 			foreach (L_NotifyInfo notice in data.notices)
 			{
 				if (!string.IsNullOrEmpty(notice.image_url) && !notice.image_url.Contains("://"))
 				{
-					notice.image_url = cdnUrl + notice.image_url;
+					notice.image_url = CdnUrl + notice.image_url;
 				}
 			}
 		}

@@ -87,12 +87,6 @@ namespace GameServerStandIn
 				{
 					account.today_play_count	= 0;
 					account.today_reward_count	= 0;
-				}
-				// A new account's first login is its creation (the nickname, then the tutorial): its first roulette
-				// is drawn at its next login.
-				if (account.nickname.Length > 0 && account.attendance_at.Date != now.Date)
-				{
-					account.attendance_at = now;
 					DrawAttendance(account);
 				}
 				account.last_login = now;
@@ -307,7 +301,7 @@ namespace GameServerStandIn
 			}
 		}
 
-		// The first login of a day (with a nickname) spins the attendance roulette (weighted by win_percent) and pays its box.
+		// The first login of a day spins the attendance roulette (weighted by win_percent) and pays its box.
 		void DrawAttendance(Account account)
 		{
 			float total = 0f;
@@ -319,7 +313,8 @@ namespace GameServerStandIn
 			{
 				return;
 			}
-			double pick = random.NextDouble() * total;
+			// Repeatable: the account's own draw for the day (its number and the days since it was made).
+			double pick = new Random((int)account.nickname_no + ( Now.Date - account.created_at.Date ).Days).NextDouble() * total;
 			L_RoulettData drawn = data.roulette[data.roulette.Count - 1];
 			foreach (L_RoulettData box in data.roulette)
 			{
@@ -499,7 +494,7 @@ namespace GameServerStandIn
 				return null;
 			}
 			profile.nickname		= user.nickname;
-			profile.profile_img_url	= user.profile_img_url ?? string.Empty;
+			profile.profile_img_url	= PictureUrl(user.profile_img_url);
 			profile.total_gold		= user.total_gold;
 			return profile;
 		}

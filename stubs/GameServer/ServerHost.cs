@@ -76,7 +76,8 @@ namespace GameServerStandIn
 			Logic.GamePort = GamePort;
 			cdn = new CdnServer(cdnDir, askedPorts[2], Log);
 			CdnPort = cdn.Port;
-			Logic.SetCdnUrl(CdnUrl);
+			Logic.CdnUrl = CdnUrl;
+			Logic.SetNoticePictureUrls();
 
 			StartThread("login accept", () => AcceptLoop(loginListener, ServeLogin));
 			StartThread("game accept", () => AcceptLoop(gameListener, ServeGame));
@@ -180,7 +181,7 @@ namespace GameServerStandIn
 				}
 				L2C_LoginAck ack = Logic.Login(login);
 				Log.WriteLine("[server] login " + (string.IsNullOrEmpty(login.usn) ? login.device_serial : login.usn) + " -> user " + ack.userIndex
-					+ (ack.bCreateNew ? " (new)" : " '" + ack.nickname + "'"));
+					+ (ack.bCreateNew ? " (new)" : " '" + ack.nickname + "'") + ", language '" + login.language + "'");
 				SaveState();
 				PacketCodec.Write(stream, ack);
 			}

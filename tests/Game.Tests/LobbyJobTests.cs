@@ -15,6 +15,9 @@ namespace Game.Tests
 		[Fact]
 		public void AttendanceRouletteStopsOnTheServersBoxAndShowsItsReward()
 		{
+			// The account last played yesterday: this login is the day's first (a new account's first login, which draws
+			// the day's box, goes into the tutorial, whose lobby has no welcome chain).
+			beforeReturning = a => a.last_login = DateTime.Now.AddDays(-1);
 			EnterLobby("Attend01");
 			CloseStarterPackage();
 			Run("waitfor Attendance 10", "click Attendance.OnClickPush", "waitfor ResultReward 15", "wait 0.2");
@@ -35,6 +38,7 @@ namespace Game.Tests
 		[Fact]
 		public void AttendanceIsDrawnAtTheFirstLoginOfADayOnly()
 		{
+			beforeReturning = a => a.last_login = DateTime.Now.AddDays(-1);
 			EnterLobby("Attend02");
 			CloseStarterPackage();
 			Run("waitfor Attendance 10", "key Escape tap", "wait 0.2");
@@ -46,7 +50,7 @@ namespace Game.Tests
 			Assert.Equal(gold, ServerAccount().gold);
 
 			// The next day's first login draws again.
-			ServerAccount().attendance_at = DateTime.Now.AddDays(-1);
+			ServerAccount().last_login = DateTime.Now.AddDays(-1);
 			LogInAgain();
 			Assert.True(Find<Attendance>() != null, "no roulette on the next day\n" + output);
 			Account account = ServerAccount();
@@ -145,9 +149,8 @@ namespace Game.Tests
 
 			Account account = ServerAccount();
 			Dictionary<eMailType, MailboxItemTemplate> rows = Rows();
-			// The expired mail is gone; the two key mails share a row.
+			// The expired mail is gone.
 			Assert.False(rows.ContainsKey(eMailType.GOLD_GIFT));
-			Assert.Equal(2, rows[eMailType.TICKET_RESPONSE]._mailList.Count);
 			Assert.Equal(string.Format(TextManager.GetText("txtMail_Body_RUBY_GIFT"), "5"), rows[eMailType.RUBY_GIFT].txtBody.text);
 			Assert.Equal(Find<Lobby>().txtMailCount.text, Find<MailboxScrollController>().txtTotalMailCount.text);
 			Assert.NotEqual(string.Empty, rows[eMailType.RUBY_GIFT].timeText.text);
@@ -175,10 +178,17 @@ namespace Game.Tests
 		[Fact]
 		public void KeyMailsBeyondTheMaximumAndExpiredMailsAreRefused()
 		{
+			// Two friends have sent a key each (FriendsList's keys, J18): one row.
+			beforeReturning = a =>
+			{
+				host.Logic.AddMail(a, eMailType.TICKET_RESPONSE, 1, "", "Mina", DateTime.Now, DateTime.Now.AddDays(3));
+				host.Logic.AddMail(a, eMailType.TICKET_RESPONSE, 1, "", "Joon", DateTime.Now, DateTime.Now.AddDays(3));
+			};
 			EnterLobby("Mailer02");
 			Run("click Lobby.OnClickMailbox", "waitfor MailboxScrollController 10", "wait 0.2");
 			Account account = ServerAccount();
 			Assert.Equal(host.Logic.data.settings.max_oxygen, account.ticket);
+			Assert.Equal(2, Rows()[eMailType.TICKET_RESPONSE]._mailList.Count);
 
 			// The keys are full: the client refuses, nothing is sent.
 			Rows()[eMailType.TICKET_RESPONSE].SendMessage("UseButtonState");

@@ -11,10 +11,27 @@ namespace UnityEngine
 		const int MaxDepth = 4;
 		const int ListSize = 3;
 		static int depth;
+		static Dictionary<Type, Action<Component>> inspectorValues = new Dictionary<Type, Action<Component>>();
 
 		internal static void Reset()
 		{
 			depth = 0;
+			inspectorValues = new Dictionary<Type, Action<Component>>();
+		}
+
+		internal static void RegisterValues(Type type, Action<Component> set)
+		{
+			inspectorValues[type] = set;
+		}
+
+		// The Inspector values that the start gives a component of that type on a placeholder (after Fill, before Awake).
+		internal static void SetValues(Component c)
+		{
+			Action<Component> set;
+			if (inspectorValues.TryGetValue(c.GetType(), out set) && !c.destroyed)
+			{
+				set(c);
+			}
 		}
 
 		internal static GameObject NewChild(GameObject parent, string name)
@@ -210,7 +227,8 @@ namespace UnityEngine
 			{
 				Transform root = go.transformComponent.root;
 				Component existing = FindUnder(root, type, false);
-				if (existing is null && (depth >= 2 || type.IsAbstract))
+				// deeper down, a rule-made one is shared too; an engine type (a text, a camera) fills no fields, so it gets its own
+				if (existing is null && ((depth >= 2 && type.Assembly != typeof(Object).Assembly) || type.IsAbstract))
 				{
 					existing = FindUnder(root, type, true);
 				}
