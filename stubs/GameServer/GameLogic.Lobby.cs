@@ -64,7 +64,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>Plays counted toward the next box: today's plays less those the boxes already taken used.</summary>
-		public int PlaysTowardBonusBox(Account account)
+		int PlaysTowardBonusBox(Account account)
 		{
 			return account.today_play_count - account.today_reward_count * data.settings.reward_count_goal;
 		}
