@@ -4,6 +4,7 @@
 #   ./run.sh [--data DIR] [--script FILE] [--time-limit SECONDS]      (e.g. ./run.sh --script player/scripts/j1-login.txt)
 # Ports: LOGIN_PORT, GAME_PORT, CDN_PORT (defaults 7001, 7002, 7080). Without --data the phone is new (a fresh folder).
 # The server keeps its accounts in DIR/server-state.json, so a second run with the same --data finds the same account.
+# SERVER_MODE=QA asks the server for the QA mode (the game config's selected_mode; default: data/game.json's, LIVE).
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -40,7 +41,11 @@ for ((i = 0; i + 1 < ${#ARGS[@]}; i++)); do
 	fi
 done
 mkdir -p "$DATA"
-dotnet "$SERVER_DLL" --login-port "$LOGIN_PORT" --game-port "$GAME_PORT" --cdn-port "$CDN_PORT" --state "$DATA/server-state.json" >"$SERVER_LOG" 2>&1 &
+MODE_ARGS=()
+if [ -n "${SERVER_MODE:-}" ]; then
+	MODE_ARGS=(--mode "$SERVER_MODE")
+fi
+dotnet "$SERVER_DLL" --login-port "$LOGIN_PORT" --game-port "$GAME_PORT" --cdn-port "$CDN_PORT" --state "$DATA/server-state.json" "${MODE_ARGS[@]}" >"$SERVER_LOG" 2>&1 &
 SERVER_PID=$!
 trap 'kill "$SERVER_PID" 2>/dev/null || true; wait "$SERVER_PID" 2>/dev/null || true' EXIT
 

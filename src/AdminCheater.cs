@@ -201,11 +201,10 @@ public class AdminCheater : MonoBehaviour
 			order = eAdminOrder.GetInGameItem;
 			desired_paramcount = 2;
 			break;
-		// The help text replaces the input, then falls through to the parameter check; it has many
-		// words, so the check reports an error.
+		// The help text replaces the input; nothing is sent.
 		case '?':
 			cheatMessage = "Command:\n a, x, c, t, r, l, g 7, d 7, h 7, h, 7, m 7, i 7 7 7, s, p 7, p";
-			break;
+			return;
 		default:
 			isError = true;
 			break;

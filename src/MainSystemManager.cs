@@ -203,6 +203,11 @@ public class MainSystemManager : MonoBehaviour
 		{
 			obj.AddComponent(main);
 		}
+		// The admin button of the settings popup holds the console that its click opens (it sends OnCheat to itself).
+		if (index == PREFAB_INDEX.SETTING_POPUP)
+		{
+			obj.GetComponent<SettingPopup>().objAdminCheat.AddComponent<AdminCheater>();
+		}
 		return obj;
 	}
 

@@ -656,7 +656,9 @@ namespace UnityEngine
 				Invokes.Run();
 				Coroutines.Resume(false);
 				Broadcast("LateUpdate", true);
+				GUI.BeginPass();
 				Broadcast("OnGUI", true);
+				GUI.EndPass();
 				Coroutines.Resume(true);
 				ProcessDestroys();
 			}

@@ -32,12 +32,20 @@ namespace UnityEngine
 			Resources.Reset();
 			Input.Reset();
 			Time.Reset();
+			GUI.BeginPass();
+			GUI.EndPass();
 			lock (queueLock)
 			{
 				mainQueue = new List<Action>();
 			}
 			QuitRequested = false;
 			Application.loadedLevelNameValue = "";
+		}
+
+		/// <summary>The controls that the last OnGUI pass drew: kind (box, label, button, field) and text.</summary>
+		public static IReadOnlyList<KeyValuePair<string, string>> GuiDrawn
+		{
+			get { return GUI.drawn; }
 		}
 
 		public static void RegisterScene(int index, string name, Action build)

@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine (headless): immediate-mode GUI, GUILayout and Gizmos that draw nothing.
+// Stand-in for the Unity engine (headless): immediate-mode GUI, GUILayout and Gizmos that draw nothing (GUI keeps what the last OnGUI pass drew, for the start's show).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public enum ScaleMode
@@ -15,23 +17,41 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; } = Color.white;
 
+		// The controls of the OnGUI pass running now and of the last one: kind and text.
+		static List<KeyValuePair<string, string>> drawing = new List<KeyValuePair<string, string>>();
+		internal static List<KeyValuePair<string, string>> drawn = new List<KeyValuePair<string, string>>();
+
+		internal static void BeginPass()
+		{
+			drawing = new List<KeyValuePair<string, string>>();
+		}
+
+		internal static void EndPass()
+		{
+			drawn = drawing;
+		}
+
 		public static void Box(Rect position, string text)
 		{
+			drawing.Add(new KeyValuePair<string, string>("box", text));
 		}
 
 		public static void Label(Rect position, string text)
 		{
+			drawing.Add(new KeyValuePair<string, string>("label", text));
 		}
 
 		/// <summary>Nobody clicks a GUI that is not drawn.</summary>
 		public static bool Button(Rect position, string text)
 		{
+			drawing.Add(new KeyValuePair<string, string>("button", text));
 			return false;
 		}
 
 		/// <summary>Nobody types into it either: the text comes back unchanged.</summary>
 		public static string TextField(Rect position, string text)
 		{
+			drawing.Add(new KeyValuePair<string, string>("field", text));
 			return text;
 		}
 
