@@ -94,6 +94,7 @@ namespace Player
 			{
 				Root(roots, t.Name).AddComponent(t);
 			}
+			roots.Find(r => r.name == "ReceivedData").GetComponent<ReceivedData>().fixingPositionInfo = FixedSlots();
 
 			GameObject camera = Root(roots, "tk2dCamera");
 			camera.tag = "MainCamera";
@@ -105,6 +106,24 @@ namespace Player
 				Root(roots, t.Name).AddComponent(t);
 			}
 			Root(roots, "SystemAction");
+		}
+
+		/// <summary>
+		/// ReceivedData's Inspector list: the item slots 1 to 6, at the same places in every theme (the slots that a
+		/// theme's slot_uv gives are numbered from 7 on). The decorations of slot N are drawn at its place.
+		/// </summary>
+		static List<SlotInfo> FixedSlots()
+		{
+			List<SlotInfo> slots = new List<SlotInfo>();
+			for (int i = 1; i <= 6; i++)
+			{
+				SlotInfo slot = new SlotInfo();
+				slot.slotIdx = i;
+				slot.position = new Vector3(-350f + 100f * i, 150f, 1f - 0.1f * i);
+				slot.multiPositions = new Vector3[] { slot.position };
+				slots.Add(slot);
+			}
+			return slots;
 		}
 
 		static GameObject Root(List<GameObject> roots, string name)

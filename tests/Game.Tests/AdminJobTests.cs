@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -24,7 +26,7 @@ namespace Game.Tests
 		static string Field()
 		{
 			return Find<AdminCheater>() == null ? null : (string)typeof(AdminCheater).GetField("cheatMessage",
-				System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Find<AdminCheater>());
+				BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<AdminCheater>());
 		}
 
 		[Fact]
@@ -105,6 +107,34 @@ namespace Game.Tests
 			Assert.Equal(TextManager.GetText("txtTipGacha_0"), Find<TipDialog>().txtTipBody.text);
 			Run("click TipDialog.OnClickSetNextText");
 			Assert.Equal(TextManager.GetText("txtTipGacha_1"), Find<TipDialog>().txtTipBody.text);
+		}
+
+		[Fact]
+		public void GachaResultTestModeStepsThroughTheThemesDecorations()
+		{
+			QaServer();
+			EnterLobby("Tester18");
+			Console("r");
+			Assert.Equal("GachaResult Cheat ON", Field());
+			Run("click SettingPopup.OnBack", "click Lobby.OnClickGachaButton", "waitfor GachaMachine 10", "wait 0.5");
+			GachaMachine machine = Find<GachaMachine>();
+			Assert.True(machine.objTestButton.activeSelf);
+
+			// The decorations of the theme on show, slot by slot, item by item: four presses reach the second slot.
+			List<string> expected = new List<string>();
+			for (int slot = 1; expected.Count < 4; slot++)
+			{
+				L_StructData piece = host.Logic.data.structs.Find(s => s.used_theme == DataManager.inst.themeIdx && s.slot_number == slot);
+				expected.AddRange(piece.item_info.ConvertAll(i => i.name));
+			}
+			FieldInfo newest = typeof(GachaMachine).GetField("_itemInfo_Newest", BindingFlags.Instance | BindingFlags.NonPublic);
+			for (int i = 0; i < 4; i++)
+			{
+				Run("click GachaMachine.OnClickSetNextResult", "wait 0.2");
+				Assert.Equal(expected[i], ((L_StructInfo)newest.GetValue(machine)).name);
+				Assert.True(machine.obj_resultSet.activeSelf, "no result shown\n" + output);
+				Assert.False(machine.isGachaPlaying);
+			}
 		}
 
 		void IDisposable.Dispose()
