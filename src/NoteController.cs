@@ -222,6 +222,8 @@ public class NoteController : MonoBehaviour
 		songTime += Time.deltaTime;
 
 		PlayAutoNotes();
+		if (GlobalVar.ingame_autoPlay)
+			PressAutoPlayNotes();
 		JudgePassedNotes();
 		UpdateFever();
 
@@ -259,6 +261,24 @@ public class NoteController : MonoBehaviour
 			else
 			{
 				effectSource.PlayOneShot(clip);
+			}
+		}
+	}
+
+	// The admin console's autoplay: each lane's next note is pressed when its time comes (a long note is held to its end).
+	private void PressAutoPlayNotes()
+	{
+		for (int lane = 0; lane < lanes.Length; lane++)
+		{
+			List<PlayNoteData> list = lanes[lane];
+			for (int i = laneNext[lane]; i < list.Count; i++)
+			{
+				PlayNoteData n = list[i];
+				if (n.judged || n.info.type == NOTE_TYPE.LONG_END)
+					continue;
+				if (n.time <= songTime)
+					SetKeyStatus(lane, true);
+				break;
 			}
 		}
 	}

@@ -48,6 +48,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AutoplayPlaysASongToAFullCombo()
+		{
+			QaServer();
+			EnterLobby("Tester19");
+			// The last welcome popup (J2) closes first: the play button takes no touch under a popup.
+			Run("waitfor StarterPackagePopup 10", "click StarterPackagePopup.OnClickClose");
+			Console("a");
+			Assert.Equal("AutoPlay Cheat ON", Field());
+			Run("click SettingPopup.OnBack", "wait 1", "click Lobby.OnClickPlayButton", "waitfor GameItemShop 10", "wait 1",
+				"click GameItemShop.OnClickPlayButton", "waitfor NoteController.isPlaying 30");
+			int notes = Find<NoteController>().noteTotal;
+			Run("waitfor Result 30", "wait 0.5");
+
+			ResultBoard.BoardList board = ResultBoard.Instance.sBoard;
+			Assert.True(notes > 0);
+			Assert.Equal(notes, board._maxCombo);
+			Assert.Equal(notes, board._judgementCount[0]);
+			Assert.Equal(notes + " / 0 / 0 / 0 / 0", Find<Result>().txtJudgement.text);
+		}
+
+		[Fact]
 		public void LiveServerHidesTheAdminButton()
 		{
 			EnterLobby("Tester15");
