@@ -52,9 +52,11 @@ namespace Player
 			device.LoginPort = s.LoginPort;
 			device.CdnUrl = s.CdnUrl;
 			Device.Register(device);
+			Prefabs.Register();
 
 			Headless.RegisterScene(0, "Intro", BuildScene0);
 			Headless.RegisterScene(1, "Game", BuildScene1);
+			FriendsPrefab.Build();
 		}
 
 		static void BuildScene0()
@@ -108,10 +110,7 @@ namespace Player
 			Root(roots, "SystemAction");
 		}
 
-		/// <summary>
-		/// ReceivedData's Inspector list: the item slots 1 to 6, at the same places in every theme (the slots that a
-		/// theme's slot_uv gives are numbered from 7 on). The decorations of slot N are drawn at its place.
-		/// </summary>
+		/// <summary>ReceivedData.fixingPositionInfo: the item slots 1 to 6, at the same place in every theme (a theme's slot_uv numbers its own from 7).</summary>
 		static List<SlotInfo> FixedSlots()
 		{
 			List<SlotInfo> slots = new List<SlotInfo>();
@@ -119,8 +118,9 @@ namespace Player
 			{
 				SlotInfo slot = new SlotInfo();
 				slot.slotIdx = i;
-				slot.position = new Vector3(-350f + 100f * i, 150f, 1f - 0.1f * i);
+				slot.position = new Vector3(-250 + 100 * (i - 1), -150, 1 - 0.1f * i);
 				slot.multiPositions = new Vector3[] { slot.position };
+				slot.dimention = new Vector3(120, 120, 0);
 				slots.Add(slot);
 			}
 			return slots;

@@ -117,6 +117,39 @@ public class MainSystemManager : MonoBehaviour
 		{ PREFAB_INDEX.UNREGISTER_WAITING_POPUP, typeof(UnregisterWaitingPopup) },
 	};
 
+	/// <summary>
+	/// Components that a prefab holds on its children, where the code reaches them only through the child's GameObject.
+	/// Those children start inactive: the main component switches on the one it shows.
+	/// </summary>
+	static readonly Dictionary<PREFAB_INDEX, KeyValuePair<string, Type>[]> partComponents = new Dictionary<PREFAB_INDEX, KeyValuePair<string, Type>[]>
+	{
+		{ PREFAB_INDEX.CHARGE_SHOP_POPUP, new KeyValuePair<string, Type>[]
+			{
+				new KeyValuePair<string, Type>("diamondTab", typeof(DiamondScrollController)),
+				new KeyValuePair<string, Type>("goldTab", typeof(GoldScrollController)),
+				new KeyValuePair<string, Type>("heartTab", typeof(HeartScrollController)),
+				new KeyValuePair<string, Type>("packageTab", typeof(PackageScrollController)),
+			}
+		},
+		// The admin button holds the console that its click opens (it sends OnCheat to its own object).
+		{ PREFAB_INDEX.SETTING_POPUP, new KeyValuePair<string, Type>[]
+			{
+				new KeyValuePair<string, Type>("objAdminCheat", typeof(AdminCheater)),
+			}
+		},
+	};
+
+	/// <summary>
+	/// The other components on a prefab's root object, added before the main one (whose fields then find them there):
+	/// parts that no field of the main component names, or that hold many fields of their own.
+	/// </summary>
+	static readonly Dictionary<PREFAB_INDEX, Type[]> rootParts = new Dictionary<PREFAB_INDEX, Type[]>
+	{
+		{ PREFAB_INDEX.GACHA, new Type[] { typeof(GachaMachine) } },
+		{ PREFAB_INDEX.MUSIC_LIST_POPUP, new Type[] { typeof(MusicTabScrollController) } },
+		{ PREFAB_INDEX.DECO_BOOK, new Type[] { typeof(DecoBookScrollController) } },
+	};
+
 	/// <summary>Loaded with LoadPrefab but parts of the screen below them, not popups the back key closes.</summary>
 	static readonly PREFAB_INDEX[] screenParts = { PREFAB_INDEX.TOP_AREA, PREFAB_INDEX.PLAY_REWARD };
 
@@ -199,14 +232,30 @@ public class MainSystemManager : MonoBehaviour
 		{
 			obj.SetActive(true);
 		}
+		Type[] parts;
+		if (rootParts.TryGetValue(index, out parts))
+		{
+			foreach (Type part in parts)
+			{
+				obj.AddComponent(part);
+			}
+		}
 		if (hasMain && obj.GetComponent(main) == null)
 		{
 			obj.AddComponent(main);
 		}
-		// The admin button of the settings popup holds the console that its click opens (it sends OnCheat to itself).
-		if (index == PREFAB_INDEX.SETTING_POPUP)
+		KeyValuePair<string, Type>[] childParts;
+		if (partComponents.TryGetValue(index, out childParts))
 		{
-			obj.GetComponent<SettingPopup>().objAdminCheat.AddComponent<AdminCheater>();
+			foreach (KeyValuePair<string, Type> part in childParts)
+			{
+				GameObject child = obj.transform.Find(part.Key).gameObject;
+				child.SetActive(false);
+				if (child.GetComponent(part.Value) == null)
+				{
+					child.AddComponent(part.Value);
+				}
+			}
 		}
 		return obj;
 	}
@@ -274,19 +323,32 @@ public class MainSystemManager : MonoBehaviour
 		manager.isGaming = false;
 	}
 
+	/// <summary>
+	/// The screen goes off at once (its OnDisable runs before the next screen's Start), so what it does on leaving
+	/// comes before the next screen's first requests.
+	/// </summary>
 	void RemoveAll()
 	{
 		while (popups.Count > 0)
 		{
 			Opened opened = popups[popups.Count - 1];
 			popups.RemoveAt(popups.Count - 1);
-			Close(opened.obj);
+			CloseNow(opened.obj);
 		}
 		if (curObject != null)
 		{
-			Close(curObject);
+			CloseNow(curObject);
 		}
 		curObject = null;
+	}
+
+	static void CloseNow(GameObject obj)
+	{
+		if (obj != null)
+		{
+			obj.SetActive(false);
+		}
+		Close(obj);
 	}
 
 	static void Close(GameObject obj)

@@ -76,6 +76,7 @@ namespace GameServerStandIn
 			Logic.GamePort = GamePort;
 			cdn = new CdnServer(cdnDir, askedPorts[2], Log);
 			CdnPort = cdn.Port;
+			Logic.CdnUrl = CdnUrl;
 
 			StartThread("login accept", () => AcceptLoop(loginListener, ServeLogin));
 			StartThread("game accept", () => AcceptLoop(gameListener, ServeGame));
@@ -179,7 +180,7 @@ namespace GameServerStandIn
 				}
 				L2C_LoginAck ack = Logic.Login(login);
 				Log.WriteLine("[server] login " + (string.IsNullOrEmpty(login.usn) ? login.device_serial : login.usn) + " -> user " + ack.userIndex
-					+ (ack.bCreateNew ? " (new)" : " '" + ack.nickname + "'"));
+					+ (ack.bCreateNew ? " (new)" : " '" + ack.nickname + "'") + ", language '" + login.language + "'");
 				SaveState();
 				PacketCodec.Write(stream, ack);
 			}

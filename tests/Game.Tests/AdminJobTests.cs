@@ -19,7 +19,7 @@ namespace Game.Tests
 		/// <summary>Opens the settings popup and its console, types the text and presses GO.</summary>
 		void Console(string text)
 		{
-			Run("click Lobby.OnClickSetting", "click AdminCheater.OnCheat", "type AdminCheater.cheatMessage " + text,
+			Run("click Lobby.OnClickSetting", "waitfor AdminCheater 5", "click AdminCheater.OnCheat", "type AdminCheater.cheatMessage " + text,
 				"click AdminCheater.OnClickSend");
 		}
 
@@ -89,7 +89,7 @@ namespace Game.Tests
 			// A missing number, a letter of no command: the field says so and nothing goes to the server.
 			foreach (string text in new string[] { "g", "g 1 2", "k 5" })
 			{
-				Run("click Lobby.OnClickSetting", "click AdminCheater.OnCheat", "type AdminCheater.cheatMessage " + text,
+				Run("click Lobby.OnClickSetting", "waitfor AdminCheater 5", "click AdminCheater.OnCheat", "type AdminCheater.cheatMessage " + text,
 					"click AdminCheater.OnClickSend", "wait 0.3");
 				Assert.Equal("Command Error :)", Field());
 				Run("click SettingPopup.OnBack", "wait 0.2");
@@ -97,7 +97,7 @@ namespace Game.Tests
 			Assert.Equal(gold, account.gold);
 
 			// "?" shows the help.
-			Run("click Lobby.OnClickSetting", "click AdminCheater.OnCheat", "type AdminCheater.cheatMessage ?",
+			Run("click Lobby.OnClickSetting", "waitfor AdminCheater 5", "click AdminCheater.OnCheat", "type AdminCheater.cheatMessage ?",
 				"click AdminCheater.OnClickSend");
 			Assert.StartsWith("Command:", Field());
 			Run("click SettingPopup.OnBack", "wait 0.2");
