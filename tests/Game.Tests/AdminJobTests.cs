@@ -146,13 +146,12 @@ namespace Game.Tests
 			for (int slot = 1; expected.Count < 4; slot++)
 			{
 				L_StructData piece = host.Logic.data.structs.Find(s => s.used_theme == DataManager.inst.themeIdx && s.slot_number == slot);
-				expected.AddRange(piece.item_info.ConvertAll(i => i.name));
+				expected.AddRange(piece.item_info.ConvertAll(i => TextManager.GetText(i.image_asset)));
 			}
-			FieldInfo newest = typeof(GachaMachine).GetField("_itemInfo_Newest", BindingFlags.Instance | BindingFlags.NonPublic);
 			for (int i = 0; i < 4; i++)
 			{
 				Run("click GachaMachine.OnClickSetNextResult", "wait 0.2");
-				Assert.Equal(expected[i], ((L_StructInfo)newest.GetValue(machine)).name);
+				Assert.Equal(expected[i], machine.txtResultItemName_Newest.text);
 				Assert.True(machine.obj_resultSet.activeSelf, "no result shown\n" + output);
 				Assert.False(machine.isGachaPlaying);
 			}
