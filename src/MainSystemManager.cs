@@ -131,6 +131,12 @@ public class MainSystemManager : MonoBehaviour
 				new KeyValuePair<string, Type>("packageTab", typeof(PackageScrollController)),
 			}
 		},
+		// The admin button holds the console that its click opens (it sends OnCheat to its own object).
+		{ PREFAB_INDEX.SETTING_POPUP, new KeyValuePair<string, Type>[]
+			{
+				new KeyValuePair<string, Type>("objAdminCheat", typeof(AdminCheater)),
+			}
+		},
 	};
 
 	/// <summary>
