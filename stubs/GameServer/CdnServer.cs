@@ -73,7 +73,8 @@ namespace GameServerStandIn
 				response.ContentLength64 = body.Length;
 				response.OutputStream.Write(body, 0, body.Length);
 			}
-			catch (Exception e) when (e is IOException || e is HttpListenerException)
+			// the host stopping in the middle of an answer disposes it
+			catch (Exception e) when (e is IOException || e is HttpListenerException || e is ObjectDisposedException)
 			{
 			}
 			finally
