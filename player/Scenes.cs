@@ -94,6 +94,7 @@ namespace Player
 			{
 				Root(roots, t.Name).AddComponent(t);
 			}
+			FindRoot<TTD_Tutorial>(roots).actionOrder = TutorialSteps();
 
 			GameObject camera = Root(roots, "tk2dCamera");
 			camera.tag = "MainCamera";
@@ -118,6 +119,34 @@ namespace Player
 		static T Root<T>(List<GameObject> roots) where T : Component
 		{
 			return Root(roots, typeof(T).Name).AddComponent<T>();
+		}
+
+		static T FindRoot<T>(List<GameObject> roots) where T : Component
+		{
+			return roots.Find(go => go.name == typeof(T).Name).GetComponent<T>();
+		}
+
+		/// <summary>
+		/// The tutorial's steps (TTD_Tutorial.actionOrder): the ones its code looks up by actionIndex. 11 the finger on a
+		/// lane and 13 the guide popup are templates whose place and text the code fills in; 20, played when the free
+		/// decoration comes out of the gacha, shows nothing before the closing guide popups.
+		/// </summary>
+		static TTD_Tutorial_Action[] TutorialSteps()
+		{
+			return new TTD_Tutorial_Action[]
+			{
+				TutorialStep(11, TTD_Tutorial_Action.E_Tutorial_Action_Type.FingerGuide),
+				TutorialStep(13, TTD_Tutorial_Action.E_Tutorial_Action_Type.GuidePopup),
+				TutorialStep(20),
+			};
+		}
+
+		static TTD_Tutorial_Action TutorialStep(int actionIndex, params TTD_Tutorial_Action.E_Tutorial_Action_Type[] types)
+		{
+			TTD_Tutorial_Action step = new TTD_Tutorial_Action();
+			step.actionIndex = actionIndex;
+			step.actions = Array.ConvertAll(types, t => new TTD_Tutorial_Action.TutorialAction { eType = t, color = Color.white });
+			return step;
 		}
 
 		static void Activate(List<GameObject> roots)

@@ -82,6 +82,7 @@ public class NoteController : MonoBehaviour
 	private PlayNoteData[] holding = new PlayNoteData[0];
 	private List<PlayNoteData> autoNotes = new List<PlayNoteData>();
 	private int autoNext;
+	private PlayNoteData guidedNote;
 
 	private float songTime;
 	private float endTime;
@@ -109,6 +110,7 @@ public class NoteController : MonoBehaviour
 		BuildNotes(mode);
 
 		songTime = 0f;
+		guidedNote = null;
 		musicStartTime = -1f;
 		noteScore = 0;
 		goldScore = 0;
@@ -224,6 +226,7 @@ public class NoteController : MonoBehaviour
 		PlayAutoNotes();
 		JudgePassedNotes();
 		UpdateFever();
+		GuideTutorial();
 
 		if (isHalf && musicSource != null && songTime > endTime - FADE_OUT_SECONDS)
 		{
@@ -293,6 +296,25 @@ public class NoteController : MonoBehaviour
 			while (laneNext[lane] < list.Count && list[laneNext[lane]].judged)
 				laneNext[lane]++;
 		}
+	}
+
+	/// <summary>In the tutorial the finger pointer shows the lane of the next note to press.</summary>
+	private void GuideTutorial()
+	{
+		if (ReceivedData.inst == null || !ReceivedData.inst.isTutorialMode)
+			return;
+
+		PlayNoteData next = null;
+		for (int lane = 0; lane < lanes.Length; lane++)
+		{
+			if (laneNext[lane] < lanes[lane].Count && (next == null || lanes[lane][laneNext[lane]].time < next.time))
+				next = lanes[lane][laneNext[lane]];
+		}
+		if (next == null || next == guidedNote || TTD_Tutorial.inst == null)
+			return;
+
+		guidedNote = next;
+		TTD_Tutorial.inst.PlayFingerPointer(next.lane, 1);
 	}
 
 	/// <summary>Called by the game screen when lane key goes down or up.</summary>
