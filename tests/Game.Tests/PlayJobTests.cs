@@ -65,9 +65,11 @@ namespace Game.Tests
 			Run("click PausePopup.OnSpeed 1", "wait 0.5");
 			Assert.Equal(paused, notes.GetAudioTime());
 			Assert.Equal(speed + 1, GameInfo.Instance.speed);
-			Run("click PausePopup.OnSpeed 0", "click PausePopup.OnLeftButtonClick", "wait 1");
+			Run("click PausePopup.OnLeftButtonClick", "wait 1");
 			Assert.True(notes.IsPause, "the countdown did not hold the song\n" + output);
 			Assert.True(Headless.RunUntil(() => !notes.IsPause, 5), "the song did not resume\n" + output);
+			Assert.Equal(speed + 1, notes.ChangeSpeed);
+			GameInfo.Instance.speed = speed;
 
 			PressAt(KeyCode.K, 3.14f);
 			PressAt(KeyCode.K, 4f);
@@ -87,6 +89,30 @@ namespace Game.Tests
 			TopArea top = Find<TopArea>();
 			Assert.Equal(Shown(account.gold), top.goldText.text);
 			Assert.Equal(Shown(ticketBefore - 1), top.ticketText.text);
+		}
+
+		[Fact]
+		public void PlayWithoutAKeyIsRefusedAndOpensTheOutOfKeysPopup()
+		{
+			// The keys run out before the next login, so the lobby shows none.
+			LogInAsGuest();
+			Run("type NicknamePopup.uiTextInput Player03", "click NicknamePopup.OnClickStartButton",
+				"waitfor NicknameConfirmPopup 10", "click NicknameConfirmPopup.OnClickOK", "waitfor Load._isLoginFinished 120");
+			Account account = ServerAccount();
+			account.ticket = 0;
+			account.ticket_at = GameLogic.Now;
+			Run("key N tap", "waitfor AlertPopup 10", "click AlertPopup.OnOk", "wait 1", "waitfor Load._isLoginFinished 120",
+				"click Stage.OnTapToStartButton", "waitfor Lobby 60", "wait 3");
+			if (Find<StarterPackagePopup>() != null)
+			{
+				Run("click StarterPackagePopup.OnClickClose", "wait 1");
+			}
+
+			Run("click Lobby.OnClickPlayButton", "waitfor GameItemShop 10", "wait 1", "click GameItemShop.OnClickPlayButton",
+				"waitfor LackOfKeyPopup 10");
+			Assert.True(Find<NoteGame>() == null, "the song started without a key\n" + output);
+			Assert.Equal(0, account.ticket);
+			Assert.Equal(0, account.play_count);
 		}
 
 		[Fact]
