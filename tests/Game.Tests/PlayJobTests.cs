@@ -28,18 +28,35 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Runs the song up to a time of its clock, the last stretch slowed down (Time.timeScale) so that the press lands
-		/// within a few milliseconds of it, then presses and releases the key in the next two frames.
+		/// Runs the song up to a time of its clock, the last stretch slowed down (Time.timeScale) so that the press that
+		/// follows lands within a few milliseconds of it.
 		/// </summary>
-		void PressAt(KeyCode key, float songTime)
+		void RunSongTo(float songTime)
 		{
 			Assert.True(Headless.RunUntil(() => notes.GetAudioTime() >= songTime - 0.05f, 10), "the song clock stopped\n" + output);
 			Time.timeScale = 0.1f;
 			Assert.True(Headless.RunUntil(() => notes.GetAudioTime() >= songTime, 10), "the song clock stopped\n" + output);
+		}
+
+		/// <summary>Presses a key at a time of the song clock and releases it in the next frame.</summary>
+		void PressAt(KeyCode key, float songTime)
+		{
+			RunSongTo(songTime);
 			Headless.KeyDown(key);
 			Headless.Frame();
 			Time.timeScale = 1f;
 			Headless.KeyUp(key);
+			Headless.Frame();
+		}
+
+		/// <summary>Touches the lane band (the bottom of the screen) at x at a time of the song clock.</summary>
+		void TouchAt(float x, float songTime)
+		{
+			RunSongTo(songTime);
+			Headless.Touch(x, 100f, true);
+			Headless.Frame();
+			Time.timeScale = 1f;
+			Headless.Touch(x, 100f, false);
 			Headless.Frame();
 		}
 
@@ -72,7 +89,8 @@ namespace Game.Tests
 			GameInfo.Instance.speed = speed;
 
 			PressAt(KeyCode.K, 3.14f);
-			PressAt(KeyCode.K, 4f);
+			// The last lane (x 840 to 1240 of 1280) by touch.
+			TouchAt(1000f, 4f);
 			Run("waitfor Result 15", "waitfor Result.isReceived 10");
 
 			// 2 on time, 1 good, the unpressed D and the J pressed half a second early: 1000 + 500 + 1000 * 1.5.
