@@ -60,7 +60,7 @@ namespace Game.Tests
 
 			// The slot holds another decoration: the line banner offers the swap.
 			Run("click GachaLineBanner.ClickedLineBannerButton", "wait 0.5");
-			Assert.Equal("010301", account.themes[0].theme_slot);
+			Assert.Equal("0103010000000000", account.themes[0].theme_slot);
 			Assert.Equal(TextManager.GetText("txtGachaChangedItem"), machine.resultCommentSet.txtMesh[1].text);
 
 			// Back to the machine, then to the lobby.
@@ -76,8 +76,8 @@ namespace Game.Tests
 			// The account holds a coupon and its third slot is empty, on both sides (as a login would give them).
 			account.AddItem(eGameItemType.GACHA_COUPON, 1);
 			GameItemManager.inst.gachaCoupon.amount = 1;
-			account.themes[0].theme_slot = "010100";
-			ReceivedData.inst.myData.getTheme(1).theme_slot = "010100";
+			account.themes[0].theme_slot = "0101000000000000";
+			ReceivedData.inst.myData.getTheme(1).theme_slot = "0101000000000000";
 			OnlyDecoration(1, 103, 2);
 			Run("click Lobby.OnClickGachaButton", "waitfor Gacha 5", "wait 0.5");
 			GachaMachine machine = Find<GachaMachine>();
@@ -87,7 +87,7 @@ namespace Game.Tests
 			Assert.Equal(gold, account.gold);
 			Assert.Equal(0, account.Item(eGameItemType.GACHA_COUPON).amount);
 			Assert.Equal(0, GameItemManager.inst.gachaCoupon.amount);
-			Assert.Equal("010102", account.themes[0].theme_slot);
+			Assert.Equal("0101020000000000", account.themes[0].theme_slot);
 			Assert.Equal(DecorationName(103, 2), machine.txtResultItemName_Newest.text);
 
 			// Back at the machine the price shows again.
@@ -187,11 +187,11 @@ namespace Game.Tests
 			Assert.Equal(2, ack.total_try_gacha);
 
 			// A slot takes only a decoration the account owns.
-			C2G_RequestThemeSlotSet slots = new C2G_RequestThemeSlotSet { theme_idx = 1, set_slot = "020101" };
+			C2G_RequestThemeSlotSet slots = new C2G_RequestThemeSlotSet { theme_idx = 1, set_slot = "0201010000000000" };
 			Assert.Equal(eResultCode.INVALID_ERROR, ((G2C_RequestThemeSlotSetAck)logic.Handle(account, slots)).result_code);
-			slots.set_slot = "030101";
+			slots.set_slot = "0301010000000000";
 			Assert.Equal(eResultCode.SUCCESS, ((G2C_RequestThemeSlotSetAck)logic.Handle(account, slots)).result_code);
-			Assert.Equal("030101", account.themes[0].theme_slot);
+			Assert.Equal("0301010000000000", account.themes[0].theme_slot);
 		}
 
 		static G2C_RequestPurchaseGachaAck Draw(GameLogic logic, Account account, int themeIdx)
