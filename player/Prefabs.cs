@@ -1,4 +1,4 @@
-// The start (not Unity): what the absent prefabs and bundles hold that the jobs need — the settings popup's sliders and credits roll, the sound bundle's coin sounds.
+// The start (not Unity): what the absent prefabs and bundles hold that the jobs need — the settings and pause popups' sliders, the settings popup's credits roll, the sound bundle's coin sounds.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,30 +42,13 @@ namespace Player
 		public static void Register()
 		{
 			Headless.RegisterInspectorValues<SettingPopup>(SettingPopupValues);
+			Headless.RegisterInspectorValues<PausePopup>(popup => VolumeSliders(popup.volumeControlManager));
 			Headless.RegisterInspectorValues<AudioClipManager>(CoinSounds);
 		}
 
 		static void SettingPopupValues(SettingPopup popup)
 		{
-			VolumeControlManager manager = popup.volumeControlManager;
-			foreach (VolumeController placeholder in manager.volumeControlers)
-			{
-				placeholder.gameObject.SetActive(false);
-			}
-			manager.volumeControlers = new VolumeController[Sliders.Length];
-			for (int i = 0; i < Sliders.Length; i++)
-			{
-				GameObject slider = Child(manager.transform, Sliders[i].Key.ToString(), SliderY(i));
-				BoxCollider box = slider.AddComponent<BoxCollider>();
-				box.size = new Vector3(SliderWidth, SliderHeight, 1f);
-				VolumeController controller = slider.AddComponent<VolumeController>();
-				controller.eControllerType = Sliders[i].Key;
-				controller.boxCollider = box;
-				controller.progressBar = Child(slider.transform, "progressBar", 0f).AddComponent<tk2dUIProgressBar>();
-				controller.txtProgressValue = Child(slider.transform, Sliders[i].Value, 0f).AddComponent<Text>();
-				controller.progressHandle = Child(slider.transform, "handle", 0f).AddComponent<tk2dSprite>();
-				manager.volumeControlers[i] = controller;
-			}
+			VolumeSliders(popup.volumeControlManager);
 
 			popup.coinEffect.txtCoinEffectNumber = Child(popup.coinEffect.transform, "txtCoinEffectNumber", 0f).AddComponent<Text>();
 
@@ -93,6 +76,29 @@ namespace Player
 				credits.itemDefs.Add(item);
 			}
 			roll.SetActive(true);
+		}
+
+		/// <summary>The sliders of a volume panel (the settings and the pause popup), each value text named after its key.</summary>
+		static void VolumeSliders(VolumeControlManager manager)
+		{
+			foreach (VolumeController placeholder in manager.volumeControlers)
+			{
+				placeholder.gameObject.SetActive(false);
+			}
+			manager.volumeControlers = new VolumeController[Sliders.Length];
+			for (int i = 0; i < Sliders.Length; i++)
+			{
+				GameObject slider = Child(manager.transform, Sliders[i].Key.ToString(), SliderY(i));
+				BoxCollider box = slider.AddComponent<BoxCollider>();
+				box.size = new Vector3(SliderWidth, SliderHeight, 1f);
+				VolumeController controller = slider.AddComponent<VolumeController>();
+				controller.eControllerType = Sliders[i].Key;
+				controller.boxCollider = box;
+				controller.progressBar = Child(slider.transform, "progressBar", 0f).AddComponent<tk2dUIProgressBar>();
+				controller.txtProgressValue = Child(slider.transform, Sliders[i].Value, 0f).AddComponent<Text>();
+				controller.progressHandle = Child(slider.transform, "handle", 0f).AddComponent<tk2dSprite>();
+				manager.volumeControlers[i] = controller;
+			}
 		}
 
 		static void CoinSounds(AudioClipManager manager)
