@@ -13,7 +13,7 @@ namespace Game.Tests
 	/// </summary>
 	public abstract class JobTest : IDisposable
 	{
-		protected readonly StringWriter output = new StringWriter();
+		protected readonly Log output = new Log();
 		protected ServerHost host;
 		protected Commands commands;
 		protected string dataDir;
@@ -25,7 +25,7 @@ namespace Game.Tests
 		protected JobTest()
 		{
 			Headless.Reset();
-			log = TextWriter.Synchronized(output);
+			log = output.writer = TextWriter.Synchronized(output);
 			Headless.LogSink = log.WriteLine;
 			dataDir = Path.Combine(Path.GetTempPath(), "job-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dataDir);
@@ -42,11 +42,28 @@ namespace Game.Tests
 			commands = new Commands(log);
 		}
 
+		/// <summary>The run's log, read while the server's threads write to it.</summary>
+		protected sealed class Log : StringWriter
+		{
+			internal TextWriter writer;
+
+			public override string ToString()
+			{
+				lock (writer)
+				{
+					return base.ToString();
+				}
+			}
+		}
+
 		protected void Run(params string[] lines)
 		{
 			foreach (string line in lines)
 			{
-				Assert.True(commands.Run(line), "command failed: " + line + "\n" + output);
+				if (!commands.Run(line))
+				{
+					Assert.Fail("command failed: " + line + "\n" + output);
+				}
 			}
 		}
 
