@@ -1,4 +1,4 @@
-// The start (not Unity): what the absent prefabs and bundles hold that the jobs need — the settings and pause popups' sliders, the settings popup's credits roll, the item buy popup's offers, the sound bundle's coin sounds.
+// The start (not Unity): what the absent prefabs and bundles hold that the jobs need — the settings and pause popups' sliders, the settings popup's credits roll, the sound bundle's coin sounds.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -44,7 +44,6 @@ namespace Player
 			Headless.RegisterInspectorValues<SettingPopup>(SettingPopupValues);
 			Headless.RegisterInspectorValues<PausePopup>(popup => VolumeSliders(popup.volumeControlManager));
 			Headless.RegisterInspectorValues<AudioClipManager>(CoinSounds);
-			Headless.RegisterInspectorValues<GameItemBuyPopup>(BuyOffers);
 		}
 
 		static void SettingPopupValues(SettingPopup popup)
@@ -99,21 +98,6 @@ namespace Player
 				controller.txtProgressValue = Child(slider.transform, Sliders[i].Value, 0f).AddComponent<Text>();
 				controller.progressHandle = Child(slider.transform, "handle", 0f).AddComponent<tk2dSprite>();
 				manager.volumeControlers[i] = controller;
-			}
-		}
-
-		/// <summary>The item buy popup's three offers (GameItemBuyPopup.Init walks three), each with its own texts and sprites.</summary>
-		static void BuyOffers(GameItemBuyPopup popup)
-		{
-			for (int i = popup.itemDefs.Count; i < 3; i++)
-			{
-				Transform offer = Child(popup.transform, "offer" + i, 0f).transform;
-				GameItemBuyPopup.ItemDef def = new GameItemBuyPopup.ItemDef();
-				def.txtItemCost = Child(offer, "txtItemCost", 0f).AddComponent<Text>();
-				def.txtItemCount = Child(offer, "txtItemCount", 0f).AddComponent<Text>();
-				def.imgCostType = Child(offer, "imgCostType", 0f).AddComponent<tk2dSprite>();
-				def.imgItem = Child(offer, "imgItem", 0f).AddComponent<tk2dSprite>();
-				popup.itemDefs.Add(def);
 			}
 		}
 
