@@ -38,7 +38,6 @@ namespace GameServerStandIn
 			RegisterShop();
 			RegisterGacha();
 			RegisterLobby();
-			RegisterSettings();
 			RegisterFriends();
 			RegisterServices();
 			RegisterAdmin();
@@ -48,7 +47,6 @@ namespace GameServerStandIn
 		partial void RegisterShop();
 		partial void RegisterGacha();
 		partial void RegisterLobby();
-		partial void RegisterSettings();
 		partial void RegisterFriends();
 		partial void RegisterServices();
 		partial void RegisterAdmin();
