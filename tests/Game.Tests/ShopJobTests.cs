@@ -126,6 +126,7 @@ namespace Game.Tests
 
 			// The newest slot is the lucky box, none in stock: its buy popup, the 1-box offer (3 rubies), the confirm.
 			GameItemTemplate luckyBox = Slot(eGameItemType.GOLD_LUCKY_BOX);
+			Assert.Equal("Gold Lucky Box", luckyBox.txtItemName.text);
 			Run("click GameItemTemplate.OnClickedItemBox", "wait 0.2");
 			Assert.True(Find<GameItemBuyPopup>().isActive, "no buy popup\n" + output);
 			Run("click GameItemBuyPopup.OnClickedBuy 0", "waitfor ConfirmPopup 5");
