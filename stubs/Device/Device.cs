@@ -18,8 +18,11 @@ namespace DeviceStandIn
 		public const string GameCenterReceiver = "GameCenter";
 		public const string FaceBookReceiver = "FaceBookAction";
 
-		// The saved Stove sign-in of this device, under Application.persistentDataPath.
+		// The saved state of this device (the Stove sign-in, push, what Game Center was told), under Application.persistentDataPath.
 		public const string StateFileName = "device-stove.json";
+
+		// The store's paid orders, one id a line, beside it: the orders the game server may credit (it reads this file).
+		public const string PaidOrdersFileName = "device-store-orders.txt";
 
 		// BuyCallBack code of a purchase the store refused because it was not paid (the receiver shows its failure alert).
 		public const long NotPaidCode = 31100;
@@ -38,8 +41,15 @@ namespace DeviceStandIn
 			get { return settings; }
 		}
 
-		// What the game reported to Game Center: "score BOARD VALUE" or "achievement ID", in order.
-		public static List<string> GameCenterReports { get; } = new List<string>();
+		// What the game reported to Game Center on this phone: "score BOARD VALUE" or "achievement ID", in order.
+		public static List<string> GameCenterReports
+		{
+			get
+			{
+				object v;
+				return LoadState().TryGetValue("gamecenter", out v) ? ((List<object>)v).ConvertAll(r => (string)r) : new List<string>();
+			}
+		}
 
 		// Receipts of store orders paid but not yet credited: empty unless a test puts one there; billing.checkPurchase hands each to the game.
 		public static List<string> PendingReceipts { get; } = new List<string>();
@@ -48,7 +58,6 @@ namespace DeviceStandIn
 		{
 			settings = s ?? new DeviceSettings();
 			Paid = false;
-			GameCenterReports.Clear();
 			PendingReceipts.Clear();
 			Headless.AndroidBridge = Bridge;
 		}
@@ -227,7 +236,7 @@ namespace DeviceStandIn
 					if (Paid)
 					{
 						Dictionary<string, object> bought = Result(0, "success");
-						bought["order_id"] = "order-" + DateTime.UtcNow.Ticks.ToString(CultureInfo.InvariantCulture) + "-" + (a.Length > 0 ? a[0] : "");
+						bought["order_id"] = PaidOrder("order-" + DateTime.UtcNow.Ticks.ToString(CultureInfo.InvariantCulture) + "-" + (a.Length > 0 ? a[0] : ""));
 						Send(StoveReceiver, "BuyCallBack", bought);
 					}
 					else
@@ -381,6 +390,13 @@ namespace DeviceStandIn
 			File.WriteAllText(StatePath(), Json.Serialize(state));
 		}
 
+		// An order the store was paid for, kept in the data folder; its id.
+		static string PaidOrder(string orderId)
+		{
+			File.AppendAllText(Path.Combine(Application.persistentDataPath, PaidOrdersFileName), orderId + "\n");
+			return orderId;
+		}
+
 		// ---- Billing, ads, Game Center, Facebook ---------------------------------------------------------------
 
 		static void Billing(string command, string name, string[] a)
@@ -393,7 +409,7 @@ namespace DeviceStandIn
 						Dictionary<string, object> purchase = new Dictionary<string, object>
 						{
 							{ "productId", a.Length > 0 ? a[0] : "" },
-							{ "orderId", "order-" + DateTime.UtcNow.Ticks.ToString(CultureInfo.InvariantCulture) },
+							{ "orderId", PaidOrder("order-" + DateTime.UtcNow.Ticks.ToString(CultureInfo.InvariantCulture)) },
 						};
 						Send(BillingReceiver, "Receive_Google", purchase);
 					}
@@ -409,6 +425,7 @@ namespace DeviceStandIn
 					}
 					foreach (string receipt in PendingReceipts)
 					{
+						PaidOrder(receipt);
 						Headless.SendMessageToObject(BillingReceiver, "Receive_Appstore", receipt);
 					}
 					break;
@@ -473,8 +490,11 @@ namespace DeviceStandIn
 				case "showLeaderBoard":
 				case "ShowAchievement":
 				case "showLeaderboardAndAchievements":
-					// The board lists what this phone reported; the user closes it (no callback comes back).
-					Debug.Log("Device: " + command + " " + string.Join("|", a) + ": " + (GameCenterReports.Count == 0 ? "nothing reported" : string.Join(", ", GameCenterReports)));
+					// The board lists the scores this phone reported, the achievements page its achievements (iOS's one
+					// screen: "YES" the board); the user closes it (no callback comes back).
+					string kind = name == "showLeaderBoard" || (a.Length > 0 && a[0] == "YES") ? "score " : "achievement ";
+					List<string> shown = GameCenterReports.FindAll(r => r.StartsWith(kind, StringComparison.Ordinal));
+					Debug.Log("Device: " + command + " " + string.Join("|", a) + ": " + (shown.Count == 0 ? "nothing reported" : string.Join(", ", shown)));
 					break;
 				default:
 					Unknown(command, string.Join("|", a));
@@ -484,7 +504,11 @@ namespace DeviceStandIn
 
 		static void Record(string report)
 		{
-			GameCenterReports.Add(report);
+			List<string> reports = GameCenterReports;
+			reports.Add(report);
+			Dictionary<string, object> state = LoadState();
+			state["gamecenter"] = reports;
+			SaveState(state);
 			Debug.Log("Device: Game Center " + report);
 		}
 

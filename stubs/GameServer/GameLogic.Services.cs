@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: the phone services' answers (store purchases of rubies and packages, pending store receipts, leaving the game).
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace GameServerStandIn
 {
@@ -20,6 +21,12 @@ namespace GameServerStandIn
 
 		const string OrderPrefix = "order-";
 
+		/// <summary>
+		/// The store's paid orders, one id a line: the file the device stand-in keeps in the phone's data folder
+		/// (device-store-orders.txt, beside the state file of a run); null or no file: the store was paid for none.
+		/// </summary>
+		public string PaidOrdersFile;
+
 		partial void RegisterServices()
 		{
 			handlers[typeof(C2G_RequestPurchaseStoveIAP)]			= (a, p) => PurchaseStoveIAP(a, (C2G_RequestPurchaseStoveIAP)p);
@@ -29,13 +36,14 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The product a paid store order is for, or null when the order is not one the store gave or was credited
-		/// before (on any account). The store's order ids name their product ("order-TICKS-PRODUCT"), which is what
-		/// the store's order check tells the real server.
+		/// The product a paid store order is for, or null when the order is not one the store was paid for or was
+		/// credited before (on any account). The store's order ids name their product ("order-TICKS-PRODUCT"), which
+		/// is what the store's order check tells the real server.
 		/// </summary>
 		string NewOrderProduct(string orderId)
 		{
-			if (string.IsNullOrEmpty(orderId) || !orderId.StartsWith(OrderPrefix, StringComparison.Ordinal))
+			if (string.IsNullOrEmpty(orderId) || !orderId.StartsWith(OrderPrefix, StringComparison.Ordinal)
+				|| PaidOrdersFile == null || !File.Exists(PaidOrdersFile) || Array.IndexOf(File.ReadAllLines(PaidOrdersFile), orderId) < 0)
 			{
 				return null;
 			}

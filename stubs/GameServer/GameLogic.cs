@@ -21,6 +21,8 @@ namespace GameServerStandIn
 		readonly Dictionary<Type, Func<Account, object, object>> handlers = new Dictionary<Type, Func<Account, object, object>>();
 		readonly Random random = new Random();
 		long nextNicknameNo = 100001;
+		// A new account's number: never one of another account, also after an account is deleted.
+		int nextUserIndex = 1;
 
 		/// <summary>The game server's port, told to the client in the login ack.</summary>
 		public int GamePort;
@@ -155,6 +157,7 @@ namespace GameServerStandIn
 				{
 					accountsByUsn[account.usn] = account;
 					nextNicknameNo = Math.Max(nextNicknameNo, account.nickname_no + 1);
+					nextUserIndex = Math.Max(nextUserIndex, account.userIndex + 1);
 				}
 			}
 		}
@@ -195,7 +198,7 @@ namespace GameServerStandIn
 			NewAccount start = data.settings.new_account;
 			Account account = new Account();
 			account.usn			= usn;
-			account.userIndex	= accountsByUsn.Count + 1;
+			account.userIndex	= nextUserIndex++;
 			account.nickname_no	= nextNicknameNo++;
 			account.gold		= start.gold;
 			account.total_gold	= start.gold;

@@ -64,6 +64,11 @@ namespace GameServerStandIn
 			GameData data = GameData.Load(dataDir);
 			CdnFiles.Make(data, dataDir, cdnDir, Log);
 			Logic = new GameLogic(data);
+			if (StateFile != null)
+			{
+				// The phone's data folder holds the state file and the store's paid orders.
+				Logic.PaidOrdersFile = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(StateFile)), "device-store-orders.txt");
+			}
 			if (StateFile != null && File.Exists(StateFile))
 			{
 				Logic.LoadState(StateFile);

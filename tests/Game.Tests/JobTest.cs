@@ -32,6 +32,7 @@ namespace Game.Tests
 			host = new ServerHost(ServerHost.DefaultDataDir, ServerHost.DefaultCdnDir, 0, 0, 0);
 			host.Log = log;
 			host.Start();
+			host.Logic.PaidOrdersFile = Path.Combine(dataDir, DeviceStandIn.Device.PaidOrdersFileName);
 			Scenes.Register(new PlayerSettings { DataPath = dataDir, LoginPort = host.LoginPort, CdnUrl = host.CdnUrl });
 			ForgetSettings();
 			if (GameInfo.CheckInfo())

@@ -42,6 +42,11 @@ namespace Game.Tests
 			Assert.Equal(ruby, ServerAccount().ruby);
 			Assert.Equal(ruby, ReceivedData.inst.myData.ruby);
 			Assert.DoesNotContain("C2G_RequestPurchaseStoveIAP", output.ToString());
+
+			// A callback that no store call made, with an order id of the store's shape, credits nothing.
+			Run("click AlertPopup.OnOk", "click StoveAction.BuyCallBack {\"return_code\":0,\"return_message\":\"\",\"order_id\":\"order-1-gsp_ttd_dia_100\"}", "wait 1");
+			Assert.Contains("C2G_RequestPurchaseStoveIAP", output.ToString());
+			Assert.Equal(ruby, ServerAccount().ruby);
 		}
 
 		[Fact]
@@ -118,6 +123,7 @@ namespace Game.Tests
 		public void GuestBecomesAMemberLogsInAgainAndUnregistersWhichDeletesTheAccount()
 		{
 			EnterLobby("Member01");
+			int other = host.Logic.Login(new C2L_Login { usn = "other" }).userIndex;
 			Run("click Lobby.OnClickSetting", "waitfor SettingPopup 10", "click SettingPopup.OnMemberConversion",
 				"wait 1", "waitfor Load._isLoginFinished 60");
 			Assert.Equal(1, StoveManager.inst.getUserStatus.login_info.account_type);
@@ -131,6 +137,8 @@ namespace Game.Tests
 			Run("click SettingPopup.OnClickUnregister", "waitfor UnregisterPopup 10", "click UnregisterPopup.OnClickUnregister",
 				"wait 2", "waitfor Load.guestLoginButton 20");
 			Assert.Null(host.Logic.AccountByUsn(usn));
+			// The next new account has a number of its own.
+			Assert.NotEqual(other, host.Logic.Login(new C2L_Login { usn = "after" }).userIndex);
 		}
 
 		[Fact]
@@ -153,12 +161,15 @@ namespace Game.Tests
 		{
 			EnterLobby("Rank01");
 			NativeCall_GameCenter.Instance.ReportScore(NativeCall_GameCenter.RANKING_TYPE.RANKING_TOUCHPIG, "12");
+			NativeCall_GameCenter.Instance.ReportProgress("first_play");
 			Run("click Lobby.OnClickLeaderBoard", "wait 1", "click Lobby.OnClickAchievements", "wait 1",
 				"click Lobby.OnClickSetting", "waitfor SettingPopup 10", "click SettingPopup.OnClickAchievements_aos", "wait 1");
 			string log = output.ToString();
 			Assert.Contains("Device: gamecenter.showLeaderBoard : score pig 12", log);
-			Assert.Equal(2, log.Split("Device: gamecenter.ShowAchievement").Length - 1);
-			Assert.Equal(new List<string> { "score pig 12" }, Device.GameCenterReports);
+			Assert.Equal(2, log.Split("Device: gamecenter.ShowAchievement : achievement first_play\n").Length - 1);
+			// The phone keeps what was reported in its data folder: the next start's board lists it.
+			Device.Register(Device.Settings);
+			Assert.Equal(new List<string> { "score pig 12", "achievement first_play" }, Device.GameCenterReports);
 		}
 
 		[Fact]
@@ -174,9 +185,21 @@ namespace Game.Tests
 	}
 
 	// The server's store rules: package limits, and an order credited once, only when the store gave it.
-	public class StoreRuleTests
+	public class StoreRuleTests : IDisposable
 	{
 		readonly GameLogic logic = new GameLogic(GameData.Load(ServerHost.DefaultDataDir));
+
+		// The orders the store was paid for (as the device stand-in keeps them).
+		public StoreRuleTests()
+		{
+			logic.PaidOrdersFile = Path.GetTempFileName();
+			File.WriteAllLines(logic.PaidOrdersFile, new[] { "order-1-gsp_ttd_dia_startpak", "order-2-gsp_ttd_dia_startpak", "order-5-gsp_ttd_dia_indipak", "order-6-gsp_ttd_dia_30" });
+		}
+
+		public void Dispose()
+		{
+			File.Delete(logic.PaidOrdersFile);
+		}
 
 		Account NewAccount(string usn)
 		{
@@ -223,7 +246,7 @@ namespace Game.Tests
 			Account account = NewAccount("orders");
 			Account other = NewAccount("other");
 			int ruby = account.ruby;
-			foreach (string unpaid in new[] { "", null, "order-5-", "order-5-gsp_ttd_dia_indipak", "order-5-gold01", "gsp_ttd_dia_30" })
+			foreach (string unpaid in new[] { "", null, "order-5-", "order-5-gsp_ttd_dia_indipak", "order-5-gold01", "gsp_ttd_dia_30", "order-1-gsp_ttd_dia_100" })
 			{
 				G2C_RequestPurchaseStoveIAPAck refused = (G2C_RequestPurchaseStoveIAPAck)logic.Handle(account, new C2G_RequestPurchaseStoveIAP { order_id = unpaid, signature = " " });
 				Assert.Equal(GameLogic.OrderRefused, refused.result_code);
