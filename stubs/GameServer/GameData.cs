@@ -40,6 +40,8 @@ namespace GameServerStandIn
 		public int ruby;
 		public List<int> themes = new List<int>();
 		public List<L_GameItemInfo> items = new List<L_GameItemInfo>();
+		/// <summary>Decorations owned from the start: the tutorial's free one, which its draw gives with no server call.</summary>
+		public List<L_MyStruct> structs = new List<L_MyStruct>();
 	}
 
 	public class NicknameRules

@@ -98,7 +98,7 @@ namespace GameServerStandIn
 					}
 					return true;
 				case eAdminOrder.GetGacha:
-					// "i S I L": the decoration S holds item I at level L, as a draw of the gacha leaves it.
+					// "i S I L": the account owns item I of decoration S, at level L (one not owned is added, as a draw adds it).
 					return p.Count == 3 && SetStruct(account, p[0], p[1], p[2]);
 				case eAdminOrder.GetNextLevel:
 					// Changes nothing: the answer carries the range of levels the account's songs are played at.
@@ -154,15 +154,15 @@ namespace GameServerStandIn
 			{
 				return false;
 			}
-			L_MyStruct mine = account.structs.Find(s => s.struct_idx == structIdx);
+			L_MyStruct mine = account.structs.Find(s => s.struct_idx == structIdx && s.item_idx == itemIdx);
 			if (mine == null)
 			{
 				mine = new L_MyStruct();
-				mine.struct_idx = structIdx;
+				mine.struct_idx	= structIdx;
+				mine.item_idx	= itemIdx;
 				account.structs.Add(mine);
 			}
-			mine.item_idx	= itemIdx;
-			mine.level		= level;
+			mine.level = level;
 			return true;
 		}
 

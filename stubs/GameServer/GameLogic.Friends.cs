@@ -151,7 +151,7 @@ namespace GameServerStandIn
 			return ack;
 		}
 
-		/// <summary>Another player by nickname (any case); nickname_no -1 when there is none.</summary>
+		/// <summary>Another player by nickname (exactly as typed, which the result row shows); nickname_no -1 when there is none.</summary>
 		G2C_RequestFindFriendAck FindFriend(Account account, C2G_RequestFindFriend packet)
 		{
 			G2C_RequestFindFriendAck ack = new G2C_RequestFindFriendAck();
@@ -161,12 +161,12 @@ namespace GameServerStandIn
 			long found = -1;
 			foreach (Account other in accountsByUsn.Values)
 			{
-				if (other != account && other.nickname.Length > 0 && string.Equals(other.nickname, name, StringComparison.OrdinalIgnoreCase))
+				if (other != account && other.nickname.Length > 0 && other.nickname == name)
 				{
 					found = other.nickname_no;
 				}
 			}
-			OtherUser user = data.users.Find(u => string.Equals(u.nickname, name, StringComparison.OrdinalIgnoreCase));
+			OtherUser user = data.users.Find(u => u.nickname == name);
 			if (found < 0 && user != null)
 			{
 				found = user.nickname_no;

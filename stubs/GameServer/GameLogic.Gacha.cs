@@ -39,7 +39,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// One draw on an owned theme: a gacha coupon pays when the account has one, else the theme's gacha price.
-		/// The decoration is the account's from then on; one it had already gives back half the price it cost.
+		/// The decoration is the account's from then on; one it had already gives back half the theme's price, whatever paid.
 		/// </summary>
 		G2C_RequestPurchaseGachaAck PurchaseGacha(Account account, C2G_RequestPurchaseGacha packet)
 		{
@@ -71,7 +71,7 @@ namespace GameServerStandIn
 				{
 					account.structs.Add(new L_MyStruct { struct_idx = drawn.struct_idx, item_idx = drawn.item_idx, level = 1 });
 				}
-				else if (!byCoupon)
+				else
 				{
 					Pay(account, theme.gacha_type, -( theme.gacha_value / 2 ));
 				}

@@ -51,15 +51,14 @@ namespace GameServerStandIn
 			handlers[typeof(C2G_RequestGetMailData)]		= (a, p) => new object[] { mailData(a, p), NoticeData() };
 		}
 
-		/// <summary>The config's picture notices name their pictures on the CDN: makes those addresses whole (once CdnUrl is set).</summary>
+		/// <summary>The config's picture notices name their pictures and the pages their tap opens on the CDN: makes those addresses whole (once CdnUrl is set).</summary>
 		public void SetNoticePictureUrls()
 		{
+			Func<string, string> whole = path => string.IsNullOrEmpty(path) || path.Contains("://") ? path : CdnUrl + path;
 			foreach (L_NotifyInfo notice in data.notices)
 			{
-				if (!string.IsNullOrEmpty(notice.image_url) && !notice.image_url.Contains("://"))
-				{
-					notice.image_url = CdnUrl + notice.image_url;
-				}
+				notice.image_url	= whole(notice.image_url);
+				notice.redirect_url	= whole(notice.redirect_url);
 			}
 		}
 

@@ -215,6 +215,7 @@ namespace GameServerStandIn
 			{
 				account.AddItem(item.item_idx, item.amount);
 			}
+			account.structs.AddRange(start.structs.ConvertAll(Copy));
 			foreach (MailTemplate template in data.mails)
 			{
 				AddMail(account, template.mail_type, template.mail_value, template.data, template.friend_nickname, now, now.AddDays(template.days));

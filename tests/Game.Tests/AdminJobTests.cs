@@ -45,6 +45,12 @@ namespace Game.Tests
 			Run("wait 1");
 			Assert.Equal(mails + 3, ServerAccount().mails.Count);
 			Assert.Equal(mails + 3, ReceivedData.inst.myData.myMails.Count);
+
+			// "i 101 3 2": Lamp 3 at level 2 is added; Lamp 1 stays.
+			Console("i 101 3 2");
+			Run("wait 1");
+			Assert.Contains(ServerAccount().structs, s => s.struct_idx == 101 && s.item_idx == 3 && s.level == 2);
+			Assert.Contains(ServerAccount().structs, s => s.struct_idx == 101 && s.item_idx == 1);
 		}
 
 		[Fact]

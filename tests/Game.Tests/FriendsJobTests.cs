@@ -98,8 +98,11 @@ namespace Game.Tests
 			FriendsSearch search = Find<FriendsSearch>();
 			Assert.Equal(new[] { "Tae", "Yuri" }, Names(search.itemDefs));
 
+			// The nickname as it is spelt (the row shows what was typed): another case finds nobody.
 			Run("type FriendsSearch.uiTextInput other19", "click FriendsSearch.OnClickSearch 0", "wait 0.5");
-			Assert.Equal(new[] { "other19" }, Names(search.itemDefs));
+			Assert.Equal(TextManager.GetText("txtFriendsSEARCH_ResultBody_2"), search.txtFriendsSEARCH_ResultBody_0.text);
+			Run("type FriendsSearch.uiTextInput Other19", "click FriendsSearch.OnClickSearch 0", "wait 0.5");
+			Assert.Equal(new[] { "Other19" }, Names(search.itemDefs));
 			Assert.Equal(TextManager.GetText("txtFriendsSEARCH_ResultBody_1"), search.txtFriendsSEARCH_ResultBody_0.text);
 
 			Run("click FriendsSearch.OnClickRequest 0", "wait 0.5");

@@ -186,6 +186,12 @@ namespace Game.Tests
 			Assert.Single(account.structs.FindAll(s => s.struct_idx == 101 && s.item_idx == 3));
 			Assert.Equal(2, ack.total_try_gacha);
 
+			// Again, paid with a coupon: half the price back as well.
+			account.AddItem(eGameItemType.GACHA_COUPON, 1);
+			ack = Draw(logic, account, 1);
+			Assert.True(ack.is_exist);
+			Assert.Equal(theme.gacha_value, ack.result_gold);
+
 			// A slot takes only a decoration the account owns.
 			C2G_RequestThemeSlotSet slots = new C2G_RequestThemeSlotSet { theme_idx = 1, set_slot = "0201010000000000" };
 			Assert.Equal(eResultCode.INVALID_ERROR, ((G2C_RequestThemeSlotSetAck)logic.Handle(account, slots)).result_code);

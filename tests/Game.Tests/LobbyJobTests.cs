@@ -17,7 +17,10 @@ namespace Game.Tests
 		{
 			// The account last played yesterday: this login is the day's first (a new account's first login, which draws
 			// the day's box, goes into the tutorial, whose lobby has no welcome chain).
-			beforeReturning = a => a.last_login = DateTime.Now.AddDays(-1);
+			// The day's box is box 6 (the others weigh nothing).
+			host.Logic.data.roulette.ForEach(r => r.win_percent = r.roulett_idx == 6 ? 1 : 0);
+			int gold = 0, ruby = 0;
+			beforeReturning = a => { a.last_login = DateTime.Now.AddDays(-1); gold = a.gold; ruby = a.ruby; };
 			EnterLobby("Attend01");
 			CloseStarterPackage();
 			Run("waitfor Attendance 10", "click Attendance.OnClickPush", "waitfor ResultReward 15", "wait 0.2");
@@ -28,7 +31,10 @@ namespace Game.Tests
 			Assert.Equal(string.Format(TextManager.GetText("txtAttendanceResultReward1"), box.reward_value), roulette.resultRewardText1.text);
 			Assert.Contains(RetroUtil.inst.numberTransform.GetCommaNumber__ToString(box.reward_value), roulette.resultReward.rewardText.text);
 			Assert.Equal(TextManager.GetText("txtCommonConfirm"), roulette.buttonText.text);
-			// The reward was paid at the login: the top bar shows it.
+			// The reward was paid at the login, as the screen shows it (rubies, or else gold): the top bar shows it.
+			bool rubies = box.reward_type == eRewardType.RUBY;
+			Assert.Equal(gold + (rubies ? 0 : box.reward_value), account.gold);
+			Assert.Equal(ruby + (rubies ? box.reward_value : 0), account.ruby);
 			Assert.Equal(Shown(account.gold), Find<TopArea>().goldText.text);
 
 			Run("click Attendance.OnClickPush", "wait 0.2");
@@ -243,6 +249,9 @@ namespace Game.Tests
 
 			// The config's picture notice (MAIN): "don't show today" keeps it closed at the next login.
 			Assert.True(Find<Notice>() != null, "no picture notice\n" + output);
+			// A tap on its picture opens the notice's page.
+			Run("click Notice.OnClickPictureSprite");
+			Assert.Contains("Application.OpenURL " + host.CdnUrl + "notice/main.html", output.ToString());
 			Run("click Notice.OnClickCheckBox", "click Notice.OnClickSkipButton", "wait 0.2");
 			Assert.True(Find<Notice>() == null, "the picture notice is still open\n" + output);
 			Run("key N tap", "waitfor AlertPopup 10", "click AlertPopup.OnOk", "wait 1", "waitfor Load._isLoginFinished 120", "wait 0.5");

@@ -25,6 +25,8 @@ namespace Game.Tests
 			Run("waitfor Gacha 15", "waitfor GuidePopup._isFullTextShow 10");
 			Assert.Equal(TextManager.GetText("txtTutoGuide_9"), Find<GuidePopup>().txtBody.text);
 			Assert.Equal(1, ReceivedData.inst.myData.getEquipmentedItemIDX(8));
+			// The account owns it from the start: the server takes the slot (and the next login shows it placed).
+			Assert.Equal("0101010000000001", ServerAccount().themes[0].theme_slot);
 			Run("click GuidePopup.OnClickedBox", "wait 0.5", "waitfor GuidePopup._isFullTextShow 10");
 			Assert.Equal(TextManager.GetText("txtTutoGuide_10"), Find<GuidePopup>().txtBody.text);
 
