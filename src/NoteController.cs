@@ -6,10 +6,11 @@ using UnityEngine;
 /// The rhythm core of the game screen. PlayNote starts a song clock at 0 (the start of tune 0); a note
 /// sits at (tune + grid) tunes, one tune lasting beat * (4 / numBeat) quarter notes at the song's bpm.
 /// Lane notes (track type 0) are judged by the distance in seconds between a key press and the
-/// nearest unjudged note of that lane; notes of the other track types play their audio at their time
-/// (type 1 on the music source, others as one-shots). Score, combo and fever are counted here and
-/// reported through NoteControllerDelegate; at the end of the chart (or EndPlay, or the quit flag of
-/// the pause popup) the result goes to ResultBoard and the game-over object opens the RESULT screen.
+/// nearest unjudged note of that lane, on the song clock less the settings' sync; notes of the other
+/// track types play their audio at their time (type 1 on the music source, others as one-shots). Score,
+/// combo and fever are counted here and reported through NoteControllerDelegate; at the end of the chart
+/// (or EndPlay, or the quit flag of the pause popup) the result goes to ResultBoard and the game-over
+/// object opens the RESULT screen.
 /// </summary>
 public class NoteController : MonoBehaviour
 {
@@ -89,6 +90,9 @@ public class NoteController : MonoBehaviour
 	private float musicStartTime = -1f;
 	private float musicVolume = 1f;
 	private float feverEndTime;
+	/// <summary>The settings' sync (GameInfo.syncMS 0..1, shown as -200 to +200 ms) in seconds: keys are judged by songTime less it.</summary>
+	private float syncOffset;
+	private float goldBoosterRatio;
 
 	private double noteScore;
 	private double goldScore;
@@ -102,6 +106,9 @@ public class NoteController : MonoBehaviour
 		dicAudio = audio != null ? audio : new Dictionary<int, AudioClip>();
 		playSpeed = speed;
 		isHalf = KeySetting.isHalf;
+		syncOffset = (GameInfo.Instance.syncMS * 400f - 200f) / 1000f;
+		// The booster and the lucky box; the box is one draw a song.
+		goldBoosterRatio = GameItemManager.inst.GetGoldBoosterRatio();
 
 		int beat = mode.beat > 0 ? mode.beat : 4;
 		int unit = mode.numBeat > 0 ? mode.numBeat : 4;
@@ -279,7 +286,7 @@ public class NoteController : MonoBehaviour
 				PlayNoteData n = list[i];
 				if (n.judged || n.info.type == NOTE_TYPE.LONG_END)
 					continue;
-				if (n.time <= songTime)
+				if (n.time <= songTime - syncOffset)
 					SetKeyStatus(lane, true);
 				break;
 			}
@@ -299,14 +306,14 @@ public class NoteController : MonoBehaviour
 				if (n == holding[lane])
 				{
 					// Held to its end: the long note is complete.
-					if (songTime >= n.time)
+					if (songTime - syncOffset >= n.time)
 					{
 						holding[lane] = null;
 						Judge(n, JUDGEMENT_TYPE.PERFECT, true);
 					}
 					continue;
 				}
-				if (n.time + WINDOW_GOOD >= songTime)
+				if (n.time + WINDOW_GOOD >= songTime - syncOffset)
 					break;
 
 				Judge(n, JUDGEMENT_TYPE.MISS, false);
@@ -358,7 +365,7 @@ public class NoteController : MonoBehaviour
 			if (target == null)
 				return;
 
-			float distance = Mathf.Abs(target.time - songTime);
+			float distance = Mathf.Abs(target.time - (songTime - syncOffset));
 			if (distance > WINDOW_MISS)
 				return;
 
@@ -379,7 +386,7 @@ public class NoteController : MonoBehaviour
 				return;
 			holding[key] = null;
 
-			float early = end.time - songTime;
+			float early = end.time - (songTime - syncOffset);
 			Judge(end, early > WINDOW_GOOD ? JUDGEMENT_TYPE.MISS : JudgeByDistance(Mathf.Abs(early)), true);
 		}
 	}
@@ -514,13 +521,13 @@ public class NoteController : MonoBehaviour
 		return (long)(noteScore + FeverScore);
 	}
 
-	/// <summary>Gold from the dancing visitors, raised by the gold booster.</summary>
+	/// <summary>Gold from the dancing visitors, raised by the gold booster and the lucky box.</summary>
 	public void RaiseScore(float grade, int idx)
 	{
 		if (!isPlaying || IsPause)
 			return;
 
-		goldScore += grade * _delegate.getGoldBoosterRatio();
+		goldScore += grade * goldBoosterRatio;
 		_delegate.ScoreRender_GoldScore((long)goldScore);
 	}
 

@@ -15,6 +15,7 @@ namespace Game.Tests
 		string parseResult;
 		readonly List<JUDGEMENT_TYPE> judged = new List<JUDGEMENT_TYPE>();
 		long shownScore;
+		long shownGold;
 		NoteController controller;
 
 		public NoteRulesTests()
@@ -46,6 +47,7 @@ namespace Game.Tests
 
 		void NoteControllerDelegate.ScoreRender_GoldScore(long value)
 		{
+			shownGold = value;
 		}
 
 		void NoteControllerDelegate.Rebirth()
@@ -127,6 +129,7 @@ namespace Game.Tests
 				xml.Append("</track>");
 			}
 			Parse(xml.Append("</mode></jam>").ToString(), 3, 0, false);
+			new GameObject("items").AddComponent<GameItemManager>();
 			controller = new GameObject("notes").AddComponent<NoteController>();
 			controller.PlayNote(120, 1f, modes[0], null, this);
 		}
@@ -165,6 +168,42 @@ namespace Game.Tests
 			Assert.Equal(1000 + 900 + 800 + 500, shownScore);
 			Press(1);
 			Assert.Equal(6, judged.Count);
+		}
+
+		[Fact]
+		public void TheSettingsSyncMovesTheJudgingClock()
+		{
+			// The same key 0.12 s late: a GREATE at the slider's 0 ms (syncMS 0.5), a PERFECT at its +100 ms (0.75).
+			float sync = GameInfo.Instance.syncMS;
+			foreach (float syncMS in new[] { 0.5f, 0.75f })
+			{
+				GameInfo.Instance.syncMS = syncMS;
+				Play(new float[] { 1f });
+				HoldAt(1.12f);
+				Press(0);
+			}
+			GameInfo.Instance.syncMS = sync;
+			Assert.Equal(new[] { JUDGEMENT_TYPE.GREATE, JUDGEMENT_TYPE.PERFECT }, judged);
+		}
+
+		[Fact]
+		public void TheGoldBoosterAndTheLuckyBoxRaiseTheVisitorsGoldWithOneDrawOfTheBoxASong()
+		{
+			// items.json, both selected: the booster 50 (5 times the gold), the lucky box 5..15 (0.5 to 1.4 more, one draw a song).
+			Play(new float[] { 1f });
+			foreach (L_GameItemData item in GameData.Load(ServerHost.DefaultDataDir).items)
+			{
+				GameItemManager.inst.AddItemConfig(new GameItemManager.GameItemConfig(item.item_idx, item.name, item.purchase_value, item.purchase_type, item.data1, item.data2) { isSelected = true });
+			}
+			controller.PlayNote(120, 1f, modes[0], null, this);
+			controller.RaiseScore(100f, 0);
+			long first = shownGold;
+			Assert.InRange(first, 549, 640);
+			for (int i = 1; i < 10; i++)
+			{
+				controller.RaiseScore(100f, 0);
+			}
+			Assert.InRange(shownGold, first * 10 - 10, first * 10 + 10);
 		}
 
 		[Fact]
