@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The music choice popup (MUSIC_CHOICE_POPUP) of the game item shop: lists the songs of the owned
-/// themes; OnClickMusic(i) picks song i for the next play (its first level) and tells the shop.
+/// themes; OnClickMusic(i) picks song i for the next play (its first level) and tells the shop;
+/// OnClickClose without a pick tells the shop too, which unselects the music choice slot.
 /// </summary>
 public class MusicChoicePopup : MonoBehaviour
 {
@@ -51,5 +52,7 @@ public class MusicChoicePopup : MonoBehaviour
 	{
 		MainSystemManager.Instance.PlayEffect_Back();
 		MainSystemManager.RemovePrefab(MainSystemManager.PREFAB_INDEX.MUSIC_CHOICE_POPUP);
+		if (owner != null)
+			owner.CloseMusicChoicePopup();
 	}
 }

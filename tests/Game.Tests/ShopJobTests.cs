@@ -118,7 +118,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GameItemsAreBoughtInTheItemShopAndTheMusicChoiceShowsTheChosenAlbum()
+		public void GameItemsAreBoughtInTheItemShopAndTheMusicChoiceShowsTheChosenAlbumOrLeavesTheServersSong()
 		{
 			EnterShopLobby("Items01");
 			int ruby = ServerAccount().ruby;
@@ -147,6 +147,18 @@ namespace Game.Tests
 			Assert.True(Find<MusicChoicePopup>() == null, "the music choice popup is still open\n" + output);
 			Assert.Equal(1, GlobalVar.musicMessageIndex);
 			Assert.True(musicChoice._musicAlbumImage != null && musicChoice._musicAlbumImage.gameObject.activeInHierarchy, "no album on the slot\n" + output);
+
+			// Let go and chosen again, the popup closed without a pick: the slot lets go, and Play plays the server's
+			// song (the account's first, song01) to the result, the music choice kept.
+			musicChoice.SendMessage("OnClickedItemBox");
+			musicChoice.SendMessage("OnClickedItemBox");
+			Run("waitfor MusicChoicePopup 5", "click MusicChoicePopup.OnClickClose", "wait 0.2");
+			Assert.False(musicChoice.getSelectState(), "the music choice is still selected\n" + output);
+			Run("click GameItemShop.OnClickPlayButton", "waitfor NoteController.isPlaying 30");
+			Assert.Equal("song01", GlobalVar.MusicFileAsset);
+			Run("waitfor Result.isReceived 30");
+			Assert.Equal(1, account.Item(eGameItemType.MUSIC_CHOICE).amount);
+			Assert.Equal(0, account.Item(eGameItemType.GOLD_LUCKY_BOX).amount);
 		}
 
 		[Fact]
