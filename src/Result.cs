@@ -77,10 +77,10 @@ public class Result : MonoBehaviour
 
 		if (packet.rankchar != '\0')
 			txtRank.text = packet.rankchar.ToString();
-		txtGold.text = packet.gold.ToString("N0");
 
-		// The ad offer sits over the result (GoldBannerPopup blinks nextButtonSprite).
-		MainSystemManager.LoadPrefab(MainSystemManager.PREFAB_INDEX.AD_BANNER_POPUP);
+		// The ad offer sits over the result (GoldBannerPopup blinks nextButtonSprite), greyed after the day's last ad.
+		GameObject adBanner = MainSystemManager.LoadPrefab(MainSystemManager.PREFAB_INDEX.AD_BANNER_POPUP);
+		adBanner.GetComponent<AdBannerPopup>().EnableAdButton = VungleManager.inst.todayAdCount < VungleManager.inst.todayMaxCount;
 	}
 
 	void OnClickNext()

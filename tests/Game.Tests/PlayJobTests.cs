@@ -98,6 +98,8 @@ namespace Game.Tests
 			Assert.Equal("2 / 0 / 0 / 1 / 2", result.txtJudgement.text);
 			Assert.Equal("3,000", result.txtScore.text);
 			Assert.Equal("E", result.txtRank.text);
+			// The play's gold, not the account's.
+			Assert.Equal(((long)ResultBoard.Instance.sBoard._goldScore).ToString("N0"), result.txtGold.text);
 			Assert.Equal(1, account.play_count);
 			Assert.Equal(2, account.total_jackpot);
 			Assert.Equal(goldBefore + (int)ResultBoard.Instance.sBoard._goldScore, account.gold);
@@ -137,9 +139,14 @@ namespace Game.Tests
 		public void SecondPlayReadsTheSongFromTheDataFolderAndTheAdAfterItsResultPaysGold()
 		{
 			EnterLobbyToPlay("Player02");
+			// The day's 20 ads watched: the first result's ad is greyed and does nothing.
+			VungleManager.inst.todayAdCount = VungleManager.inst.todayMaxCount;
 			StartSong();
 			Run("key Backspace tap", "waitfor PausePopup 5", "click PausePopup.OnRightButtonClick", "waitfor ConfirmPopup 5",
-				"click ConfirmPopup.OnOk", "waitfor Result.isReceived 15", "click Result.OnClickNext", "waitfor Lobby 30", "wait 1");
+				"click ConfirmPopup.OnOk", "waitfor Result.isReceived 15", "wait 0.2", "click AdBannerPopup.OnClickAdButton", "wait 0.5");
+			Assert.True(Find<AdBannerPopup>().disableButtonBG.gameObject.activeSelf, "the ad is not greyed\n" + output);
+			Assert.True(Find<GoldBannerPopup>() == null, "the day's 21st ad played\n" + output);
+			Run("click Result.OnClickNext", "waitfor Lobby 30", "wait 1");
 			Assert.Contains("It is completed to download a asset bundle", output.ToString());
 
 			int logged = output.ToString().Length;
@@ -148,6 +155,8 @@ namespace Game.Tests
 			Assert.DoesNotContain("It is completed to download a asset bundle", output.ToString().Substring(logged));
 			Assert.Equal((int)KeySetting.E_Difficulty.NORMAL, KeySetting.difficulty);
 
+			// The 20th ad of the day still plays.
+			VungleManager.inst.todayAdCount = VungleManager.inst.todayMaxCount - 1;
 			Run("waitfor Result.isReceived 15");
 			Account account = ServerAccount();
 			int gold = account.gold;
@@ -155,6 +164,7 @@ namespace Game.Tests
 			Assert.Equal(gold + host.Logic.data.play.ad_reward_value, account.gold);
 			Assert.Equal(account.gold, ReceivedData.inst.myData.gold);
 			Assert.Contains(host.Logic.data.play.ad_reward_value.ToString(), Find<GoldBannerPopup>().bannerText.text);
+			Assert.Equal(((long)ResultBoard.Instance.sBoard._goldScore).ToString("N0"), Find<Result>().txtGold.text);
 		}
 	}
 }
