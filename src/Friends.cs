@@ -17,6 +17,9 @@ public class Friends : MonoBehaviour
 
 	public void Init()
 	{
+		// The cached lists outlive the popup, whose rows go with it: a new popup builds its rows again.
+		foreach (StoveManager.FriendStatus.FriendList cached in StoveManager.inst.friendStatus.friendsDatas)
+			cached.isInitialized = false;
 		tabs = new FriendsTab[] { friendsList, friendsRequest, friendsSearch, friendsReward };
 		curTab = -1;
 		ShowTab(0);

@@ -54,6 +54,9 @@ namespace Game.Tests
 		{
 			EnterLobby("Friend18");
 			OpenFriends();
+			// Closed and opened again within the lobby's 130 s (from the cached list): the new popup builds its rows.
+			Run("click Friends.OnClickClose", "wait 0.5");
+			OpenFriends();
 
 			FriendsList list = Find<FriendsList>();
 			Assert.Equal(new[] { "Mina", "Joon", "Sora" }, Names(list.itemDefs));
@@ -79,12 +82,17 @@ namespace Game.Tests
 		public void OutOfKeysTheRequestButtonOpensTheFriendList()
 		{
 			EnterLobby("Friend15");
+			// The lobby opened the friends and their requests before.
+			OpenFriends();
+			Run("click Friends.OnClickFriendsRequest", "wait 0.5", "click Friends.OnClickClose", "wait 0.5");
 			// As the game item shop opens it when a song cannot start for want of keys.
 			MainSystemManager.LoadPrefab(MainSystemManager.PREFAB_INDEX.LACK_OF_KEY_POPUP);
 			Run("waitfor LackOfKeyPopup 10", "click LackOfKeyPopup.OnClickRequest", "waitfor Friends 10", "wait 1");
 
 			Assert.True(Find<LackOfKeyPopup>() == null, "the out-of-keys popup is still open\n" + output);
 			Assert.Equal(new[] { "Mina", "Joon", "Sora" }, Names(Find<FriendsList>().itemDefs));
+			Run("click Friends.OnClickFriendsRequest", "wait 0.5");
+			Assert.Equal(new[] { "Hana", "Jisu" }, Names(Find<FriendsRequest>().itemDefs));
 		}
 
 		[Fact]
