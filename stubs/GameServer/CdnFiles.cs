@@ -76,7 +76,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// The texts that name the data go with it into the served text table (when it lacks them): a theme's name under its
-		/// asset_name, a decoration's and a visitor's name under their image_asset.
+		/// asset_name, a decoration's and a visitor's name under their image_asset, a game item's under its name with
+		/// underscores for spaces (GameItemManager.GetGameItemName).
 		/// </summary>
 		static void DataTexts(string tablePath, GameData data)
 		{
@@ -99,6 +100,10 @@ namespace GameServerStandIn
 			foreach (L_VisitorData visitor in data.visitors)
 			{
 				texts[visitor.image_asset] = visitor.name;
+			}
+			foreach (L_GameItemData item in data.items)
+			{
+				texts[item.name.Replace(" ", "_")] = item.name;
 			}
 			XmlDocument table = new XmlDocument();
 			table.XmlResolver = null;
