@@ -1,4 +1,4 @@
-// The start (not Unity): what the absent prefabs and bundles hold that the jobs need — the settings and pause popups' sliders, the settings popup's credits roll, the sound bundle's coin sounds.
+// The start (not Unity): what the absent prefabs and bundles hold that the jobs need — the settings and pause popups' sliders, the settings popup's credits roll, the item shop's slots and buy popup, the scroll lists' content, the tip delay, the sound bundle's coin sounds.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,11 +39,31 @@ namespace Player
 		const int CoinSoundSets = 3;
 		static readonly string[] coinSoundParts = { "single_jackpot", "single_awesome", "long_start", "long_mid", "long_end" };
 
+		/// <summary>Offers of the item buy popup (GameItemBuyPopup.Init walks three); seconds a loading tip shows.</summary>
+		const int BuyOffersCount = 3;
+		const float TipChangeDelay = 5f;
+
 		public static void Register()
 		{
 			Headless.RegisterInspectorValues<SettingPopup>(SettingPopupValues);
 			Headless.RegisterInspectorValues<PausePopup>(popup => VolumeSliders(popup.volumeControlManager));
 			Headless.RegisterInspectorValues<AudioClipManager>(CoinSounds);
+			Headless.RegisterInspectorValues<GameItemBuyPopup>(BuyOffers);
+			// The shop's slot list is filled by CreateItems; a slot shows no album until a song is chosen.
+			Headless.RegisterInspectorValues<GameItemShop>(shop =>
+			{
+				shop.items.ForEach(slot => Object.DestroyImmediate(slot.gameObject));
+				shop.items.Clear();
+			});
+			Headless.RegisterInspectorValues<GameItemTemplate>(slot =>
+			{
+				Object.DestroyImmediate(slot._musicAlbumImage.gameObject);
+				slot._musicAlbumImage = null;
+			});
+			// The lists move the scroll area's content container, which the arrows move too.
+			Headless.RegisterInspectorValues<MusicTabScrollController>(list => list.content = list.scrollableArea.contentContainer);
+			Headless.RegisterInspectorValues<ScrollCameraController>(carousel => carousel.content = carousel.scrollableArea.contentContainer);
+			Headless.RegisterInspectorValues<TipDialog>(tip => tip.TextChangeDelay = TipChangeDelay);
 		}
 
 		static void SettingPopupValues(SettingPopup popup)
@@ -98,6 +118,21 @@ namespace Player
 				controller.txtProgressValue = Child(slider.transform, Sliders[i].Value, 0f).AddComponent<Text>();
 				controller.progressHandle = Child(slider.transform, "handle", 0f).AddComponent<tk2dSprite>();
 				manager.volumeControlers[i] = controller;
+			}
+		}
+
+		/// <summary>The item buy popup's offers, each with its own texts and sprites.</summary>
+		static void BuyOffers(GameItemBuyPopup popup)
+		{
+			for (int i = 0; i < BuyOffersCount; i++)
+			{
+				Transform offer = Child(popup.transform, "offer" + i, 0f).transform;
+				GameItemBuyPopup.ItemDef def = new GameItemBuyPopup.ItemDef();
+				def.txtItemCost = Child(offer, "txtItemCost", 0f).AddComponent<Text>();
+				def.txtItemCount = Child(offer, "txtItemCount", 0f).AddComponent<Text>();
+				def.imgCostType = Child(offer, "imgCostType", 0f).AddComponent<tk2dSprite>();
+				def.imgItem = Child(offer, "imgItem", 0f).AddComponent<tk2dSprite>();
+				popup.itemDefs.Add(def);
 			}
 		}
 

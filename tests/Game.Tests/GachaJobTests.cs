@@ -21,6 +21,12 @@ namespace Game.Tests
 			Assert.Equal(2, DataManager.inst.themeIdx);
 			AssertSongsOf(2, Find<MusicStaticScrollController>().txtMusicList.text);
 
+			// Closed at the third theme and opened again: one step left is the second theme.
+			Run("touch 1000 400 down", "wait 0.1", "touch 1000 400 up", "click MusicTabScrollController.OnClickRight", "wait 1",
+				"click MusicListPopup.OnClickClose", "wait 0.2", "click Lobby.OnClickSongButton", "waitfor MusicStaticScrollController 5", "wait 0.2",
+				"touch 200 400 down", "wait 0.1", "touch 200 400 up", "click MusicTabScrollController.OnClickLeft", "wait 1");
+			AssertSongsOf(2, Find<MusicStaticScrollController>().txtMusicList.text);
+
 			Run("click MusicListPopup.OnClickClose", "wait 0.2");
 			Assert.True(Find<MusicListPopup>() == null, "the music list is still open\n" + output);
 			Assert.False(Find<Lobby>().scrollController.isLock);
@@ -48,7 +54,12 @@ namespace Game.Tests
 			Account account = ServerAccount();
 			int gold = account.gold;
 			OnlyDecoration(1, 102, 3);
-			Run("click Lobby.OnClickGachaButton", "waitfor Gacha 5", "wait 0.5", "click GachaScrollController.OnMouseTouch", "wait 0.5", "waitfor GachaMachine.obj_resultSet 10");
+			Run("click Lobby.OnClickGachaButton", "waitfor Gacha 5", "wait 0.5");
+			// The tip under the machine stays a while.
+			string tip = Find<TipDialog>().txtTipBody.text;
+			Run("wait 1");
+			Assert.Equal(tip, Find<TipDialog>().txtTipBody.text);
+			Run("click GachaScrollController.OnMouseTouch", "wait 0.5", "waitfor GachaMachine.obj_resultSet 10");
 
 			int price = host.Logic.data.Theme(1).gacha_value;
 			Assert.Equal(gold - price, account.gold);

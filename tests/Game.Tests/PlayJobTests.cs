@@ -87,6 +87,11 @@ namespace Game.Tests
 			Assert.True(Headless.RunUntil(() => !notes.IsPause, 5), "the song did not resume\n" + output);
 			Assert.Equal(speed + 1, notes.ChangeSpeed);
 			GameInfo.Instance.speed = speed;
+			// The score line shows the J on time; the gold line counts the visitors' gold, not the score.
+			Run("wait 0.1");
+			NoteGame game = Find<NoteGame>();
+			Assert.Equal("1,000", game.scoreRenderer.scoreText.text);
+			Assert.NotEqual("1,000", game.goldRenderer.scoreText.text);
 
 			PressAt(KeyCode.K, 3.14f);
 			// The last lane (x 840 to 1240 of 1280) by touch.

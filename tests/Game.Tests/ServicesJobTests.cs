@@ -99,6 +99,8 @@ namespace Game.Tests
 			Run("click SettingPush.OnClickedOff", "wait 1");
 			Assert.Equal(Color.yellow, push.txtOff.color);
 			Assert.Equal(Color.white, push.txtOn.color);
+			Assert.Equal(Color.gray, push.btnOff.color);
+			Assert.Equal(Color.white, push.btnOn.color);
 			Assert.Contains("\"push\":false", File.ReadAllText(Path.Combine(dataDir, Device.StateFileName)));
 
 			Run("click SettingPush.OnClickedOn", "wait 1");
@@ -137,6 +139,9 @@ namespace Game.Tests
 		public void PlatformPagesOpenAndReportClosed()
 		{
 			EnterLobby("Page01");
+			// A tap while the theme carousel moves is ignored.
+			Run("click ScrollCameraController.OnClickRight", "wait 0.1", "click Lobby.OnClickSpotCoupon", "wait 1");
+			Assert.DoesNotContain("\"ui_num\":" + (int)NativeCall_Stove.LAUNCHUI.LAUNCHUI_VALUE_COUPON + "}", output.ToString());
 			Run("click Lobby.OnClickSpotCoupon", "wait 1", "click Lobby.OnClickStoveEventButton", "wait 1",
 				"click Lobby.OnClickSetting", "waitfor SettingPopup 10", "click SettingPopup.OnHelpDesk", "wait 1",
 				"click SettingPopup.OnClickHelper", "wait 1");

@@ -123,11 +123,15 @@ namespace Game.Tests
 			EnterShopLobby("Items01");
 			int ruby = ServerAccount().ruby;
 			Run("click Lobby.OnClickPlayButton", "waitfor GameItemShop 5", "wait 0.5");
+			Assert.Equal(3, Find<GameItemShop>().items.Count);
+			Assert.DoesNotContain("Refresh return", output.ToString());
 
-			// The newest slot is the lucky box, none in stock: its buy popup, the 1-box offer (3 rubies), the confirm.
+			// The newest slot is the lucky box, none in stock: its buy popup with its two offers, the 1-box offer (3 rubies), the confirm.
 			GameItemTemplate luckyBox = Slot(eGameItemType.GOLD_LUCKY_BOX);
 			Run("click GameItemTemplate.OnClickedItemBox", "wait 0.2");
-			Assert.True(Find<GameItemBuyPopup>().isActive, "no buy popup\n" + output);
+			GameItemBuyPopup popup = Find<GameItemBuyPopup>();
+			Assert.True(popup.isActive, "no buy popup\n" + output);
+			Assert.Equal(new[] { "3", "15", "" }, popup.itemDefs.ConvertAll(offer => offer.txtItemCost.text));
 			Run("click GameItemBuyPopup.OnClickedBuy 0", "waitfor ConfirmPopup 5");
 			Assert.Equal(string.Format(TextManager.GetText("txtGameItemBuyQuestion"), GameItemManager.inst.GetGameItemName(eGameItemType.GOLD_LUCKY_BOX), 1, TextManager.GetText("txtCommonRuby"), 3),
 				Find<ConfirmPopup>().commentText.text);
@@ -147,6 +151,17 @@ namespace Game.Tests
 			Assert.True(Find<MusicChoicePopup>() == null, "the music choice popup is still open\n" + output);
 			Assert.Equal(1, GlobalVar.musicMessageIndex);
 			Assert.True(musicChoice._musicAlbumImage != null && musicChoice._musicAlbumImage.gameObject.activeInHierarchy, "no album on the slot\n" + output);
+
+			// None left (as after a song played with it): a tap unselects the slot, the next opens its buy popup; one
+			// bought for 500 gold is selected and asks for a song.
+			account.Item(eGameItemType.MUSIC_CHOICE).amount = 0;
+			GameItemManager.inst.GetItemInfoFromIdx(eGameItemType.MUSIC_CHOICE).amount = 0;
+			int gold = account.gold;
+			musicChoice.SendMessage("OnClickedItemBox");
+			musicChoice.SendMessage("OnClickedItemBox");
+			Run("wait 0.2", "click GameItemBuyPopup.OnClickedBuy 0", "waitfor ConfirmPopup 5", "click ConfirmPopup.OnOk", "waitfor MusicChoicePopup 5");
+			Assert.Equal(1, account.Item(eGameItemType.MUSIC_CHOICE).amount);
+			Assert.Equal(gold - 500, account.gold);
 		}
 
 		[Fact]

@@ -226,11 +226,16 @@ namespace UnityEngine
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				Transform root = go.transformComponent.root;
-				Component existing = FindUnder(root, type, false);
-				// deeper down, a rule-made one is shared too; an engine type (a text, a camera) fills no fields, so it gets its own
-				if (existing is null && ((depth >= 2 && type.Assembly != typeof(Object).Assembly) || type.IsAbstract))
+				Component existing = null;
+				// a part of the component's own code is the one under the root (deeper down, a rule-made one too); a text, a
+				// sprite, a button of the engine or 2D Toolkit in the game's component is each its own
+				if (type.Assembly == c.GetType().Assembly || type.IsAbstract)
 				{
-					existing = FindUnder(root, type, true);
+					existing = FindUnder(root, type, false);
+					if (existing is null && (depth >= 2 || type.IsAbstract))
+					{
+						existing = FindUnder(root, type, true);
+					}
 				}
 				if (!(existing is null) || type.IsAbstract)
 				{
