@@ -123,12 +123,16 @@ namespace Game.Tests
 			EnterShopLobby("Items01");
 			int ruby = ServerAccount().ruby;
 			Run("click Lobby.OnClickPlayButton", "waitfor GameItemShop 5", "wait 0.5");
+			Assert.Equal(3, Find<GameItemShop>().items.Count);
+			Assert.DoesNotContain("Refresh return", output.ToString());
 
-			// The newest slot is the lucky box, none in stock: its buy popup, the 1-box offer (3 rubies), the confirm.
+			// The newest slot is the lucky box, none in stock: its buy popup with its two offers, the 1-box offer (3 rubies), the confirm.
 			GameItemTemplate luckyBox = Slot(eGameItemType.GOLD_LUCKY_BOX);
 			Assert.Equal("Gold Lucky Box", luckyBox.txtItemName.text);
 			Run("click GameItemTemplate.OnClickedItemBox", "wait 0.2");
-			Assert.True(Find<GameItemBuyPopup>().isActive, "no buy popup\n" + output);
+			GameItemBuyPopup popup = Find<GameItemBuyPopup>();
+			Assert.True(popup.isActive, "no buy popup\n" + output);
+			Assert.Equal(new[] { "3", "15", "" }, popup.itemDefs.ConvertAll(offer => offer.txtItemCost.text));
 			Run("click GameItemBuyPopup.OnClickedBuy 0", "waitfor ConfirmPopup 5");
 			Assert.Equal(string.Format(TextManager.GetText("txtGameItemBuyQuestion"), GameItemManager.inst.GetGameItemName(eGameItemType.GOLD_LUCKY_BOX), 1, TextManager.GetText("txtCommonRuby"), 3),
 				Find<ConfirmPopup>().commentText.text);
@@ -149,11 +153,19 @@ namespace Game.Tests
 			Assert.Equal(1, GlobalVar.musicMessageIndex);
 			Assert.True(musicChoice._musicAlbumImage != null && musicChoice._musicAlbumImage.gameObject.activeInHierarchy, "no album on the slot\n" + output);
 
-			// Let go and chosen again, the popup closed without a pick: the slot lets go, and Play plays the server's
-			// song (the account's first, song01) to the result, the music choice kept.
+			// None left (as after a song played with it): a tap unselects the slot, the next opens its buy popup; one
+			// bought for 500 gold is selected and asks for a song.
+			account.Item(eGameItemType.MUSIC_CHOICE).amount = 0;
+			GameItemManager.inst.GetItemInfoFromIdx(eGameItemType.MUSIC_CHOICE).amount = 0;
+			int gold = account.gold;
 			musicChoice.SendMessage("OnClickedItemBox");
 			musicChoice.SendMessage("OnClickedItemBox");
-			Run("waitfor MusicChoicePopup 5", "click MusicChoicePopup.OnClickClose", "wait 0.2");
+			Run("wait 0.2", "click GameItemBuyPopup.OnClickedBuy 0", "waitfor ConfirmPopup 5", "click ConfirmPopup.OnOk", "waitfor MusicChoicePopup 5");
+			Assert.Equal(1, account.Item(eGameItemType.MUSIC_CHOICE).amount);
+			Assert.Equal(gold - 500, account.gold);
+			// The popup closed without a pick: the slot lets go, and Play plays the server's song (the account's first,
+			// song01) to the result, the music choice kept.
+			Run("click MusicChoicePopup.OnClickClose", "wait 0.2");
 			Assert.False(musicChoice.getSelectState(), "the music choice is still selected\n" + output);
 			Run("click GameItemShop.OnClickPlayButton", "waitfor NoteController.isPlaying 30");
 			Assert.Equal("song01", GlobalVar.MusicFileAsset);
