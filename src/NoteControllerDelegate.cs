@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// What NoteController reports to the game screen: judgements, score and gold, pause state, and the gold booster it asks for.
+/// What NoteController reports to the game screen: judgements, score and gold, and pause state.
 /// </summary>
 public interface NoteControllerDelegate
 {
@@ -11,5 +11,4 @@ public interface NoteControllerDelegate
 	void Rebirth();
 	void IsPause();
 	void IsResume();
-	float getGoldBoosterRatio();
 }

@@ -62,11 +62,6 @@ namespace Game.Tests
 		{
 		}
 
-		float NoteControllerDelegate.getGoldBoosterRatio()
-		{
-			return 1f;
-		}
-
 		// One tune (bar) of 4/4 at 120 bpm lasts 2 s. Lane notes: "tune:grid[:TYPE[:data]]".
 		const string Chart =
 			"<jam fadeOutTune=\"1\" fadeOutGrid=\"0.5\"><audio><file index=\"0\" name=\"a.wav\"/></audio>" +
