@@ -388,13 +388,19 @@ public class MainSystemManager : MonoBehaviour
 		return TopPopup() >= 0;
 	}
 
-	/// <summary>Closes the top-most popup.</summary>
+	/// <summary>Closes the top-most popup (the music choice popup through its close button).</summary>
 	public void RemoveLastPrefab()
 	{
 		int i = TopPopup();
 		if (i >= 0)
 		{
 			Opened opened = popups[i];
+			if (opened.index == PREFAB_INDEX.MUSIC_CHOICE_POPUP)
+			{
+				// Closed as by its close button, which tells the shop to unselect the music choice slot.
+				opened.obj.SendMessage("OnClickClose");
+				return;
+			}
 			popups.RemoveAt(i);
 			Close(opened.obj);
 		}

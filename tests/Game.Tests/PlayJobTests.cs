@@ -149,7 +149,9 @@ namespace Game.Tests
 			StartSong();
 			Run("key Backspace tap", "waitfor PausePopup 5", "click PausePopup.OnRightButtonClick", "waitfor ConfirmPopup 5",
 				"click ConfirmPopup.OnOk", "waitfor Result.isReceived 15", "wait 0.2", "click AdBannerPopup.OnClickAdButton", "wait 0.5");
-			Assert.True(Find<AdBannerPopup>().disableButtonBG.gameObject.activeSelf, "the ad is not greyed\n" + output);
+			int shown = output.ToString().Length;
+			Run("show");
+			Assert.Contains("grey: AdBannerPopup(Clone)/disableButtonBG", output.ToString().Substring(shown));
 			Assert.True(Find<GoldBannerPopup>() == null, "the day's 21st ad played\n" + output);
 			Run("click Result.OnClickNext", "waitfor Lobby 30", "wait 1");
 			Assert.Contains("It is completed to download a asset bundle", output.ToString());
@@ -163,6 +165,9 @@ namespace Game.Tests
 			// The 20th ad of the day still plays.
 			VungleManager.inst.todayAdCount = VungleManager.inst.todayMaxCount - 1;
 			Run("waitfor Result.isReceived 15");
+			shown = output.ToString().Length;
+			Run("show");
+			Assert.DoesNotContain("grey: AdBannerPopup", output.ToString().Substring(shown));
 			Account account = ServerAccount();
 			int gold = account.gold;
 			Run("click AdBannerPopup.OnClickAdButton", "waitfor GoldBannerPopup 10", "wait 1");

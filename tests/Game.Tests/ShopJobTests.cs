@@ -163,9 +163,9 @@ namespace Game.Tests
 			Run("wait 0.2", "click GameItemBuyPopup.OnClickedBuy 0", "waitfor ConfirmPopup 5", "click ConfirmPopup.OnOk", "waitfor MusicChoicePopup 5");
 			Assert.Equal(1, account.Item(eGameItemType.MUSIC_CHOICE).amount);
 			Assert.Equal(gold - 500, account.gold);
-			// The popup closed without a pick: the slot lets go, and Play plays the server's song (the account's first,
-			// song01) to the result, the music choice kept.
-			Run("click MusicChoicePopup.OnClickClose", "wait 0.2");
+			// The popup closed with the back key without a pick: the slot lets go, and Play plays the server's song (the
+			// account's first, song01) to the result, the music choice kept.
+			Run("key Escape tap", "wait 0.2");
 			Assert.False(musicChoice.getSelectState(), "the music choice is still selected\n" + output);
 			Run("click GameItemShop.OnClickPlayButton", "waitfor NoteController.isPlaying 30");
 			Assert.Equal("song01", GlobalVar.MusicFileAsset);
