@@ -13,6 +13,7 @@ public class AudioLoader : MonoBehaviour, AssetBundlesLoaderDelegate
     private Dictionary<int, string> dicAudioName;
     private int loadingAudioNum;
     private int loadingAudioCount;
+    private bool isIssuingAudio;
     private AssetBundlesLoader _assetBundlesLoader = null;
 
     // Use this for initialization
@@ -157,6 +158,8 @@ public class AudioLoader : MonoBehaviour, AssetBundlesLoaderDelegate
             yield return new WaitForSeconds(0.1f);
         }
 
+        isIssuingAudio = false;
+
         // When nothing was requested, no callback will ever arrive, so the failure is reported
         // here directly.
         if (loadingAudioNum == 0)
@@ -167,6 +170,10 @@ public class AudioLoader : MonoBehaviour, AssetBundlesLoaderDelegate
             {
                 _delegate.OnResultAudioLoader("-1", dicAudio);
             }
+        }
+        else if (loadingAudioCount == loadingAudioNum)
+        {
+            ReportAudioResult();
         }
     }
 
@@ -183,13 +190,34 @@ public class AudioLoader : MonoBehaviour, AssetBundlesLoaderDelegate
     {
         if (id == 2)
         {
-            // A failure still counts toward completion, but completion is only checked in
-            // OnCompletedInAssetBundles, so if the last callback is a failure the result is never
-            // reported.
+            // A failure still counts toward completion, and the result is reported if it is the
+            // last callback.
             loadingAudioCount++;
+            if (!isIssuingAudio && loadingAudioCount == loadingAudioNum)
+            {
+                ReportAudioResult();
+            }
         }
 
         Debug.Log("Failed to load a asset bundle");
+    }
+
+    private void ReportAudioResult()
+    {
+        foreach (KeyValuePair<int, string> item in dicAudioName)
+        {
+            if (!dicAudio.ContainsKey(item.Key))
+            {
+                dicAudio.Add(item.Key, null);
+            }
+        }
+
+        if (_delegate != null)
+        {
+            dicAudioByName.Clear();
+
+            _delegate.OnResultAudioLoader("0", dicAudio);
+        }
     }
 
     public void OnCompletedInAssetBundles(int id, WWW www)
@@ -202,9 +230,8 @@ public class AudioLoader : MonoBehaviour, AssetBundlesLoaderDelegate
 
             string name = null;
 
-            // The file name is taken after the last backslash, and after the last slash if that
-            // gives nothing.
-            string[] nameSplit = www.url.Split(new char[] {'\\'});
+            // The file name is taken after the last backslash or slash.
+            string[] nameSplit = www.url.Split(new char[] {'\\', '/'});
             if (nameSplit.Length > 0)
             {
                 name = nameSplit[nameSplit.Length - 1];
@@ -268,7 +295,7 @@ public class AudioLoader : MonoBehaviour, AssetBundlesLoaderDelegate
 
             // When all requests have answered, every expected slot without a clip is filled with
             // null, so callers get a key for each requested index.
-            if (loadingAudioCount == loadingAudioNum)
+            if (!isIssuingAudio && loadingAudioCount == loadingAudioNum)
             {
                 audioClip = null;
                 // The mp3 clip is picked out here, but the value is not used.
@@ -310,6 +337,7 @@ public class AudioLoader : MonoBehaviour, AssetBundlesLoaderDelegate
         dicAudioName = _dicAudioName;
         loadingAudioNum = 0;
         loadingAudioCount = 0;
+        isIssuingAudio = true;
         StartCoroutine(Loading(listFileName, dicAudioName));
     }
 }
