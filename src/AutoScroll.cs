@@ -61,8 +61,8 @@ public class AutoScroll
 		bool _isMusicListTabScroll = true)
 	{
 		// Container x is minus the page address, so address 2 sits at x = -2. The sound tracker
-		// starts one unit beyond it.
-		prevSelectedThemeIndex = -(DataManager.inst.themeAddress + 1);
+		// starts on it.
+		prevSelectedThemeIndex = -DataManager.inst.themeAddress;
 		scrollableArea = _scrollableArea;
 
 		themeScrollSoundClip_slide = _themeScrollSoundClip_slide;
