@@ -29,12 +29,13 @@ public class BannerPopup : MonoBehaviour
 		if (isStartedToCreateCoin)
 		{
 			GameObject newObject = GameObject.Instantiate(coinAnimation) as GameObject;
-			// Doubles each frame: 20, 40, 80..., so each new coin starts lower than the one
+			isStartedToCreateCoin = false;
+			// Doubles on each spawn: 20, 40, 80..., so each new coin starts lower than the one
 			// before.
 			coinSpeed += coinSpeed;
 			
-			// Once the ad button is clicked, one coin is spawned every frame, with nothing here to
-			// stop it.
+			// Once the ad button is clicked, one coin is spawned and the flag is cleared
+			// again.
 			newObject.transform.position = new Vector3(390f, 890f - coinSpeed * Time.deltaTime, 0f);
 		}
 
