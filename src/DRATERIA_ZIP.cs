@@ -73,7 +73,7 @@ public class DRATERIA_ZIP
 			string ext = System.IO.Path.GetExtension(filter).ToLower();
 			if(name=="*" && ext==".*") return true;
 			if(name=="*" && System.IO.Path.GetExtension(entryName).ToLower()==ext) return true;
-			if(ext==".*" && System.IO.Path.GetFileNameWithoutExtension(entryName)==name) return true;
+			if(ext==".*" && System.IO.Path.GetFileNameWithoutExtension(entryName).ToLower()==name) return true;
 			if(filter.ToLower()==entryName.ToLower()) return true;
 		}
 		
@@ -90,7 +90,7 @@ public class DRATERIA_ZIP
 			string ext = System.IO.Path.GetExtension(filter).ToLower();
 			if(name=="*" && ext==".*") return true;
 			if(name=="*" && System.IO.Path.GetExtension(entryName).ToLower()==ext) return true;
-			if(ext==".*" && System.IO.Path.GetFileNameWithoutExtension(entryName)==name) return true;
+			if(ext==".*" && System.IO.Path.GetFileNameWithoutExtension(entryName).ToLower()==name) return true;
 			if(filter.ToLower()==entryName.ToLower()) return true;
 		}
 		
@@ -222,7 +222,14 @@ public class DRATERIA_ZIP
 				
 						while (copying) 
 						{
-							int bytesRead = zipStream.Read(readBuffer, 0, READ_BUFFER_SIZE);
+							int bytesRead = 0;
+							try {
+								bytesRead = zipStream.Read(readBuffer, 0, READ_BUFFER_SIZE);
+							}
+							catch(System.Exception ex)
+							{
+								mErrorString = ex.ToString();isFail = true; break;
+							}
 							if(bytesRead > 0) 
 							{
 								try {
@@ -260,7 +267,7 @@ public class DRATERIA_ZIP
 					
 					if(isFail==false)
 					{
-						if(entryBuffer==null || entryBuffer.Length<=0) 
+						if(entryBuffer==null) 
 						{
 							mErrorString = "Invalid EntryBuffer:"+entryPath;
 							isFail = true;	
@@ -284,7 +291,15 @@ public class DRATERIA_ZIP
 				
 						Debug.Log("============== writing ZIP entry");
 					
-						if(!System.IO.Directory.Exists(destDir)) System.IO.Directory.CreateDirectory(destDir); 
+						try
+						{
+							if(!System.IO.Directory.Exists(destDir)) System.IO.Directory.CreateDirectory(destDir); 
+						}
+						catch(System.Exception ex)
+						{
+							mErrorString = ex.ToString();
+							isFail = true;
+						}
 					
 						entryPath = System.IO.Path.Combine(destDir,entryName);
 						bool fileexist = false;
@@ -321,7 +336,14 @@ public class DRATERIA_ZIP
 							
 								while (copying) 
 								{
-									int bytesRead = zipStream.Read(readBuffer, 0, READ_BUFFER_SIZE);
+									int bytesRead = 0;
+									try {
+										bytesRead = zipStream.Read(readBuffer, 0, READ_BUFFER_SIZE);
+									}
+									catch(System.Exception ex)
+									{
+										mErrorString = ex.ToString();isFail = true; break;
+									}
 									if(bytesRead > 0) 
 									{
 										try {
