@@ -128,8 +128,8 @@ public class DecoBookScrollController : tk2dUIBaseDemoController
 			position -= y;
 		}
 
-        // ContentLength is set to the row count, not to the summed row height.
-        scrollableArea.ContentLength = num;
+        // ContentLength is set to the summed row height.
+        scrollableArea.ContentLength = -position;
         SetDecoPercentAndGold();
         titleIconSprite.SetSprite(AssetLoadManager.inst.loaderCommonUI.collectionData, "gacha_icon_" + RetroUtil.GetTimeNumberToString(DataManager.inst.themeIdx));
 	}
