@@ -105,7 +105,7 @@ public class DecoShop : MonoBehaviour
         visitorMountButton.gameObject.SetActive(false);
         visitorLevelUpButton.gameObject.SetActive(false);
 
-        alphaBG.gameObject.SetActive(true);
+        alphaBG.gameObject.SetActive(false);
         Next();
 
     }
