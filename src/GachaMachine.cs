@@ -242,6 +242,7 @@ public class GachaMachine : MonoBehaviour
 			_structData = null;
 			_itemInfo_Newest = null;
 			_myItem = null;
+			eGachaResult = E_GachaResult.None;
 		}
 
 		// Blocks Escape handling in Update and the gacha button until ShowResultPopup clears it.
