@@ -44,6 +44,7 @@ public class GachaScrollController : tk2dUIBaseDemoController, TouchAndDrag.Touc
 	public BoxCollider boxTouchArea;
 	private TouchAndDrag touchAndDrag = new TouchAndDrag();
 	private bool _isPause = true;
+	private float itemStep = 1f;
 
 	/// <summary>
 	/// 동적으로 스프라이트를 적용한다.
@@ -73,6 +74,7 @@ public class GachaScrollController : tk2dUIBaseDemoController, TouchAndDrag.Touc
 		// The width of one item comes from the layout bounds. Each item is placed at that width
 		// times space, so with width 2 and space 1 the items sit at x = 0, 2, 4 and so on.
 		max_x = prefabItem.GetMaxBounds().x - prefabItem.GetMinBounds().x;
+		itemStep = max_x * space;
 
 		int maxCount = ReceivedData.inst.gameConfig.theme_data.Count;
 
@@ -85,27 +87,26 @@ public class GachaScrollController : tk2dUIBaseDemoController, TouchAndDrag.Touc
 			// The loop index doubles as the theme address, so templates[i] matches address i. This
 			// only holds while templates starts empty.
 			CustomizeListObject(item.transform, i);
-			position += max_x * space;
+			position += itemStep;
 		}
 
 		scrollableArea.ContentLength = position;
 
 		DoSetActive(prefabItem.transform, false);
 
-		// The container is offset by address times space, not address times item width. The
-		// centring and snapping below also use space as one step, so the two only agree when the
-		// item width is 1.
+		// The container is offset by address times the item step (item width times space). The
+		// centring and snapping below use the same step.
 		trsContainer.localPosition =  
-			new Vector3(-curAddress * space, trsContainer.localPosition.y, trsContainer.localPosition.z);
+			new Vector3(-curAddress * itemStep, trsContainer.localPosition.y, trsContainer.localPosition.z);
 		
 		prevTemplate = templates[curAddress];
-		prevContainerX = curAddress * space;
+		prevContainerX = curAddress * itemStep;
 
 		_minimumAddress = 0;
 		// This is an exclusive upper bound. Valid addresses run from 0 to maxCount - 1.
 		_maximumAddress = maxCount;
 		_minimumX = 0;  
-		_maximumX =  _maximumAddress * space;
+		_maximumX =  _maximumAddress * itemStep;
 
 		curTrs = trsContainer;
 
@@ -179,11 +180,11 @@ public class GachaScrollController : tk2dUIBaseDemoController, TouchAndDrag.Touc
 		if(curAddress < _maximumAddress - 1)
 		{
 			// The selection moves one item right once the drag passes within 0.38 of the next
-			// slot. With space 1 and the previous slot at 2, that happens at x >= 2.62. Only one
+			// slot. With a step of 1 and the previous slot at 2, that happens at x >= 2.62. Only one
 			// step is taken per frame.
-			if(prevContainerX + space - 0.38f <= x)
+			if(prevContainerX + itemStep - 0.38f <= x)
 			{
-				prevContainerX += space;
+				prevContainerX += itemStep;
 
 				prevTemplate.DoZoomOut();
 				prevTemplate = templates[++curAddress];
@@ -197,9 +198,9 @@ public class GachaScrollController : tk2dUIBaseDemoController, TouchAndDrag.Touc
 		if(curAddress > _minimumAddress)
 		{
 			// The leftward mirror of the check above. The address never drops below the minimum.
-			if(prevContainerX - space + 0.38f >= x)
+			if(prevContainerX - itemStep + 0.38f >= x)
 			{
-				prevContainerX -= space;
+				prevContainerX -= itemStep;
 				
 				prevTemplate.DoZoomOut();
 				prevTemplate = templates[--curAddress];
