@@ -75,12 +75,12 @@ public class GameItemTemplate : MonoBehaviour
 
         // The music-choice item always starts unselected, so a song has to be picked again on each
         // visit.
-        if(config.itemType == eGameItemType.MUSIC_CHOICE)
+        if(config != null && config.itemType == eGameItemType.MUSIC_CHOICE)
         {
             config.isSelected = false;
         }
 
-        _isSelected = config.isSelected;
+        _isSelected = config != null && config.isSelected;
 
         _purchaseType.SetSprite(purchaseResourceType);
         _itemImage.SetSprite(strItemName);
@@ -195,7 +195,7 @@ public class GameItemTemplate : MonoBehaviour
                 {
                     // Removing the album image clears the song pick, so music select turns off
                     // with it.
-                    Destroy(_musicAlbumImage);
+                    Destroy(_musicAlbumImage.gameObject);
                 }
                 GlobalVar.isMusicSelectEnabled = false;
             }

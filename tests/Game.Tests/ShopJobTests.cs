@@ -158,7 +158,10 @@ namespace Game.Tests
 			account.Item(eGameItemType.MUSIC_CHOICE).amount = 0;
 			GameItemManager.inst.GetItemInfoFromIdx(eGameItemType.MUSIC_CHOICE).amount = 0;
 			int gold = account.gold;
+			GameObject album = musicChoice._musicAlbumImage.gameObject;
 			musicChoice.SendMessage("OnClickedItemBox");
+			Run("wait 0.1");
+			Assert.True(album == null, "the album stays over the unselected slot\n" + output);
 			musicChoice.SendMessage("OnClickedItemBox");
 			Run("wait 0.2", "click GameItemBuyPopup.OnClickedBuy 0", "waitfor ConfirmPopup 5", "click ConfirmPopup.OnOk", "waitfor MusicChoicePopup 5");
 			Assert.Equal(1, account.Item(eGameItemType.MUSIC_CHOICE).amount);
