@@ -89,6 +89,8 @@ public class GuidePopup : MonoBehaviour {
 		txtCur = string.Empty;
 		maxLength = txtTemp.Length;
 		curLength = 0;
+		_isFullTextShow = false;
+		_playedHandler = false;
 		txtBody.text = string.Empty;
 		_isPlaying = true;
 		_fdelayTime = CreateDelay();
