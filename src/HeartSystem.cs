@@ -183,13 +183,13 @@ public class HeartSystem {
 		if (Heart__Current < Heart__Refill__Max) {
 			// Full charge takes the remaining partial wait plus one interval per further missing
 			// ticket.
+			TimeSpan currentTime = getRemindTime();
 			int needHeart = Heart__Refill__Max - Heart__Current - 1;
 			
-			// Mixes milliseconds here with seconds from currentTimeSeconds in the sum below.
-			int needHeartTimes = needHeart * DelayRecharge;
+			// Converted to seconds to match currentTimeSeconds in the sum below.
+			int needHeartTimes = needHeart * (DelayRecharge / 1000);
 			Debug.Log("needHeartTimes: " + needHeartTimes);
 			
-			TimeSpan currentTime = getRemindTime();
 			int currentTimeSeconds = (int)(currentTime.TotalSeconds);
 			
 			remindHeart = needHeartTimes + currentTimeSeconds;
