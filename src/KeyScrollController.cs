@@ -140,8 +140,8 @@ public class KeyScrollController : tk2dUIBaseDemoController
 		// single-item row. For example, 7 members give 3 full rows plus 1 single row.
 		_totalLineCount = _totalMemberCount / 2;
 
-		// 혼자인 사람이 있으면 -> (총 멤버 카운트 % 2 == 1 && 총 멤버 카운트 > 2)라는 조건으로 2명 이하 나오지 않게 처리
-		if (_totalMemberCount%2 == 1 && _totalMemberCount > 2)
+		// 혼자인 사람이 있으면 -> (총 멤버 카운트 % 2 == 1)이라는 조건으로 혼자인 줄 추가
+		if (_totalMemberCount%2 == 1)
 		{
 			_isAlone = 1;
 		}
