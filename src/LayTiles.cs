@@ -109,10 +109,9 @@ public class LayTiles
             return;
         }
 
-        // The formulas below measure from centerPosition as the middle of the grid, which matches
-        // the MIDDLE_CENTER anchor.
-        convertPosition.Set(_position.x - centerPosition.x,
-            _position.y - centerPosition.y, 0);
+        // The formulas below measure from the middle of the grid, derived from left and top.
+        convertPosition.Set(_position.x - (left + width * 0.5f),
+            _position.y - (top - height * 0.5f), 0);
 
         // Same grid as above. Point (0.2, 0.7) gives x = 1.7 → 1 and y = -0.3 → 0. Point (0.2,
         // -0.7) gives y = -1.7 → -1, which Abs turns into row 1. The cast truncates toward zero
@@ -151,7 +150,7 @@ public class LayTiles
         }
 
         // Same column formula as GetPoint, with y ignored.
-        convertPosition.Set(_position.x - centerPosition.x, 0, 0);
+        convertPosition.Set(_position.x - (left + width * 0.5f), 0, 0);
 
         _x = (int)((convertPosition.x + width * 0.5f) / tileWith);
 
@@ -287,10 +286,10 @@ public class LayTiles
         {
             for (int j = 0; j < column; j++)
             {
-                Vector3 a = new Vector3(gizmoLines[j, i].x - width * 0.5f / row, gizmoLines[j, i].y + height * 0.5f / column, gizmoLines[j, i].z);
-                Vector3 b = new Vector3(gizmoLines[j, i].x + width * 0.5f / row, gizmoLines[j, i].y + height * 0.5f / column, gizmoLines[j, i].z);
-                Vector3 c = new Vector3(gizmoLines[j, i].x + width * 0.5f / row, gizmoLines[j, i].y - height * 0.5f / column, gizmoLines[j, i].z);
-                Vector3 d = new Vector3(gizmoLines[j, i].x - width * 0.5f / row, gizmoLines[j, i].y - height * 0.5f / column, gizmoLines[j, i].z);
+                Vector3 a = new Vector3(gizmoLines[i, j].x - width * 0.5f / column, gizmoLines[i, j].y + height * 0.5f / row, gizmoLines[i, j].z);
+                Vector3 b = new Vector3(gizmoLines[i, j].x + width * 0.5f / column, gizmoLines[i, j].y + height * 0.5f / row, gizmoLines[i, j].z);
+                Vector3 c = new Vector3(gizmoLines[i, j].x + width * 0.5f / column, gizmoLines[i, j].y - height * 0.5f / row, gizmoLines[i, j].z);
+                Vector3 d = new Vector3(gizmoLines[i, j].x - width * 0.5f / column, gizmoLines[i, j].y - height * 0.5f / row, gizmoLines[i, j].z);
 
                 Gizmos.DrawLine(a, b);
                 Gizmos.DrawLine(b, c);
