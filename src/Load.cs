@@ -508,9 +508,9 @@ public class Load : MonoBehaviour
 			ReceivedData.inst.myData.nickname_no	= packet.nickname_no;
 
 			// StoveLoginInfo is rebuilt, keeping the old URL, token, id and account type, so only
-			// the nickname and its number change. This assumes login_info is non-null after a
-			// successful nickname ack.
-			StoveManager.inst.getUserStatus.login_info	= new StoveManager.UserStatus.StoveLoginInfo( StoveManager.inst.getUserStatus.login_info.profile_img_url, StoveManager.inst.getUserStatus.login_info.game_access_token,
+			// the nickname and its number change. Without login_info there is nothing to rebuild.
+			if( StoveManager.inst.getUserStatus != null && StoveManager.inst.getUserStatus.login_info != null )
+				StoveManager.inst.getUserStatus.login_info	= new StoveManager.UserStatus.StoveLoginInfo( StoveManager.inst.getUserStatus.login_info.profile_img_url, StoveManager.inst.getUserStatus.login_info.game_access_token,
 					StoveManager.inst.getUserStatus.login_info.member_id, packet.nickname,  packet.nickname_no, StoveManager.inst.getUserStatus.login_info.account_type );
 			ReceivedData.inst.myData.SetReserves( eGameMoneyType.RUBY, packet.ruby );
 
