@@ -145,10 +145,11 @@ public class MailboxItemTemplate :MonoBehaviour
 		else
 		{
 			tk2dSpriteCollectionSize sz = tk2dSpriteCollectionSize.ForTk2dCamera();
-			GameObject go = tk2dSprite.CreateFromTexture(www.texture,
+			Texture2D tex = www.texture;
+			GameObject go = tk2dSprite.CreateFromTexture(tex,
 			                                             sz,
-			                                             new Rect(0, 0, www.texture.width, www.texture.height),
-			                                             new Vector2(www.texture.width / 2, www.texture.height / 2));
+			                                             new Rect(0, 0, tex.width, tex.height),
+			                                             new Vector2(tex.width / 2, tex.height / 2));
 			go.transform.parent = profileSets[idx].nonePicture.transform.parent;
 			
 			go.gameObject.name = "UserPicture";
