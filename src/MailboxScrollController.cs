@@ -294,7 +294,7 @@ public class MailboxScrollController : tk2dUIBaseDemoController, MailUseDelegate
 
         // Items are stacked downward with negative y, so the content length is the positive total
         // height plus 4.3 units of padding.
-        scrollableArea.ContentLength = -(yPosition + 4.3f);
+        scrollableArea.ContentLength = -yPosition + 4.3f;
 
         Indicator.inst.Hide();
     }
@@ -554,10 +554,10 @@ public class MailboxScrollController : tk2dUIBaseDemoController, MailUseDelegate
             //커피숍 쿠폰
             case eMailType.CODE_EVENT: 
                 //Coupon 정보들로 팝업을 보여주면 된다.
+                // The used coupon mail is removed and the list rebuilt before the coupon popup opens.
+                DeleteItemDef();
                 confirmPopup = MainSystemManager.LoadPrefab(MainSystemManager.PREFAB_INDEX.COFFEE_COUPON_POPUP);
                 confirmPopup.GetComponent<CoffeeCouponPopup>().codeText.text = _data;
-                // The coupon popup is opened with no DeleteItemDef callback, so a used coupon mail
-                // stays in the list here.
                 return;
             case eMailType.GACHA_COUPON_EVENT : str = TextManager.GetText("txtMail_Used_GachaCoupon"); break;
             case eMailType.MUSIC_CHOICE_EVENT : 
