@@ -153,8 +153,8 @@ public class MyRankItem : MonoBehaviour
 			sp.gameObject.name = "PictureSprite";
 			sp.transform.parent = gameObject.transform.Find("Canvas");
 			
-			// This path is looked up from the root, not under "Canvas" as in Init.
-			Vector3 picPos = gameObject.transform.Find("PictureBGSprite").GetComponent <tk2dSprite>().transform.localPosition;
+			// This path is looked up under "Canvas", as in Init.
+			Vector3 picPos = gameObject.transform.Find("Canvas/PictureBGSprite").GetComponent <tk2dSprite>().transform.localPosition;
 			picPos.z -= 1;
 			sp.transform.localPosition = picPos;
 			sp.transform.localScale = new Vector3(1.7f, 1.7f, 1.7f);
