@@ -121,7 +121,7 @@ public class NativeCall_GameCenter
             case RANKING_TYPE.RANKING_TOTALGOLD:
                 if (Application.platform == RuntimePlatform.IPhonePlayer)
                 {
-                    NativeManager.Instance.Call("gamecenter.reportScore", "gole", score.ToString());
+                    NativeManager.Instance.Call("gamecenter.reportScore", "gold", score.ToString());
                 }
                 else
                 {
