@@ -91,8 +91,7 @@ public class NicknamePopup : MonoBehaviour {
         Debug.Log("OnClickStartButton() called");
 
         // When the format is valid, the format check writes the cleaned text back into the label.
-        // IsFilter below still receives the text as it was typed, while the stored nickname is the
-        // cleaned label text.
+        // IsFilter below receives the cleaned label text, which is also the stored nickname.
         string nickname = uiTextInput.inputLabel.text;
 
         // 이상 문자 제거한 문자열을 돌려 받아 재 배치 하고
@@ -102,7 +101,7 @@ public class NicknamePopup : MonoBehaviour {
         }
 
         // 이상 문자를 포함하고 있다면 재입력을 요구
-        if(IsFilter(nickname)){
+        if(IsFilter(uiTextInput.inputLabel.text)){
             MainSystemManager.CreateAlertFromTextManager("10107", null);
             return;
         }
