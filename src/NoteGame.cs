@@ -690,9 +690,9 @@ public class NoteGame : MonoBehaviour, AssetBundlesLoaderDelegate, AudioLoaderDe
 					break;
 				}
 			}
-			// Only the LoadOMP step itself has been counted here, so no .jam entry was found and
-			// parsing never began.
-			if (loadingStatus == 1)
+			// Only the package step and the LoadOMP step have been counted here, so no .jam entry
+			// was found and parsing never began.
+			if (loadingStatus == 2)
 			{
 				loadingStatus = 0;
 				Debug.LogError("none jam");				
@@ -1108,7 +1108,7 @@ public class NoteGame : MonoBehaviour, AssetBundlesLoaderDelegate, AudioLoaderDe
 						adsInputIndexs[index].PlayOneShot(clipManager.GetCurClip (AudioClipManager.clipType.long1st ));
 						adsInputIndexs[index].clip = clipManager.GetCurClip(AudioClipManager.clipType.long2nd);
 						adsInputIndexs[index].loop = true;
-						adsInputIndexs[index].Play((ulong)clipManager.GetCurClip (AudioClipManager.clipType.long1st).length);
+						adsInputIndexs[index].PlayDelayed(clipManager.GetCurClip (AudioClipManager.clipType.long1st).length);
 					}
 					else if (noteType == NOTE_TYPE.LONG_END)
 					{

@@ -175,6 +175,12 @@ namespace UnityEngine
 			anchorClock = AudioListener.Clock + delay / 44100f;
 		}
 
+		/// <summary>delay is counted in seconds.</summary>
+		public void PlayDelayed(float delay)
+		{
+			Play((ulong)(delay * 44100f));
+		}
+
 		/// <summary>Plays a clip over whatever this source plays; the source's clip and time are left alone.</summary>
 		public void PlayOneShot(AudioClip clip)
 		{
