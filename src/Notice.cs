@@ -64,6 +64,7 @@ public class Notice : MonoBehaviour
 		if (! string.IsNullOrEmpty(www.error))
 		{
 			Debug.LogError("www.error = " + www.error);
+			yield break;
 		}
 		
 		tk2dSpriteCollectionSize sz = tk2dSpriteCollectionSize.ForTk2dCamera();
