@@ -29,6 +29,7 @@ public class PB_Audio : MonoBehaviour {
 	private static int				mOneShotSoundIndex  = 0;
 	
 	private static float mCurrentVolume   = 0.0f;
+	private static float mSoundVolume     = 0.0f;
 	private static bool mMusicMute        = false;
 	private static bool mSoundMute		  = false;
 	public  static bool AudioSessionEnabled = true;
@@ -43,6 +44,7 @@ public class PB_Audio : MonoBehaviour {
 	void Awake()
 	{
 		mCurrentVolume = AudioListener.volume;				
+		mSoundVolume = AudioListener.volume;
 		_Self = this;
 		
 		AudioSettings.speakerMode = AudioSettings.driverCaps;
@@ -75,11 +77,11 @@ public class PB_Audio : MonoBehaviour {
 			}
 		}
 		mMusicObjectList.Clear();		
-		mMusicObjectList = null;
+		mMusicObjectList = new List<GameObject>();
 		AudioUnload();
-		mOneShotSound		= null;
-		mSoundPoolObjectList= null;
-		mAudioObjectQueue   = null;
+		mOneShotSound		= new GameObject[0];
+		mSoundPoolObjectList= new List<GameObject>();
+		mAudioObjectQueue   = new Queue<GameObject>();
 	}
 
 	public static void AudioLoad()
@@ -260,7 +262,7 @@ public class PB_Audio : MonoBehaviour {
 			{
 				collisions.audio.Stop();
 				collisions.audio.enabled = false;
-				UnityEngine.Object.DestroyImmediate(collisions.audio.clip, true);
+				if(null != collisions.audio.clip) Resources.UnloadAsset(collisions.audio.clip);
 				collisions.audio.clip    = null;
 				Destroy(collisions);
 			}
@@ -371,6 +373,15 @@ public class PB_Audio : MonoBehaviour {
 			else	musicObject.audio.volume  = mCurrentVolume;
 			
 			mMusicObjectList.Add(musicObject);
+			
+			if(duration > 0)
+			{
+				PBX_TimedCallbackComponent timeCallback = musicObject.GetComponent(typeof(PBX_TimedCallbackComponent)) as PBX_TimedCallbackComponent;
+				if(null != timeCallback)
+				{
+					timeCallback.Begin(duration, new PBX_TimedCallbackComponent.delegateOnTimeout(_Self.OnPlayTimeoutHandler), new object[]{fadeFlag});
+				}
+			}
 			return musicObject;
 		}
 			
@@ -448,7 +459,7 @@ public class PB_Audio : MonoBehaviour {
 			collision.name  = "SoundLoop-{0}" + SoundClip.name;
 			
 			collision.audio.mute	  	  = mSoundMute;
-			collision.audio.volume  	  = mCurrentVolume;
+			collision.audio.volume  	  = mSoundVolume;
 			
 			collision.audio.enabled		  = true;
 			collision.audio.loop   		  = true;
@@ -488,7 +499,7 @@ public class PB_Audio : MonoBehaviour {
 			collision.name  = "Audio-{0}" + clip.name;			
 			
 			collision.audio.mute	  	  = mSoundMute;
-			collision.audio.volume  	  = mCurrentVolume;
+			collision.audio.volume  	  = mSoundVolume;
 
 			collision.audio.enabled  	  = true;
 			collision.audio.loop  		  = false;
@@ -598,6 +609,7 @@ public class PB_Audio : MonoBehaviour {
 	public static void SetSoundVolume(float volume)
 	{
 		float    adjustVolume = Mathf.Clamp(volume, 0.0f, 1.0f);
+		mSoundVolume = adjustVolume;
 
 		foreach(GameObject gameObject in mOneShotSound)
 		{

@@ -133,6 +133,11 @@ namespace UnityEngine
 			return new TextAsset(name, bytes);
 		}
 
+		/// <summary>Headless, an asset holds no memory apart from its object, so there is nothing to unload.</summary>
+		public static void UnloadAsset(Object assetToUnload)
+		{
+		}
+
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			AsyncOperation op = new AsyncOperation();
