@@ -38,8 +38,8 @@ public class PB_Display2D : MonoBehaviour
     /// </summary>
     private static PB_Display2D _Self;
     /// <summary>
-    /// Never assigned in this class; until something sets it, Camera2DSetup fails on first use and
-    /// the conversion helpers return Vector3.zero.
+    /// Taken from Camera.main by Camera2DSetup; until Init runs, the conversion helpers return
+    /// Vector3.zero.
     /// </summary>
     private static Camera _MainCamera;
 
@@ -138,6 +138,7 @@ public class PB_Display2D : MonoBehaviour
             }
         }
 
+        _MainCamera = Camera.main;
         _MainCamera.orthographic = true;
         // Half the pixel height, so one world unit equals one screen pixel before scaling.
         _MainCamera.orthographicSize = cameraHeight * 0.5f;
