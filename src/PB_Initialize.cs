@@ -80,13 +80,15 @@ public class PB_Initialize : MonoBehaviour
         if (Initialize() == true)
         {
             PBX_LOG.LogDebug("== Application starting ==");
+            // UnInitialize clears isInit, and DoRun's own uninit calls it too, so its state is
+            // kept before the run for the Quit check.
+            bool wasInit = isInit;
             yield return StartCoroutine(PB_Application.DoRun());
 
             PBX_LOG.LogDebug("== Application shutting down ==");
-            // UnInitialize clears isInit, so the Quit check after it never fires.
             UnInitialize();
 
-            if (isInit == true)
+            if (wasInit == true)
                 Application.Quit();
         }
         else
