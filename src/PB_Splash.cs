@@ -84,6 +84,7 @@ public class PB_Splash : MonoBehaviour
 
     void Awake()
     {
+        _Self = this;
     }
 
     ///Update와 OnGUI의 실행 순서는 Unity 버전에 따라 달라질 수 있으므로 _FadeState변수를 조심해서 다루어야 한다.
@@ -119,8 +120,9 @@ public class PB_Splash : MonoBehaviour
                         if (_mWaitingWatchForSpriteAnimtion == null)
                         {
                             _mWaitingWatchForSpriteAnimtion = new System.Diagnostics.Stopwatch();
-                            _mWaitingWatchForSpriteAnimtion.Start();
                         }
+                        _mWaitingWatchForSpriteAnimtion.Reset();
+                        _mWaitingWatchForSpriteAnimtion.Start();
 
                         if (MultipleSplashImages[_currentIndex].splashSpriteAniamtion.Length > 0)
                         {
@@ -138,7 +140,7 @@ public class PB_Splash : MonoBehaviour
                         }
                         break;
 
-                    // Stays in FadeExit, so the fade-out callback fires every Update from then on.
+                    // Fires the fade-out callback once, then stops the splash.
                     case EFadeState.FadeExit:
 
                         if (_FadeOutCallback != null)
@@ -146,6 +148,7 @@ public class PB_Splash : MonoBehaviour
                             _FadeOutCallback();
                         }
 
+                        _BeginSplash = false;
                         break;
                 }
 
@@ -189,6 +192,7 @@ public class PB_Splash : MonoBehaviour
                 if (AllowTouchSkip && _EndSplash == false && Input.GetMouseButtonDown(0))
                 {
                     Debug.Log("Touch skip!");
+                    _mWaitingWatch = null;
                     // 다음 이미지로 스킵
                     if (_currentIndex < MultipleSplashImages.Length - 1)
                     {
@@ -321,7 +325,7 @@ public class PB_Splash : MonoBehaviour
     /// </summary>
     public static void Init()
     {
-        // Needs _Self to be set, but nothing in this class assigns it, and Awake is empty.
+        // Needs _Self to be set, which Awake does.
         _Self.gameObject.SetActive(true);
     }
 
