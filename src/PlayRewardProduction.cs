@@ -319,14 +319,16 @@ public class PlayRewardProduction : MonoBehaviour, PlayRewardProductionDelegate
 	//시간 체크 함수
 	private IEnumerator coTimer()
 	{
+		float startTime = Time.time;
 		yield return new WaitForSeconds(0.02f);
+		float elapsed = Time.time - startTime;
 
-		// Subtracts 200 hundredths per real second. The coroutine restarts itself roughly every
+		// Subtracts 100 hundredths per real second. The coroutine restarts itself roughly every
 		// 0.02 seconds until time runs out.
-		var destTime = Time.deltaTime * 200;
+		var destTime = elapsed * 100;
 
 		// Real seconds elapsed, which are sent to the server as the timespan.
-		flowTime	+= Time.deltaTime;
+		flowTime	+= elapsed;
 		remindTime	-= destTime;
 
 		if (remindTime < 0)
@@ -348,7 +350,7 @@ public class PlayRewardProduction : MonoBehaviour, PlayRewardProductionDelegate
 	private void CalcWarningTime( ref float destTime)
 	{
 		// Under 3 seconds left, the background toggles each time 10 hundredths have accumulated,
-		// about 0.05 seconds.
+		// about 0.1 seconds.
 		if (remindTime <= warningTime && _reverseTime >= 10.0f)
 		{
 			_isRed = !_isRed;
