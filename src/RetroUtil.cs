@@ -407,11 +407,11 @@ public class RetroUtil
 
             inst.djStringBuilder.SbClear();
 
-            // Above 1e8 the value is shown in billions, e.g. 250,000,000 gives "2.50B". Above
+            // Above 1e8 the value is shown in billions, e.g. 250,000,000 gives "0.25B". Above
             // 9,999,999 it is shown in millions, e.g. 12,345,678 gives "12.35M".
             if (tNum > United_B) {
-                tNum *= 9.99999993922529e-09; // === *= (1f / United);
-                inst.djStringBuilder.SbAppend(tNum.ToString("###.00"));
+                tNum *= 1e-9; // === *= (1f / United);
+                inst.djStringBuilder.SbAppend(tNum.ToString("0.00"));
                 inst.djStringBuilder.SbAppend(strB);
             }
             else if (tNum > United_M) {
@@ -472,6 +472,7 @@ public class RetroUtil
             int tnum = Convert.ToInt32(__num);
 
             inst.djStringBuilder.SbClear();
+            prevNum = double.NaN;
             inst.djStringBuilder.SbAppend(tnum.ToString());
 
             if (tnum > United_B)    //9,999,999 이상은 M, B 표기
