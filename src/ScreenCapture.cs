@@ -171,7 +171,7 @@ public class ScreenCapture : MonoBehaviour
                                                                                      TextureFormat.RGB24, true);
                                                                                      // 스크린에 현재 랜더링 되고 있는 화면을 참조하라
         _mainTexture.ReadPixels(new Rect(Screen.width * (1f-ratioWidth), Screen.height * (1f-ratioHeight), 
-                                                    Screen.width, Screen.height), 0, 0, true);
+                                                    Screen.width * ratioWidth, Screen.height * ratioHeight), 0, 0, true);
         _mainTexture.Apply(); // 만들어진 태스처를 적용.
 
 
@@ -261,7 +261,7 @@ public class ScreenCapture : MonoBehaviour
     private string getCaptureName()
     {
         string dir = Application.dataPath + "/" + saveDir;
-        dir = "/var/mobile/Applications/0052D2CB-59FB-468B-8A41-10E53044AF5D/Documents";
+        dir = Application.persistentDataPath;
         // The folder is created only when it is missing.
         if (!Directory.Exists(dir)) {
             Directory.CreateDirectory(dir);
