@@ -166,12 +166,14 @@ public class SpriteCollectionDataLoader : MonoBehaviour , AssetBundlesLoaderDele
         // collection data is read from a GameObject in the bundle.
         GameObject go = www.assetBundle.Load(loaderInfoList[0].spriteCollectionDataName, typeof(GameObject)) as GameObject;
 
-        tk2dSpriteCollectionData spriteData = go.GetComponent<tk2dSpriteCollectionData>();
+        tk2dSpriteCollectionData spriteData = go != null ? go.GetComponent<tk2dSpriteCollectionData>() : null;
 
-        // Returns without dequeuing, so isDownloading stays true.
+        // Returns after scheduling removal of the head entry, so the queue moves on.
         if (spriteData == null)
         {
             Debug.LogError("is null");
+            www.assetBundle.Unload(false);
+            StartCoroutine("OnWaitEndFrame");
             return;
         }
 
@@ -179,6 +181,8 @@ public class SpriteCollectionDataLoader : MonoBehaviour , AssetBundlesLoaderDele
         {
             CompleteHandler.Invoke(loaderInfoList[0].ID, spriteData);
         }
+
+        www.assetBundle.Unload(false);
 
         // Removal waits for the end of the frame, so the head entry stays in place after the
         // handler has run.
