@@ -168,7 +168,7 @@ public class StageManager
 		string temp = "";
 		for(int i =0; i < Instance.musicSet.Count; i++)
 		{
-			if(Instance.musicSet[i].MusicName == temp)
+			if(i == Instance.GetStageValue)
 			{
 				temp = Instance.musicSet[i].MusicName;
 				break;
