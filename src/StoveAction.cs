@@ -261,10 +261,10 @@ public class StoveAction : MonoBehaviour {
         {
             case 38001:
                 StoveManager.inst.OnLogAndFail(return_code);
-                break;
+                return;
         }
-        // is_active is read whatever the return code, so every payload must carry it as a JSON
-        // boolean.
+        // is_active is read for every return code except 38001, so those payloads must carry it
+        // as a JSON boolean.
         bool is_active = (bool)json["is_active"];
         if (is_active)
         {
