@@ -339,7 +339,7 @@ public class TTD_Tutorial : MonoBehaviour {
 			Destroy(_curScreenLock.gameObject);
 		}
 		if (_curText != null) {
-			Destroy(_curText);
+			Destroy(_curText.gameObject);
 		}
 		if (characterObject.activeInHierarchy) {
 			characterObject.SetActive(false);
