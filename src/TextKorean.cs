@@ -12,12 +12,11 @@ public class TextKorean : MonoBehaviour {
 		
 		tk2dTextMesh textMesh = gameObject.GetComponent<tk2dTextMesh>();
 		
-		// Only logs. The code below still uses textMesh and fails if it is missing. An empty text
-		// also fails at index 0.
-		if ( textMesh == null ) Debug.LogError("TextKorean.tk2dTextMesh is null");
+		// Logs and stops if textMesh is missing. An empty text uses the English font.
+		if ( textMesh == null ) { Debug.LogError("TextKorean.tk2dTextMesh is null"); return; }
 		
 		// OtherLetter also covers CJK and other scripts without case, not only Hangul.
-		if( char.GetUnicodeCategory( textMesh.text, 0 ) == UnicodeCategory.OtherLetter ) // 한글
+		if( !string.IsNullOrEmpty( textMesh.text ) && char.GetUnicodeCategory( textMesh.text, 0 ) == UnicodeCategory.OtherLetter ) // 한글
 		{
 			textMesh.gameObject.renderer.material = koreanFont.material;
 			textMesh.font = koreanFont;
