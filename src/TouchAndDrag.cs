@@ -56,12 +56,12 @@ public class TouchAndDrag
 	public void Init(TouchAndDragInterface __interface, Vector3 center, int width, int height)
 	{
 		_interface = __interface;
-		_touchArea = new Rect(center.x - width * 0.5f, center.y + height * 0.5f, width, height);
+		_touchArea = new Rect(center.x - width * 0.5f, center.y - height * 0.5f, width, height);
 	}
 	public void Init(TouchAndDragInterface __interface, Vector2 center, int width, int height)
 	{
 		_interface = __interface;
-		_touchArea = new Rect(center.x - width * 0.5f, center.y + height * 0.5f, width, height);
+		_touchArea = new Rect(center.x - width * 0.5f, center.y - height * 0.5f, width, height);
 	}
 
 	/// <summary>
@@ -167,8 +167,6 @@ public class TouchAndDrag
 	
 	private bool IsContain(Vector3 touchPos, Rect __touchEnabledArea)
 	{
-		touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		
 		if (GetCollision_Touch(touchPos, __touchEnabledArea)) return true;
 		
 		return false;

@@ -59,6 +59,19 @@ namespace Game.Tests
 			string tip = Find<TipDialog>().txtTipBody.text;
 			Run("wait 1");
 			Assert.Equal(tip, Find<TipDialog>().txtTipBody.text);
+
+			// A press beside the machine's touch area (its collider's centre, twice its size), slid onto it and let go,
+			// is no tap: nothing is drawn.
+			BoxCollider box = Find<GachaScrollController>().boxTouchArea;
+			Vector3 beside = Camera.main.WorldToScreenPoint(box.center - new Vector3(box.bounds.size.x * 1.5f, 0f, 0f));
+			Vector3 on = Camera.main.WorldToScreenPoint(box.center);
+			Headless.Touch(beside.x, beside.y, true);
+			Run("wait 0.1");
+			Headless.Touch(on.x, on.y, false);
+			Run("wait 1");
+			Assert.Equal(gold, account.gold);
+			Assert.False(Find<GachaMachine>().isGachaPlaying, "the slide onto the machine drew\n" + output);
+
 			Run("click GachaScrollController.OnMouseTouch", "wait 0.5", "waitfor GachaMachine.obj_resultSet 10");
 
 			int price = host.Logic.data.Theme(1).gacha_value;
