@@ -110,6 +110,7 @@ class TouchController
 
         CheckKeyboard();
         CheckTouch();
+        CheckMouse();
 
         // Reads touch state once any touch has hit a lane and keyboard state otherwise, reporting
         // only lanes whose state changed.
