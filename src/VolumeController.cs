@@ -150,9 +150,8 @@ public class VolumeController : MonoBehaviour
 
 	public void setCurrentPosX()	// 현재 progressBar.Value의 값을 시점 이동
 	{
-		// This is centered on zero rather than _center.x, so the handle lines up only when
-		// _center.x is 0.
-		float posX = progressBar.Value * _width_full - _width_half;
+		// This is centered on _center.x, matching the positions used while dragging.
+		float posX = _center.x + progressBar.Value * _width_full - _width_half;
 		SetProgressHandlePosition (posX);
 	}
 
