@@ -93,11 +93,12 @@ public class KeyScrollController : tk2dUIBaseDemoController
 		}
 
 		tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();
+		Texture2D tex = www.texture;
 		GameObject obj = tk2dSprite.CreateFromTexture(
-		     www.texture, // texture object
+		     tex, // texture object
 		     sz2,
-		     new Rect( 0f, 0f, www.texture.width, www.texture.height ), // defnes the region on texture
-		     new Vector2((int)(www.texture.width/2), (int)(www.texture.height/2)) // pivot (center)
+		     new Rect( 0f, 0f, tex.width, tex.height ), // defnes the region on texture
+		     new Vector2((int)(tex.width/2), (int)(tex.height/2)) // pivot (center)
 		);  
 
 		// The sprite is parented beside the item, not under it. Its world position is then copied

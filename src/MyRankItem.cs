@@ -163,8 +163,9 @@ public class MyRankItem : MonoBehaviour
 		
 		
 		// Copied into an ARGB32 texture so EncodeToPNG gets a readable format.
-		Texture2D newTexture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.ARGB32, false);
-		newTexture.SetPixels(0, 0, www.texture.width, www.texture.height, www.texture.GetPixels());
+		Texture2D tex = www.texture;
+		Texture2D newTexture = new Texture2D(tex.width, tex.height, TextureFormat.ARGB32, false);
+		newTexture.SetPixels(0, 0, tex.width, tex.height, tex.GetPixels());
 		newTexture.Apply();
 		
 		
@@ -192,7 +193,7 @@ public class MyRankItem : MonoBehaviour
 		
 		tk2dSpriteCollectionSize overrideSize = tk2dSpriteCollectionSize.ForTk2dCamera();
 		
-		GameObject obj = tk2dSprite.CreateFromTexture(www.texture, overrideSize, new Rect (0f, 0f, www.texture.width, www.texture.height), new Vector2 (www.texture.width / 2, www.texture.height / 2));
+		GameObject obj = tk2dSprite.CreateFromTexture(tex, overrideSize, new Rect (0f, 0f, tex.width, tex.height), new Vector2 (tex.width / 2, tex.height / 2));
 		obj.transform.parent = transform.Find("Canvas");
 		obj.name = "PictureSprite";
 		obj.layer = 16;

@@ -151,7 +151,8 @@ public class PostGold : MonoBehaviour
 			// Each sprite is built from the whole texture with its pivot at the centre, e.g. a
 			// 100x100 image pivots at (50, 50).
 			tk2dSpriteCollectionSize sz = tk2dSpriteCollectionSize.ForTk2dCamera ();
-			GameObject thumbnail = tk2dSprite.CreateFromTexture (www.texture , sz , new Rect (0 , 0 , www.texture.width , www.texture.height) , new Vector2 (www.texture.width / 2 , www.texture.height / 2));
+			Texture2D tex = www.texture;
+			GameObject thumbnail = tk2dSprite.CreateFromTexture (tex , sz , new Rect (0 , 0 , tex.width , tex.height) , new Vector2 (tex.width / 2 , tex.height / 2));
 			thumbnail.transform.parent = transform;
 			thumbnail.gameObject.name = "UserPicture";
 			thumbnail.transform.localScale = new Vector3 (1.74f, 1.74f, 1);
@@ -161,7 +162,7 @@ public class PostGold : MonoBehaviour
 			// destroyed together with the popup.
 			thumbnail.GetComponent<tk2dSprite> ().Collection.gameObject.transform.parent = thumbnail.transform;
 
-			GameObject upperThubnail = tk2dSprite.CreateFromTexture (www.texture , sz , new Rect (0 , 0 , www.texture.width , www.texture.height) , new Vector2 (www.texture.width / 2 , www.texture.height / 2));
+			GameObject upperThubnail = tk2dSprite.CreateFromTexture (tex , sz , new Rect (0 , 0 , tex.width , tex.height) , new Vector2 (tex.width / 2 , tex.height / 2));
 			upperThubnail.transform.parent = transform;
 			upperThubnail.gameObject.name = "UserPicture_Mirror";
 			upperThubnail.transform.localScale = new Vector3 (1.74f, 1.74f, 1);
@@ -169,7 +170,7 @@ public class PostGold : MonoBehaviour
 			upperThubnail.layer = LayerMask.NameToLayer ("GameUI");
 			upperThubnail.GetComponent<tk2dSprite> ().Collection.gameObject.transform.parent = thumbnail.transform;
 
-			GameObject underThubnail = tk2dSprite.CreateFromTexture (www.texture , sz , new Rect (0 , 0 , www.texture.width , www.texture.height) , new Vector2 (www.texture.width / 2 , www.texture.height / 2));
+			GameObject underThubnail = tk2dSprite.CreateFromTexture (tex , sz , new Rect (0 , 0 , tex.width , tex.height) , new Vector2 (tex.width / 2 , tex.height / 2));
 			underThubnail.transform.parent = transform;
 			underThubnail.gameObject.name = "UserPicture_Mirror";
 			underThubnail.transform.localScale = new Vector3 (1.74f, 1.74f, 1);

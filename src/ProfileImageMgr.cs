@@ -51,7 +51,8 @@ public class ProfileImageMgr : MonoBehaviour
             Debug.Log("## ProfileImage ##\nCreate: " + curItem.profileUrl);
 
             tk2dSpriteCollectionSize sz = tk2dSpriteCollectionSize.ForTk2dCamera();
-            GameObject obj = tk2dSprite.CreateFromTexture(www.texture, sz, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(www.texture.width * 0.5f, www.texture.height * 0.5f));
+            Texture2D tex = www.texture;
+            GameObject obj = tk2dSprite.CreateFromTexture(tex, sz, new Rect(0, 0, tex.width, tex.height), new Vector2(tex.width * 0.5f, tex.height * 0.5f));
             obj.transform.parent = curItem.destParent;
             obj.gameObject.name = "ProfileImage-URL:" + curItem.profileUrl;
             obj.transform.localScale = new Vector3(1f, 1f, 1f);

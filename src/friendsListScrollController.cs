@@ -164,9 +164,10 @@ public class FriendsListScrollController : tk2dUIBaseDemoController
 		else
 		{
 			tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();
-			GameObject obj = tk2dSprite.CreateFromTexture(www.texture, sz2,
-			                                              new Rect(0,0, www.texture.width, www.texture.height),
-			                                              new Vector2( www.texture.width / 2 , www.texture.height / 2));
+			Texture2D tex = www.texture;
+			GameObject obj = tk2dSprite.CreateFromTexture(tex, sz2,
+			                                              new Rect(0,0, tex.width, tex.height),
+			                                              new Vector2( tex.width / 2 , tex.height / 2));
 			
 			obj.transform.parent = targetPos.parent;
 			obj.gameObject.name = "UserPicture";
