@@ -93,11 +93,12 @@ public class KeyScrollController : tk2dUIBaseDemoController
 		}
 
 		tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();
+		Texture2D tex = www.texture;
 		GameObject obj = tk2dSprite.CreateFromTexture(
-		     www.texture, // texture object
+		     tex, // texture object
 		     sz2,
-		     new Rect( 0f, 0f, www.texture.width, www.texture.height ), // defnes the region on texture
-		     new Vector2((int)(www.texture.width/2), (int)(www.texture.height/2)) // pivot (center)
+		     new Rect( 0f, 0f, tex.width, tex.height ), // defnes the region on texture
+		     new Vector2((int)(tex.width/2), (int)(tex.height/2)) // pivot (center)
 		);  
 
 		// The sprite is parented beside the item, not under it. Its world position is then copied
@@ -140,8 +141,8 @@ public class KeyScrollController : tk2dUIBaseDemoController
 		// single-item row. For example, 7 members give 3 full rows plus 1 single row.
 		_totalLineCount = _totalMemberCount / 2;
 
-		// 혼자인 사람이 있으면 -> (총 멤버 카운트 % 2 == 1 && 총 멤버 카운트 > 2)라는 조건으로 2명 이하 나오지 않게 처리
-		if (_totalMemberCount%2 == 1 && _totalMemberCount > 2)
+		// 혼자인 사람이 있으면 -> (총 멤버 카운트 % 2 == 1)이라는 조건으로 혼자인 줄 추가
+		if (_totalMemberCount%2 == 1)
 		{
 			_isAlone = 1;
 		}
