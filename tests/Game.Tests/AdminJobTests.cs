@@ -58,7 +58,7 @@ namespace Game.Tests
 		{
 			QaServer();
 			EnterLobby("Tester19");
-			// The last welcome popup (J2) closes first: the play button takes no touch under a popup.
+			// The lobby's last welcome popup closes first: the play button takes no touch under a popup.
 			Run("waitfor StarterPackagePopup 10", "click StarterPackagePopup.OnClickClose");
 			Console("a");
 			Assert.Equal("AutoPlay Cheat ON", Field());

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J18-J20: the friends popup from the lobby, against the server stand-in's other users (users.json).
+	// The friends popup from the lobby, against the server stand-in's other users (users.json).
 	public class FriendsJobTests : JobTest
 	{
 		public FriendsJobTests()

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J8 (music list), J9 (gacha) and J10 (deco book), from the lobby of an account past the tutorial.
+	// The music list, the gacha and the deco book, from the lobby of an account past the tutorial.
 	public class GachaJobTests : JobTest
 	{
 		[Fact]

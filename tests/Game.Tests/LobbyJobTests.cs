@@ -6,11 +6,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J11 attendance, J12 the pig's bonus box, J17 the mailbox, J28 the notices: from the lobby of a returning account,
+	// The attendance, the pig's bonus box, the mailbox, the notices: from the lobby of a returning account,
 	// in-process against the server stand-in.
 	public class LobbyJobTests : JobTest
 	{
-		// ---- J11: the attendance roulette ----
+		// ---- the attendance roulette ----
 
 		[Fact]
 		public void AttendanceRouletteStopsOnTheServersBoxAndShowsItsReward()
@@ -79,7 +79,7 @@ namespace Game.Tests
 			Run("click SelectServer.MoveFirstScene", "wait 1", "waitfor Load._isLoginFinished 120", "click Stage.OnTapToStartButton", "waitfor Lobby 60", "wait 3");
 		}
 
-		// ---- J12: the pig's bonus box ----
+		// ---- the pig's bonus box ----
 
 		[Fact]
 		public void PigBonusBoxPaysTheTappedRewardsAfterThePlayGoal()
@@ -145,7 +145,7 @@ namespace Game.Tests
 				"the pig does not say \"" + message + "\"\n" + output);
 		}
 
-		// ---- J17: the mailbox ----
+		// ---- the mailbox ----
 
 		[Fact]
 		public void MailboxListsTheMailsByTypeAndUsingOneCreditsItsReward()
@@ -184,7 +184,7 @@ namespace Game.Tests
 		[Fact]
 		public void KeyMailsBeyondTheMaximumAndExpiredMailsAreRefused()
 		{
-			// Two friends have sent a key each (FriendsList's keys, J18): one row.
+			// Two friends have sent a key each (FriendsList's keys): one row.
 			beforeReturning = a =>
 			{
 				host.Logic.AddMail(a, eMailType.TICKET_RESPONSE, 1, "", "Mina", DateTime.Now, DateTime.Now.AddDays(3));
@@ -225,7 +225,7 @@ namespace Game.Tests
 			return rows;
 		}
 
-		// ---- J28: the notices ----
+		// ---- the notices ----
 
 		[Fact]
 		public void AdminNoticesOfTheLanguageAndDatesShowOneAfterAnotherAndThePictureNoticeOnce()

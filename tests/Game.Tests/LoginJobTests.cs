@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J1: the program as the player runs it, in-process against the server stand-in on free ports.
+	// The login: the program as the player runs it, in-process against the server stand-in on free ports.
 	public class LoginJobTests : JobTest
 	{
 		[Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J5, J6, J21: a song played from the lobby, its pause, its result and the ad after it.
+	// A song played from the lobby, its pause, its result and the ad after it.
 	public class PlayJobTests : JobTest
 	{
 		NoteController notes;
@@ -75,7 +75,7 @@ namespace Game.Tests
 			PressAt(KeyCode.J, 1f);
 			PressAt(KeyCode.J, 1.5f);
 
-			// J6: Backspace pauses: the song clock stands still under the pause popup; resume runs the countdown.
+			// Backspace pauses: the song clock stands still under the pause popup; resume runs the countdown.
 			Run("key Backspace tap", "waitfor PausePopup 5");
 			float paused = notes.GetAudioTime();
 			float speed = GameInfo.Instance.speed;

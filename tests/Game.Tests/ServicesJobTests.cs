@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J13, J16, J24-J27, J33: the phone's services through the device stand-in, from the lobby as the player reaches it.
+	// The phone's services through the device stand-in, from the lobby as the player reaches it.
 	public class ServicesJobTests : JobTest
 	{
 		static List<string> Texts()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J22 settings, J23 language, J30 credits, J31 the back key: from a returning account's lobby.
+	// The settings, the language, the credits, the back key: from a returning account's lobby.
 	public class SettingsJobTests : JobTest
 	{
 		void OpenSettings()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J3, J4, J7, J14, J15: buying in the lobby, through the screens, against the server stand-in's prices.
+	// Buying in the lobby, through the screens, against the server stand-in's prices.
 	public class ShopJobTests : JobTest
 	{
 		// themes.json: theme 3 costs 4,500 gold and is open; theme 4 opens in 2099. shop.json: gold01 is 1,000 gold

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J29: a new account's tutorial, from the lobby's guide to the free decoration and back to the lobby.
+	// A new account's tutorial, from the lobby's guide to the free decoration and back to the lobby.
 	public class TutorialJobTests : JobTest
 	{
 		[Fact]
