@@ -139,7 +139,7 @@ public class DecoBookScrollController : tk2dUIBaseDemoController
         string strDecoNumber = TextManager.GetText("txtDecoBookDecoNumber");
         // Owned share as a whole percent, cut rather than rounded, so 3 of 8 gives 37. When
         // itemCount is 0 the float division gives NaN.
-        float pf = (float)((float)haveCount / (float) itemCount);
+        float pf = (float)haveCount / (float) itemCount;
         int i = (int) (pf*100f);
         strDecoNumber = string.Format(strDecoNumber, i);
         decoNumberText.text = strDecoNumber;

@@ -275,9 +275,9 @@ public class GachaMachine : MonoBehaviour
 		return ReceivedData.inst.myData.getEquipmentStateCheck(slotNum);
 	}
 
-	private int GetCurrentEquipmentItemIdx(int slowNum)
+	private int GetCurrentEquipmentItemIdx(int slotNum)
 	{
-		return ReceivedData.inst.myData.getEquipmentedItemIDX(slowNum);
+		return ReceivedData.inst.myData.getEquipmentedItemIDX(slotNum);
 	}
 
 	/// <summary>
