@@ -308,21 +308,7 @@ public class AudioLoader : MonoBehaviour, AssetBundlesLoaderDelegate
                     }
                 }
 
-                foreach (KeyValuePair<int, string> item in dicAudioName)
-                {
-                    if (!dicAudio.ContainsKey(item.Key))
-                    {
-                        dicAudio.Add(item.Key, null);
-                    }
-                }
-                
-
-                if (_delegate != null)
-                {
-                    dicAudioByName.Clear();
-
-                    _delegate.OnResultAudioLoader("0", dicAudio);
-                }                
+                ReportAudioResult();
             }
         }
     }
