@@ -180,10 +180,11 @@ public class HeartSystem {
 		RemovePush_HeartFullCharge();
 
 		int remindHeart = 0;
+		// Credits the tickets that have accrued before the count below is taken.
+		TimeSpan currentTime = getRemindTime();
 		if (Heart__Current < Heart__Refill__Max) {
 			// Full charge takes the remaining partial wait plus one interval per further missing
 			// ticket.
-			TimeSpan currentTime = getRemindTime();
 			int needHeart = Heart__Refill__Max - Heart__Current - 1;
 			
 			// Converted to seconds to match currentTimeSeconds in the sum below.
