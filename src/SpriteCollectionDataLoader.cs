@@ -168,16 +168,13 @@ public class SpriteCollectionDataLoader : MonoBehaviour , AssetBundlesLoaderDele
 
         tk2dSpriteCollectionData spriteData = go != null ? go.GetComponent<tk2dSpriteCollectionData>() : null;
 
-        // Returns after scheduling removal of the head entry, so the queue moves on.
+        // Without collection data no handler runs, but the head entry is still removed below, so
+        // the queue moves on.
         if (spriteData == null)
         {
             Debug.LogError("is null");
-            www.assetBundle.Unload(false);
-            StartCoroutine("OnWaitEndFrame");
-            return;
         }
-
-        if (CompleteHandler != null)
+        else if (CompleteHandler != null)
         {
             CompleteHandler.Invoke(loaderInfoList[0].ID, spriteData);
         }
