@@ -47,7 +47,7 @@ public class BuyConfirmPopup : MonoBehaviour {
 		
 		if(commentText == null) return;
 		
-		ShopItemInfo shopInfo = ReceivedData.inst.gameConfig.shop_data[index];
+		ShopItemInfo shopInfo = ReceivedData.inst.gameConfig.GetShopDiaData(index);
 		int bonus = shopInfo.bonus_data;
 		int amount = shopInfo.data;
 		int itemDia = amount + bonus;
