@@ -127,9 +127,8 @@ public class LifeCycle : MonoBehaviour {
             return;
         }
 
-        isLookingPopup = true;
-
         if(!MainSystemManager.Instance.isGaming){
+            isLookingPopup = true;
             MainSystemManager.Instance.PlayEffect_Back();
             MainSystemManager.RemovePrefab(MainSystemManager.PREFAB_INDEX.CONFIRMPOPUP);
             MainSystemManager.RemovePrefab(MainSystemManager.PREFAB_INDEX.CHARGE_SHOP_POPUP);
