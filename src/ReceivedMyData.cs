@@ -505,7 +505,7 @@ public class ReceivedMyData
 		List<GameItemManager.GameItemInfo> gameItemInfos = GameItemManager.inst.gameItemInfos;
 		if (gameItemInfos == null)
 		{
-			gameItemInfos = new List<GameItemManager.GameItemInfo>();
+			gameItemInfos = GameItemManager.inst.gameItemInfos = new List<GameItemManager.GameItemInfo>();
 		}
 		else
 		{
