@@ -1106,7 +1106,6 @@ public class SlotPositionInfo
 			for (i = 0; i < strData.Length; i++)
 			{
 				string[] strSplited_Data = strData[i].Split(new char[]{'|'});
-				this.strPosition.Add(strSplited_Data[0]);
 				string[] strSplited_PosX_PosY_PosZ = strSplited_Data[0].Split(new char[]{','});
 				// An entry with fewer than three position values ends parsing for this theme.
 				// Entries read before it are still used.
@@ -1115,6 +1114,7 @@ public class SlotPositionInfo
 					Debug.LogError("strSplited_PosX_PosY_PosZ.Length: " + strSplited_PosX_PosY_PosZ.Length + "\nstrData[ " + i + " ] : " + strData[i]);
 					break;
 				}
+				this.strPosition.Add(strSplited_Data[0]);
 				this.strPosition_x.Add(strSplited_PosX_PosY_PosZ[0]);
 				this.strPosition_y.Add(strSplited_PosX_PosY_PosZ[1]);
 				this.strPosition_z.Add(strSplited_PosX_PosY_PosZ[2]);// 슬롯 위의 아이템 zIndex
