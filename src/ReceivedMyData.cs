@@ -1042,12 +1042,13 @@ public class SlotPositionInfo
 		{
 			_slotInfos.Clear();
 		}
-		if (datas == null)
+		if (datas == null || datas.Count == 0)
 		{
 			datas = new List<ThemeData>();
 		}
 		// With no theme data, one placeholder theme using the built-in layout is parsed so callers
-		// still find slot info.
+		// still find slot info. It goes into a list of its own: the caller's list stays empty, and
+		// the other slot type's pass gets its own placeholder.
 		if (datas.Count == 0)
 		{
 			datas.Add(new ThemeData());
