@@ -121,21 +121,18 @@ public class PB_Display2D : MonoBehaviour
 
         
         Debug.Log("**************** PB_Display2D Screen.orientation : " + Screen.orientation);
-        // Only LandscapeLeft changes cameraScale, and inside it the Portrait test is always false,
-        // so only the 960/1080 branch runs. Other orientations keep the previous scale, 1.0 at
-        // first.
-        if (Screen.orientation == ScreenOrientation.LandscapeLeft){
-			if (Screen.orientation == ScreenOrientation.Portrait)
-            {
-                cameraScale = Mathf.Min(cameraHeight / 1080, cameraWidth / 960.0f);
-            }
-            else
-            {
-                // For a 1920x1080 landscape screen: min(1080/960, 1920/1080) = min(1.125, 1.78) =
-                // 1.125.
-                cameraScale = Mathf.Min(cameraHeight / 960.0f, cameraWidth / 1080.0f);
+        // Portrait compares the height with 1080 and the width with 960, landscape the other way
+        // round; every orientation but Portrait counts as landscape, as for the camera size above.
+        if (Screen.orientation == ScreenOrientation.Portrait)
+        {
+            cameraScale = Mathf.Min(cameraHeight / 1080.0f, cameraWidth / 960.0f);
+        }
+        else
+        {
+            // For a 1920x1080 landscape screen: min(1080/960, 1920/1080) = min(1.125, 1.78) =
+            // 1.125.
+            cameraScale = Mathf.Min(cameraHeight / 960.0f, cameraWidth / 1080.0f);
 
-            }
         }
 
         _MainCamera = Camera.main;
