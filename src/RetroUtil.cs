@@ -464,8 +464,8 @@ public class RetroUtil
         }
 
         /// <summary>
-        /// Throws on non-numeric text. Large values keep their full digits and just gain the
-        /// suffix.
+        /// Throws on non-numeric text. Large values are shown in millions or billions, as by the
+        /// number overload.
         /// </summary>
         public string GetNumber__ToString(string __num)
         {
@@ -477,12 +477,14 @@ public class RetroUtil
 
             if (tnum > United_B)    //9,999,999 이상은 M, B 표기
             {
-                tnum *= 0;
+                inst.djStringBuilder.SbClear();
+                inst.djStringBuilder.SbAppend((tnum * 1e-9).ToString("0.00"));
                 inst.djStringBuilder.SbAppend(strB);
             }
             else if (tnum > United_M)
             {
-                tnum *= 0;
+                inst.djStringBuilder.SbClear();
+                inst.djStringBuilder.SbAppend((tnum * 9.999999974752427e-07).ToString("###.00"));
                 inst.djStringBuilder.SbAppend(strM);
             }
 
