@@ -790,6 +790,8 @@ public class NoteGame : MonoBehaviour, AssetBundlesLoaderDelegate, AudioLoaderDe
 	public void OnFailedInAssetBundles(int id, string error)
 	{
 		Debug.Log("Failed to load a asset bundle");
+		// The song cannot load: the network error alert, whose OK logs in again.
+		SelectServer.inst.ShowNetworkErrorPopup();
 	}
 	
 	public void OnCompletedInAssetBundles(int id, WWW www)

@@ -141,6 +141,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASongWhosePackageFailsToDownloadOpensTheNetworkAlertWhoseOkLogsInAgain()
+		{
+			EnterLobbyToPlay("Player04");
+			SelectServer.inst.FTP_HOST = host.CdnUrl + "missing/";
+			Run("click Lobby.OnClickPlayButton", "waitfor GameItemShop 10", "wait 1", "click GameItemShop.OnClickPlayButton",
+				"waitfor AlertPopup 30");
+			Assert.Equal(TextManager.GetText("txtNetworkErrorQuestion_relogin") + TextManager.GetText("txtErrorCode_0000"),
+				Find<AlertPopup>().commentText.text);
+			Run("click AlertPopup.OnOk", "wait 1", "waitfor Load._isLoginFinished 120");
+		}
+
+		[Fact]
 		public void SecondPlayReadsTheSongFromTheDataFolderAndTheAdAfterItsResultPaysGold()
 		{
 			EnterLobbyToPlay("Player02");
