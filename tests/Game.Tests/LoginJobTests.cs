@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -10,7 +11,10 @@ namespace Game.Tests
 		[Fact]
 		public void NewDeviceLogsInSetsANicknameAndReachesTheLobbyWithTheServersMoney()
 		{
+			// A theme's background string whose second entry has two position values: its first entry is kept.
+			host.Logic.data.themes[3].bg_uv = "0,138,10|720,504,2_0,247|0,0,0_0,-632,8|720,776,2";
 			EnterLobby("Tester01", false);
+			Assert.Single(ReceivedData.inst.slotPositionInfo_bg.getSlotInfos(4).slots);
 
 			Account account = ServerAccount();
 			Assert.Equal("Tester01", account.nickname);
@@ -25,6 +29,14 @@ namespace Game.Tests
 			Assert.Equal("0", top.goldText.text);
 			Assert.Equal(Shown(account.ruby - 10), top.rubyText.text);
 			Assert.Equal(Shown(account.ticket), top.ticketText.text);
+
+			// No themes yet: each slot type gets the built-in layout, and the theme list stays empty.
+			List<ThemeData> none = new List<ThemeData>();
+			new SlotPositionInfo().setSlotOfAll(none, e_SlotPositionType.Item);
+			SlotPositionInfo backgrounds = new SlotPositionInfo();
+			backgrounds.setSlotOfAll(none, e_SlotPositionType.Bg);
+			Assert.Empty(none);
+			Assert.Equal(3, backgrounds.getSlotInfos(0).slots.Count);
 		}
 
 		[Fact]
